@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GE_FX_EntrailPuff : MGBaseObject {                   
+    public override void init() {
+        base.init();
+    }
+    
+    public override void Update() {
+        base.Update();
+    }
+}

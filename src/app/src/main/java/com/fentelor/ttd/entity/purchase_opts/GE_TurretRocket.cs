@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GE_TurretRocket : GE_BaseWeapon 
+{
+	public GE_TurretRocket()
+	{
+
+	}
+}
