@@ -41,7 +41,7 @@ public class GE_PassiveSkill_PistolGenius : GE_BasePassiveSkill {
     }
 
     public override void applyInitialEffect(GE_BaseHero inHero) {
-        if (inHero.getWPN().weaponClass == GE_WeaponClass.Pistol) {
+        if (inHero.getWPN().weaponClass == ENUM_weaponClass.pistol) {
             inHero.getWPN().criticlChance += GE_GameConst.getSkillVal_pistolGenius_crit() * skillRank;
             inHero.getWPN().physicalDamage *= (1.0f + GE_GameConst.getSkillVal_pistolGenius_DMG() * skillRank);
             inHero.getWPN().energyDamage *= (1.0f + GE_GameConst.getSkillVal_pistolGenius_DMG() * skillRank);

@@ -391,7 +391,7 @@ public class GE_SubSys_UnitManager : MGSubSystem
             enemy.waypoints = _mapPaths[mapPath];
             enemy.jumptoWP(0);
 
-			if (GE_Main.currentPerformanceSetting != PerformanceSetting.LOW)
+			if (GE_Main.currentPerformanceSetting != GE_Main.performanceSetting.low)
 			{
 				enemy.createShadow();
 			}
@@ -436,7 +436,7 @@ public class GE_SubSys_UnitManager : MGSubSystem
 
         vehicle.setUnitManager(this);
         vehicle.transform.position = inLocation;
-        if (GE_Main.currentPerformanceSetting != PerformanceSetting.LOW)
+        if (GE_Main.currentPerformanceSetting != GE_Main.performanceSetting.low)
         {
             vehicle.createShadow();
         }
@@ -479,7 +479,7 @@ public class GE_SubSys_UnitManager : MGSubSystem
         GE_GameMap.instance.initHeroBasics(clone, inHero.transform.position);
 
 
-        if (GE_Main.currentPerformanceSetting != PerformanceSetting.LOW)
+        if (GE_Main.currentPerformanceSetting != GE_Main.performanceSetting.low)
         {
             clone.createShadow();
         }
@@ -491,7 +491,7 @@ public class GE_SubSys_UnitManager : MGSubSystem
         if (!hero)
             Debug.LogError("GE_SubSys_UnitManager > spawnHeroFromPrefab - couldn't cast " + prefabID.name + " as GE_BaseHero");
 
-		if (GE_Main.currentPerformanceSetting != PerformanceSetting.LOW)
+		if (GE_Main.currentPerformanceSetting != GE_Main.performanceSetting.low)
 		{
 			hero.createShadow();
 		}
@@ -508,7 +508,7 @@ public class GE_SubSys_UnitManager : MGSubSystem
         if (!hero)
             Debug.LogError("GE_SubSys_UnitManager > spawnVillainFromPrefab - couldn't cast " + prefabID.name + " as GE_BaseHero");
 
-        if (GE_Main.currentPerformanceSetting!= PerformanceSetting.LOW)
+        if (GE_Main.currentPerformanceSetting!= GE_Main.performanceSetting.low)
         {
             hero.createShadow();
         }

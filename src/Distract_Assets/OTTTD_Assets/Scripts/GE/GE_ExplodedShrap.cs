@@ -28,7 +28,7 @@ public class GE_ExplodedShrap : GE_DynamicGroundRenderable {
     public override void init() {
         base.init();
         
-        if (GE_Main.currentPerformanceSetting == GE_Main.performanceSetting.LOW) {
+        if (GE_Main.currentPerformanceSetting == GE_Main.performanceSetting.low) {
             _blodNum = 3;
         }
     }
@@ -46,7 +46,7 @@ public class GE_ExplodedShrap : GE_DynamicGroundRenderable {
     public void setNormal() {
         renderer.enabled = true;
         _blodNum = 10;
-        if (GE_Main.currentPerformanceSetting == GE_Main.performanceSetting.LOW) {
+        if (GE_Main.currentPerformanceSetting == GE_Main.performanceSetting.low) {
             _blodNum = 3;
         }
         isProxy = false;
@@ -76,7 +76,7 @@ public class GE_ExplodedShrap : GE_DynamicGroundRenderable {
     }
     
     private void spawnBloodSplatter() {
-        if (GE_Main.currentGibSetting == GE_Main.gibSetting.LOW) {
+        if (GE_Main.currentGibSetting == GE_Main.gibsSetting.low) {
             return;
         }
         

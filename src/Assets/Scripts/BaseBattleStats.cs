@@ -1,0 +1,7 @@
+public class BaseBattleStats
+{
+	public enum EL_SimpleStats
+	{
+		none,
+	}
+}

@@ -1,0 +1,1 @@
+global using ENUM_armourBonusStat = BaseBattleStats.EL_SimpleStats;

@@ -1,0 +1,4 @@
+public enum ENUM_bulletCasingType
+{
+	none,
+}

@@ -1,0 +1,8 @@
+public enum ENUM_gibType
+{
+	fish,
+	crab,
+	horror,
+	mechanical,
+	pinata,
+}

@@ -1,0 +1,13 @@
+namespace UnityEngine
+{
+    public sealed class QualitySettings
+    {
+        private static int _vSyncCount = 1;
+
+        public static int vSyncCount
+        {
+            get { return _vSyncCount; }
+            set { _vSyncCount = value; }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace UnityEngine
+{
+    public sealed class StaticBatchingUtility
+    {
+        public static void Combine(GameObject staticBatchRoot)
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace UnityEngine
+{
+    public class Collision
+    {
+        private ContactPoint[] _contacts = new ContactPoint[0];
+
+        public ContactPoint[] contacts
+        {
+            get { return _contacts; }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace UnityEngine
+{
+    public sealed class Graphics
+    {
+        public static void Blit(Texture source, RenderTexture dest)
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace UnityEngine
+{
+    public class MeshRenderer : Renderer
+    {
+        internal override Mesh _mesh()
+        {
+            MeshFilter mf = GetComponent<MeshFilter>();
+            return mf != null ? mf.sharedMesh : null;
+        }
+    }
+}
