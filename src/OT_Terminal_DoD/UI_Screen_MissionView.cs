@@ -180,7 +180,7 @@ public class UI_Screen_MissionView : UI_Screen_BaseOTTTDMenuScreen
 			GE_LevelArrangement	levelArrangement = mapTransform.GetComponent<GE_LevelArrangement>();
 			if(levelArrangement != null)
 			{
-				if(levelArrangement.groundTexture == GE_GameMap.GROUND_TEXTURE.tutorial)
+				if(levelArrangement.groundTexture == GE_GameMap.GROUND_TEXTURE.steamCrust)
 				{
 					worldIcon = createSpriteNamed("gWorldIconSC");
 				}

@@ -60,7 +60,7 @@ public class UIO_PendingLevelDisplay : MGBaseObject
 			if(_level != null)
 			{
 				// World Icons
-				if(_level.groundTexture == GE_GameMap.GROUND_TEXTURE.woodsy)
+				if(_level.groundTexture == GE_GameMap.GROUND_TEXTURE.steamCrust)
 				{
 					icon = _uiScreen.createSpriteNamed("gWorldIconSC");
 				}

@@ -978,7 +978,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
             GE_BaseTower targ = _unitTargetForSelectionUI as GE_BaseTower;
             
             if( targ != null ){
-                GE_GameMap.instance.spendBuildMoney((int)targ.getUpgradeCost());
+                GE_GameMap.instance.spendBuildMoney((int)targ.getUpgradeCost(-1));
                 GE_GameMap.instance.setTowerInstallationInMotion (targ,string.Empty ,true);
 				AchievementManager.AchievementTowerUpgraded(targ.getCurrentLevel());
 				if(targ.towerType == GE_GameConst.towerArchType.disruptorchet){
@@ -1067,12 +1067,12 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 
                 float RepaiPercentPerMoney = GE_GameMap.instance.buildMoney/targ.getRepairCost() ;
                 GE_GameMap.instance.spendAllBuildMoney();
-                targ.repair(RepaiPercentPerMoney);
+                targ.repair(RepaiPercentPerMoney,true);
                 MGSoundManager.instance.playSoundByName("towerRepair",false,0.45f);
             }
             else{
                 GE_GameMap.instance.spendBuildMoney((int)targ.getRepairCost());
-                targ.repair();
+                targ.repair(1,true);
                 MGSoundManager.instance.playSoundByName("towerRepair",false,0.9f);
             } 
         }

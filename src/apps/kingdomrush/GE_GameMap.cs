@@ -612,7 +612,7 @@ public class GE_GameMap : MGCoreSystem
                     }
                 }
                 
-                if (towerPlacement.prebuiltTowerType != GE_GameConst.towerArchType._none)
+                if (towerPlacement.prebuiltTowerType != GE_GameConst.towerArchType.NONE)
                 {                    
                     empty.installTurret(towerPlacement.prebuiltTowerType, false, towerPlacement.prebuiltLevel);
                     if (towerPlacement.prebuiltHealthP != 1f)
@@ -712,7 +712,7 @@ public class GE_GameMap : MGCoreSystem
 
         if (hq != null)
         {
-            if (_lvl.hqDefenseType != GE_GameConst.towerArchType._none && _lvl.hqDefenseType != GE_GameConst.towerArchType._auto && _lvl.hqDefenseType != GE_GameConst.towerArchType.rift)
+            if (_lvl.hqDefenseType != GE_GameConst.towerArchType.NONE && _lvl.hqDefenseType != GE_GameConst.towerArchType._auto && _lvl.hqDefenseType != GE_GameConst.towerArchType.rift)
             {
                 GE_BaseTower hqDef = GE_SubSys_UnitManager.instance.spawnTowerFromPrefab(OTTTDAssets.instance.tower_installPoint);
                 hqDef.isHQTower = true;
@@ -1271,7 +1271,7 @@ public class GE_GameMap : MGCoreSystem
                 delayedPlacement.initateDeployment();
                 
                 
-                if (_lvl.hqDefenseType != GE_GameConst.towerArchType._none && _lvl.hqDefenseType != GE_GameConst.towerArchType._auto && _lvl.hqDefenseType != GE_GameConst.towerArchType.rift)
+                if (_lvl.hqDefenseType != GE_GameConst.towerArchType.NONE && _lvl.hqDefenseType != GE_GameConst.towerArchType._auto && _lvl.hqDefenseType != GE_GameConst.towerArchType.rift)
                 {
                     GE_BaseTower hqDef = GE_SubSys_UnitManager.instance.spawnTowerFromPrefab(OTTTDAssets.instance.tower_installPoint);
                     hqDef.isHQTower = true;
@@ -3416,7 +3416,7 @@ public class GE_GameMap : MGCoreSystem
 
         if (this._levelCheatGibNum > 0)
         {
-            this._fxManager.createShrapExplosionAt(this._levelCheatLoc + new Vector3(0, 40, 0), 1, Random.value * 5, ENUM_gibType.horror, Vector3.up * 5);
+            this._fxManager.createShrapExplosionAt(this._levelCheatLoc + new Vector3(0, 40, 0), 1, Random.value * 5, ENUM_gibType.horror, Vector3.up * 5,false,false,false);
             this._levelCheatGibNum -= MGTime.deltaTime;
         }
 

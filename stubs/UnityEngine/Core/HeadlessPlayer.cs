@@ -97,6 +97,7 @@ namespace UnityEngine
             Input._reset();
             Resources._reset();
             PlayerPrefs._reset();
+            Random.InitState(1);
             Screen._width = 1024;
             Screen._height = 768;
             Application._targetFrameRate = -1;

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 public class GE_LevelArrangement : MGBaseObject {
 
-	public GE_GameMap.GROUND_CONFIG_PROFILE groundConfig = GE_GameMap.GROUND_CONFIG_PROFILE.A;
-	public GE_GameMap.GROUND_TEXTURE groundTexture = GE_GameMap.GROUND_TEXTURE.grassTown;
+	public GE_GameMap.GROUND_CONFIG_PROFILE groundConfig = GE_GameMap.GROUND_CONFIG_PROFILE.small2x2;
+	public GE_GameMap.GROUND_TEXTURE groundTexture = GE_GameMap.GROUND_TEXTURE.steamCrust;
 
 	public string musicOverride = "";
 	

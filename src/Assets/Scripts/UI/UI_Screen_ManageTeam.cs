@@ -799,7 +799,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen {
 			if (i == 2) {tag = "EQUIPPED WEAPON";}
 			if (i == 3) {tag = "EQUIPPED ARMOUR";}
 							
-			MGBaseHUDItem bgStar = createSpriteNamed("gEquippedItemBurst");
+			MGBaseObject bgStar = createSpriteNamed("gEquippedItemBurst");
 			bgStar.x = _loadoutFrame.borderLeft + bgStar.w2 + _innerPaddingSide;
 			bgStar.y = heroFrame.borderTop - heroFrame.titleBarHeight - bgStar.h2 - _innerPaddingVertical * 0.5f - stackY;
 			MGMeshUtil.setMeshColorOnGameObject(bgStar.gameObject, OTTTDAssets.gcol_uiTeal * itemColor, false);

@@ -488,7 +488,7 @@ public class UI_Screen_LevelSelect : UI_Screen_BaseOTTTDMenuScreen
 				var la = levelc.GetComponent<GE_LevelArrangement>();
 				if (la != null)
 				{
-					if (la.groundTexture == GE_GameMap.GROUND_TEXTURE.city)
+					if (la.groundTexture == GE_GameMap.GROUND_TEXTURE.steamCrust)
 					{
 						g_worldAvatar = createSpriteNamed("gWorldIconSC");
 						MGMeshUtil.setMeshColorOnGameObject( g_worldAvatar.gameObject, lvlColor );

@@ -761,7 +761,7 @@ public class GE_BaseUnit : MGBaseObject { // base class for enemies, sentries, b
         }
         else {
             float angleBetween = MathLib.getXZVec3DiffRadians(fromLocation, toLocation) + angleOffset;
-            blockRayDiff = (MathLib.radiansToXZVector3(angleBetween));
+            blockRayDiff = (MathLib.radiansToXZVector3(angleBetween,1));
         }
         if (Physics.Raycast(fromLocation, blockRayDiff, out rcHit, (toLocation - fromLocation).magnitude, layerMask))  {
             return true;

@@ -205,7 +205,7 @@ public class GE_SubSys_FXManager : MGSubSystem
 		normal = 0,
 		addMode
 	}
-	public void addGradientGeometryLine( blendMode inBlendMode, Vector3 inFrom, Vector3 inTo, float inLineWidth, Color lineColorA,  Color lineColorB, float inLinger, float inFadeBy, bool useFeatheredEdge)
+	public void addGradientGeometryLine( blendMode inBlendMode, Vector3 inFrom, Vector3 inTo, float inLineWidth, Color lineColorA,  Color lineColorB, float inLinger, float inFadeBy, bool useFeatheredEdge = true)
 	{
 		
 		

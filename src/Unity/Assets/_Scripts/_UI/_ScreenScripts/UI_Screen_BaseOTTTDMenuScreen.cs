@@ -72,7 +72,7 @@ public class UI_Screen_BaseOTTTDMenuScreen : MGUIScreenBase
 		return (this.width - _paddingSide * 2 - _innerPaddingSide) * 0.333f;
 	}
 
-	protected void createBaseElementsWithScreenTitle(string inScreenTitle, bool showMoneyObjects, bool showSkillPoints = false)
+	protected void createBaseElementsWithScreenTitle(string inScreenTitle, bool showMoneyObjects = false, bool showSkillPoints = false)
 	{
 		if(baseElementContainer != null)
 			baseElementContainer.destruct();

@@ -73,7 +73,7 @@ public class GE_Grenade : GE_BaseProjectile {
         updateNearTargets();
     }
 
-    public void launchDirect(Vector3 inInitialPosition, float vel, GE_BaseUnit inTarget, float inSpeedModifyer, float inTurnSpeedModifyer, GE_BaseUnit inOwner, Vector3 inLead) {
+    public void launchDirect(Vector3 inInitialPosition, float vel, GE_BaseUnit inTarget, float inSpeedModifyer, float inTurnSpeedModifyer, GE_BaseUnit inOwner, Vector3 inLead = default) {
         Quaternion newRot = Quaternion.identity;
         base.launch(inInitialPosition, newRot, inTarget, inSpeedModifyer, inTurnSpeedModifyer, inOwner, Vector3.zero);
 

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MGFontCharacterSprite : MGBaseObject
+{
+	public MGBitmapFontCharacter charData;
+}
