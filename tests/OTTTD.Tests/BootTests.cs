@@ -13,4 +13,13 @@ public class BootTests
 		Game.Tap("startGame");
 		Assert.Equal("saveSlot", Game.Screen);
 	}
+
+	[Fact]
+	public void APressThatSlidesOffAButtonBeforeReleaseTapsNothing()
+	{
+		Game.Start();
+		Vector3 p = Game.Point("startGame");
+		OTTTDScene.Run("drag " + p.x + " " + p.y + " " + p.x + " " + (p.y + 300));
+		Assert.Equal("mainMenu", Game.Screen);
+	}
 }

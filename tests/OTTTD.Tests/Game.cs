@@ -13,6 +13,12 @@ public static class Game
 	{
 		string data = Path.Combine(Path.GetTempPath(), "otttd-tests-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
+		return Restart();
+	}
+
+	// Starts the game again on the saves the last run left.
+	public static GE_Main Restart()
+	{
 		GE_Main main = OTTTDScene.Build();
 		OTTTDScene.Boot();
 		return main;
@@ -23,9 +29,15 @@ public static class Game
 	// Taps the object whose interaction on the open screen calls the named handler.
 	public static void Tap(string handler, string stringVal = null)
 	{
+		Vector3 p = Point(handler, stringVal);
+		OTTTDScene.Run("tap " + p.x + " " + p.y);
+	}
+
+	// The screen point of the object whose interaction on the open screen calls the named handler.
+	public static Vector3 Point(string handler, string stringVal = null)
+	{
 		MGUIScreenBase screen = OTTTDScene.main.menuSystem.getCurrentScreen();
 		MGUIInteraction ui = screen._interactions.Values.First(i => i.callback != null && i.callback.Method.Name == handler && (stringVal == null || i.stringVal == stringVal));
-		Vector3 p = OTTTDScene.main.menuSystem.uiCam.WorldToScreenPoint(ui.hitBox != null ? ui.hitBox.bounds.center : ui.parentObj.transform.position);
-		OTTTDScene.Run("tap " + p.x + " " + p.y);
+		return OTTTDScene.main.menuSystem.uiCam.WorldToScreenPoint(ui.hitBox != null ? ui.hitBox.bounds.center : ui.parentObj.transform.position);
 	}
 }
