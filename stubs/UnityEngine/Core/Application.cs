@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.Application.
 using System;
 using System.IO;
 

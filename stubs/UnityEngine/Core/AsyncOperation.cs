@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.AsyncOperation.
 namespace UnityEngine
 {
     public class AsyncOperation : YieldInstruction

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.Behaviour.
 namespace UnityEngine
 {
     public class Behaviour : Component

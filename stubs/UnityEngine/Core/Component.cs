@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.Component.
 using System;
 
 namespace UnityEngine

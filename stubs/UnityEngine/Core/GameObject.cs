@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.GameObject.
 using System;
 using System.Collections.Generic;
 

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine, its own host-facing class: steps frames and feeds input.
 namespace UnityEngine
 {
     public static class HeadlessPlayer

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.PlayerPrefs.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.TextAsset.
 using System.Text;
 
 namespace UnityEngine

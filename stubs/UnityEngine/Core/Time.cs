@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.Time.
 namespace UnityEngine
 {
     public static class Time

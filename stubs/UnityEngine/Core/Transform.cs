@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.Transform.
 using System.Collections;
 using System.Collections.Generic;
 

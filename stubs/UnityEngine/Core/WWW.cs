@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.WWW.
 using System;
 
 namespace UnityEngine

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.WaitForSeconds.
 namespace UnityEngine
 {
     public sealed class WaitForSeconds : YieldInstruction

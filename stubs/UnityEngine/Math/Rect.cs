@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.Rect.
 namespace UnityEngine
 {
     public struct Rect

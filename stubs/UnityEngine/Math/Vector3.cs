@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.Vector3.
 using System;
 
 namespace UnityEngine

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.Animator.
 using System.Collections.Generic;
 using System.Text;
 

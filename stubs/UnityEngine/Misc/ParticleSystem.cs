@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.ParticleSystem.
 namespace UnityEngine
 {
     public class ParticleSystem : Component

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.QualitySettings.
 namespace UnityEngine
 {
     public sealed class QualitySettings

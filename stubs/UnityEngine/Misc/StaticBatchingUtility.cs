@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.StaticBatchingUtility.
 namespace UnityEngine
 {
     public sealed class StaticBatchingUtility

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.SystemInfo.
 namespace UnityEngine
 {
     public enum DeviceType

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.BoxCollider.
 namespace UnityEngine
 {
     public class BoxCollider : Collider

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.Collision.
 namespace UnityEngine
 {
     public class Collision

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.ContactPoint.
 namespace UnityEngine
 {
     public struct ContactPoint

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.LayerMask.
 namespace UnityEngine
 {
     public struct LayerMask

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.MeshCollider.
 namespace UnityEngine
 {
     public class MeshCollider : Collider

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.Physics.
 namespace UnityEngine
 {
     public class Physics

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.RaycastHit.
 namespace UnityEngine
 {
     public struct RaycastHit

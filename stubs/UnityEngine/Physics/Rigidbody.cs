@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.Rigidbody.
 namespace UnityEngine
 {
     public enum RigidbodyInterpolation

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.SphereCollider.
 namespace UnityEngine
 {
     public class SphereCollider : Collider

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.Camera.
 using System.Collections.Generic;
 
 namespace UnityEngine

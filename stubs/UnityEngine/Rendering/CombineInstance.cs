@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.CombineInstance.
 namespace UnityEngine
 {
     public struct CombineInstance

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.GUILayoutOption.
 namespace UnityEngine
 {
     public sealed class GUILayoutOption

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.GUISkin.
 namespace UnityEngine
 {
     public sealed class GUISkin : Object

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.GUIStyle.
 namespace UnityEngine
 {
     public enum FontStyle

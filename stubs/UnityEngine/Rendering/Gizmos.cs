@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.Gizmos.
 namespace UnityEngine
 {
     public sealed class Gizmos

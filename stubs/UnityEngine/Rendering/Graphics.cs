@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.Graphics.
 namespace UnityEngine
 {
     public sealed class Graphics

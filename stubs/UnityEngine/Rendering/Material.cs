@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.Material.
 using System.Collections.Generic;
 
 namespace UnityEngine

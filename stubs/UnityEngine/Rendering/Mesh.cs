@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.Mesh.
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.MeshFilter.
 namespace UnityEngine
 {
     public sealed class MeshFilter : Component

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.MeshRenderer.
 namespace UnityEngine
 {
     public class MeshRenderer : Renderer

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.RenderTexture.
 namespace UnityEngine
 {
     public enum RenderTextureFormat

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.Renderer.
 namespace UnityEngine
 {
     public class Renderer : Component

@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.SkinnedMeshRenderer.
 namespace UnityEngine
 {
     public class SkinnedMeshRenderer : Renderer

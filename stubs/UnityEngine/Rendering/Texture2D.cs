@@ -1,3 +1,4 @@
+// Headless stand-in for the Unity engine: UnityEngine.Texture2D.
 namespace UnityEngine
 {
     public sealed class Texture2D : Texture
