@@ -688,6 +688,7 @@ public class OTTTDAssets : MonoBehaviour
 		tower.baseObj = makeChild(tower_installPoint, "base", true).gameObject;
 		tower.turretloc = makeChild(tower_installPoint, "turretLoc", false).gameObject;
 		tower.turretloc.transform.localPosition = new Vector3(0f, 60f, 0f);
+		tower.canMove = false;
 		wire(tower_installPoint);
 
 		herocorp_hq = wire(makeUnit("herocorp_hq", "GE_HeroCorpHQ", "unitSelection", null));
@@ -831,6 +832,10 @@ public class OTTTDAssets : MonoBehaviour
 					if (ct.IsAbstract) continue;
 					GameObject go = makeChild(inComp.transform, f.Name, ct == typeof(MeshRenderer) || ct == typeof(MeshFilter)).gameObject;
 					f.SetValue(inComp, go.GetComponent(ct) != null ? go.GetComponent(ct) : go.AddComponent(ct));
+				}
+				else if (ft.IsClass && ft.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+				{
+					f.SetValue(inComp, Activator.CreateInstance(ft));
 				}
 			}
 		}
