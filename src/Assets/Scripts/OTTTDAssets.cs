@@ -832,6 +832,10 @@ public class OTTTDAssets : MonoBehaviour
 					GameObject go = makeChild(inComp.transform, f.Name, ct == typeof(MeshRenderer) || ct == typeof(MeshFilter)).gameObject;
 					f.SetValue(inComp, go.GetComponent(ct) != null ? go.GetComponent(ct) : go.AddComponent(ct));
 				}
+				else if (ft.IsClass && ft.Namespace == null && Attribute.IsDefined(ft, typeof(SerializableAttribute)))
+				{
+					f.SetValue(inComp, Activator.CreateInstance(ft));
+				}
 			}
 		}
 	}

@@ -1,0 +1,221 @@
+using System.Linq;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class HeroTests
+{
+	static List<GE_BaseUnit> heroes { get { return GE_SubSys_UnitManager.instance.getHeroes(); } }
+	static List<GE_BaseUnit> enemies { get { return GE_SubSys_UnitManager.instance.getEnemies(); } }
+
+	// A continued game on slot 0, saved by the game's own save code: the heroes join the team (and its free active slots) in order,
+	// each with its default weapon and armour and the given skills trained.
+	static List<GE_HeroDataFile> prepareSlot(int inGems, params GE_HeroDataFile.ENUM_HeroClass[] classes)
+	{
+		MGLocalStorage.setGlobalFloat("gameVersion", GE_GameData.game_version);
+		MGLocalStorage.setSaveSlot(0);
+		GE_GameData.clearListsAndDictionaries();
+		GE_GameData.loadCoreValuesOnCurrentSlot();
+		MGLocalStorage.setInt("hasData", 1);
+		MGLocalStorage.setInt("hasplayedIntro", 1);
+		GE_GameData.setCampaignLevelRecord("tutorial", 3);
+		GE_GameData.setGems(inGems);
+		List<GE_HeroDataFile> team = new List<GE_HeroDataFile>();
+		foreach (GE_HeroDataFile.ENUM_HeroClass c in classes)
+		{
+			GE_HeroDataFile hero = GE_GameData.createNewHero(c);
+			GE_GameData.addHeroToTeam(hero);
+			GE_GameData.createDefaultWeaponForHero(hero, true);
+			GE_GameData.createDefaultArmourForHero(hero);
+			team.Add(hero);
+		}
+		return team;
+	}
+
+	static void save()
+	{
+		GE_GameData.dataSave_heroTeam();
+		GE_GameData.dataSave_wpnInventory();
+		GE_GameData.dataSave_armourInventory();
+		MGLocalStorage.saveAll();
+	}
+
+	static void tapUI(string handler, string stringVal = null, int intVal = int.MinValue, Object parent = null)
+	{
+		MGUIScreenBase screen = OTTTDScene.main.menuSystem.getCurrentScreen();
+		MGUIInteraction ui = screen._interactions.Values.First(i => i.callback != null && i.callback.Method.Name == handler && (stringVal == null || i.stringVal == stringVal) && (intVal == int.MinValue || i.intVal == intVal) && (parent == null || i.parentObj == parent));
+		Vector3 p = OTTTDScene.main.menuSystem.uiCam.WorldToScreenPoint(ui.hitBox != null ? ui.hitBox.bounds.center : ui.parentObj.transform.position);
+		OTTTDScene.Run("tap " + p.x + " " + p.y);
+	}
+
+	static void tapWorld(Vector3 inPos)
+	{
+		Vector3 p = GE_GameMap.instance.mapCamera.WorldToScreenPoint(inPos);
+		OTTTDScene.Run("tap " + p.x + " " + p.y);
+	}
+
+	// main menu → START GAME → slot 0 → level 1 → briefing → BEGIN, then the heroes' drop; closes the tech tip if one shows.
+	static void beginLevel1()
+	{
+		Game.Tap("startGame");
+		tapUI("proceed", null, 0);
+		Assert.Equal("levelSelect", Game.Screen);
+		tapUI("selectLevel", "level01");
+		Assert.Equal("missionView", Game.Screen);
+		Game.Tap("rollout");
+		OTTTDScene.Run("wait 300");
+		Assert.Equal("gameplay", Game.Screen);
+		if (UI_Screen_Gameplay.instance._tipBox != null) Game.Tap("closeTip");
+		OTTTDScene.Run("wait 240");
+	}
+
+	static GE_BaseHero heroOf(GE_HeroDataFile inData)
+	{
+		return heroes.Cast<GE_BaseHero>().First(h => h.datafile.heroName == inData.heroName);
+	}
+
+	[Fact]
+	public void HeroesDeployFromTheActiveSlotsWithTheirEquipmentButNotDeadOrBenched()
+	{
+		Game.Start();
+		List<GE_HeroDataFile> team = prepareSlot(0, GE_HeroDataFile.ENUM_HeroClass.engineer, GE_HeroDataFile.ENUM_HeroClass.assault,
+			GE_HeroDataFile.ENUM_HeroClass.recon, GE_HeroDataFile.ENUM_HeroClass.saboteur);
+		team[2].KillHero(false);
+		save();
+		beginLevel1();
+
+		Assert.Equal(new[] { "engineer", "assault" }, heroes.Cast<GE_BaseHero>().Select(h => h.datafile.heroClass.ToString()).OrderByDescending(n => n == "engineer").ToArray());
+		GE_BaseHero engineer = heroOf(team[0]);
+		Assert.Equal(0f, engineer.groundPosition.y);
+		Assert.True((engineer.groundPosition - new Vector3(-150f, 0f, -900f)).magnitude < 1f);
+		Assert.Equal(GE_GameData.getWeaponByID(team[0].equippedWpnID).prefabName, engineer.getWPN().weaponName);
+		Assert.NotNull(engineer.heroCard);
+		Assert.Equal(1f, engineer.getHealthP());
+		Assert.Equal("ultratower", engineer.getActiveAbilities()[0].skillName);
+		Assert.True(GE_GameData.getHeroByName(team[2].heroName).IsDead);
+	}
+
+	[Fact]
+	public void TappedHeroWalksToTheTappedPoint()
+	{
+		Game.Start();
+		List<GE_HeroDataFile> team = prepareSlot(0, GE_HeroDataFile.ENUM_HeroClass.engineer, GE_HeroDataFile.ENUM_HeroClass.assault);
+		save();
+		beginLevel1();
+		GE_BaseHero engineer = heroOf(team[0]);
+		GE_BaseHero assault = heroOf(team[1]);
+
+		tapWorld(engineer.hitLoc.transform.position);
+		Assert.Equal(new GE_BaseUnit[] { engineer }, GE_SubSys_UnitManager.instance.getSelectedUnits());
+		Vector3 point = new Vector3(-150f, 0f, -600f);
+		tapWorld(point);
+		OTTTDScene.Run("wait 360");
+		Assert.True((engineer.groundPosition - point).magnitude < 40f, "engineer at " + engineer.groundPosition);
+		Assert.True((assault.groundPosition - new Vector3(0f, 0f, -900f)).magnitude < 1f);
+
+		// the portrait card selects too
+		tapUI("selectHeroFromPortait", null, 1);
+		Assert.Equal(new GE_BaseUnit[] { assault }, GE_SubSys_UnitManager.instance.getSelectedUnits());
+	}
+
+	[Fact]
+	public void HeroShootsAndKillsAnEnemyInRange()
+	{
+		Game.Start();
+		List<GE_HeroDataFile> team = prepareSlot(0, GE_HeroDataFile.ENUM_HeroClass.assault, GE_HeroDataFile.ENUM_HeroClass.engineer);
+		save();
+		beginLevel1();
+		GE_BaseHero assault = heroOf(team[0]);
+
+		tapWorld(assault.hitLoc.transform.position);
+		tapWorld(new Vector3(0f, 0f, 500f));
+		int spawned = 0, killedUpField = 0;
+		List<GE_BaseUnit> seen = new List<GE_BaseUnit>();
+		for (int i = 0; i < 90 && killedUpField == 0; i++)
+		{
+			OTTTDScene.Run("wait 30");
+			foreach (GE_BaseUnit e in enemies)
+				if (!seen.Contains(e)) { seen.Add(e); spawned++; }
+			killedUpField = seen.Count(e => e == null || e.isDead);
+			Assert.True(enemies.All(e => e.groundPosition.z > 0f), "an enemy got past the hero");
+		}
+		Assert.True(killedUpField > 0, "no enemy killed; spawned " + spawned);
+		Assert.True(assault.getWPN().range >= (assault.groundPosition - new Vector3(0f, 0f, 500f)).magnitude);
+	}
+
+	[Fact]
+	public void TargetedAbilityDoesItsEffectWhereTappedThenCoolsDown()
+	{
+		Game.Start();
+		List<GE_HeroDataFile> team = prepareSlot(0, GE_HeroDataFile.ENUM_HeroClass.engineer, GE_HeroDataFile.ENUM_HeroClass.saboteur);
+		save();
+		beginLevel1();
+		GE_BaseHero saboteur = heroOf(team[1]);
+		GE_BaseActiveAbility landmine = saboteur.getActiveAbilities()[0];
+		Assert.Equal("landmine", landmine.skillName);
+		Assert.True(landmine.requiresTarget);
+		Assert.Equal(1f, landmine.timerP);
+
+		tapUI("prepAbility", null, int.MinValue, saboteur.heroCard.abilityCardA);
+		Assert.True(landmine.activeEffectIsPrepped);
+		Vector3 point = new Vector3(-200f, 0f, -300f);
+		tapWorld(point);
+		Assert.False(landmine.activeEffectIsPrepped);
+		Assert.True(landmine.timerP < 0.1f);
+		OTTTDScene.Run("wait 120");
+		Assert.Contains(Object.FindObjectsOfType<GE_LandMine>(), m => (new Vector3(m.transform.position.x, 0f, m.transform.position.z) - point).magnitude < 30f);
+
+		// cooling down, the card does nothing; the cooldown refills with time
+		float was = landmine.timerP;
+		tapUI("prepAbility", null, int.MinValue, saboteur.heroCard.abilityCardA);
+		Assert.False(landmine.activeEffectIsPrepped);
+		OTTTDScene.Run("wait 120");
+		Assert.True(landmine.timerP > was);
+	}
+
+	[Fact]
+	public void PassiveSkillChangesItsHerosStat()
+	{
+		Game.Start();
+		List<GE_HeroDataFile> team = prepareSlot(0, GE_HeroDataFile.ENUM_HeroClass.engineer, GE_HeroDataFile.ENUM_HeroClass.engineer);
+		team[1].addSkillBySkillName("farSight", 5);
+		save();
+		beginLevel1();
+
+		float plain = heroOf(team[0]).getWPN().range;
+		Assert.Equal(plain * (1f + GE_GameConst.getSkillVal_farSight() * 5), heroOf(team[1]).getWPN().range, 3);
+	}
+
+	[Fact]
+	public void HeroKilledInAMissionIsSavedDeadAndRevivedForGems()
+	{
+		Game.Start();
+		List<GE_HeroDataFile> team = prepareSlot(50, GE_HeroDataFile.ENUM_HeroClass.engineer, GE_HeroDataFile.ENUM_HeroClass.assault);
+		save();
+		beginLevel1();
+		GE_BaseHero assault = heroOf(team[1]);
+
+		GE_HeroDataFile loaded = assault.datafile;
+		assault.dealDamage(100000f, GE_GameConst.dmgType.physical, null);
+		Assert.True(assault.isDead);
+		OTTTDScene.Run("wait 400");
+		Assert.NotNull(UI_Screen_Gameplay.instance._deadHeroFrame);
+		GE_HeroDataFile stored = new GE_HeroDataFile();
+		stored.deserializeData(MGLocalStorage.getString("heroTeam_slot" + team[1].teamIndex));
+		Assert.True(stored.IsDead);
+		Game.Tap("closeHeroDiedPopup");
+
+		Game.Tap("pauseGame");
+		Game.Tap("quit");
+		OTTTDScene.Run("wait 300");
+		Assert.Equal("levelSelect", Game.Screen);
+		Game.Tap("goTeamManagement");
+		Assert.Equal("manageTeam", Game.Screen);
+		int cost = loaded.GetReviveCost();
+		tapUI("reviveHero", loaded.heroName);
+		Assert.False(loaded.IsDead);
+		Assert.Equal(50 - cost, GE_GameData.getNumGems());
+		stored.deserializeData(MGLocalStorage.getString("heroTeam_slot" + team[1].teamIndex));
+		Assert.False(stored.IsDead);
+	}
+}
