@@ -24,7 +24,7 @@ public static class Game
 	public static void Tap(string handler, string stringVal = null)
 	{
 		MGUIScreenBase screen = OTTTDScene.main.menuSystem.getCurrentScreen();
-		MGUIInteraction ui = screen._interactions.Values.First(i => i.callback != null && i.callback.Method.Name == handler && (stringVal == null || i.stringVal == stringVal));
+		MGUIInteraction ui = screen._interactions.Values.First(i => i.parentObj != null && i.callback != null && i.callback.Method.Name == handler && (stringVal == null || i.stringVal == stringVal));
 		Vector3 p = OTTTDScene.main.menuSystem.uiCam.WorldToScreenPoint(ui.hitBox != null ? ui.hitBox.bounds.center : ui.parentObj.transform.position);
 		OTTTDScene.Run("tap " + p.x + " " + p.y);
 	}

@@ -1,0 +1,165 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The menu screens: main menu, options, save slots, story intro, new team member, level select, mission briefing, credits.
+public class MenuTests
+{
+	// Taps the object whose interaction on the open screen calls the named handler with that intVal.
+	static void tap(string handler, int intVal)
+	{
+		MGUIInteraction ui = interactions(handler).First(i => i.intVal == intVal);
+		Vector3 p = screenPoint(ui);
+		OTTTDScene.Run("tap " + p.x + " " + p.y);
+	}
+
+	static MGUIInteraction[] interactions(string handler)
+	{
+		return OTTTDScene.main.menuSystem.getCurrentScreen()._interactions.Values.Where(i => i.parentObj != null && i.callback != null && i.callback.Method.Name == handler).ToArray();
+	}
+
+	static Vector3 screenPoint(MGUIInteraction ui)
+	{
+		return OTTTDScene.main.menuSystem.uiCam.WorldToScreenPoint(ui.hitBox != null ? ui.hitBox.bounds.center : ui.parentObj.transform.position);
+	}
+
+	// The texts shown under the open screen's object of that name.
+	static string[] texts(string objectName)
+	{
+		Transform t = OTTTDScene.main.menuSystem.getCurrentScreen().transform.GetComponentsInChildren<Transform>(true).First(c => c.name == objectName);
+		return t.GetComponentsInChildren<MGSpriteString>(true).Select(s => s.currentString).ToArray();
+	}
+
+	// The label of the button that calls the handler with that intVal.
+	static string label(string handler, int intVal)
+	{
+		return interactions(handler).First(i => i.intVal == intVal).parentObj.GetComponentsInChildren<MGSpriteString>(true)[0].currentString;
+	}
+
+	// Starts the program again on the same saves.
+	static void restart()
+	{
+		OTTTDScene.Build();
+		OTTTDScene.Boot();
+	}
+
+	static string log(Action inAction)
+	{
+		TextWriter old = Console.Out;
+		StringWriter w = new StringWriter();
+		Console.SetOut(w);
+		try { inAction(); }
+		finally { Console.SetOut(old); }
+		return w.ToString();
+	}
+
+	// A first game on slot A: the intro is skipped and the engineer recruited.
+	static void newGame()
+	{
+		Game.Start();
+		Game.Tap("startGame");
+		tap("proceed", 0);
+		Game.Tap("showSkip");
+		Game.Tap("skipIntro");
+		Game.Tap("proceed");
+	}
+
+	[Fact]
+	public void MainMenuLinksOpenTheirPagesAndTheBackKeyQuitsAfterConfirming()
+	{
+		Game.Start();
+
+		string links = log(() =>
+		{
+			foreach (MGUIInteraction link in interactions("followLink"))
+				Game.Tap("followLink", link.stringVal);
+		});
+		Assert.Contains("OpenURL: http://www.studio.example/forum/", links);
+		Assert.Contains("OpenURL: http://www.facebook.com/ExampleStudio", links);
+		Assert.Contains("OpenURL: http://twitter.com/examplestudio", links);
+
+		Game.Tap("creditsMenu");
+		Assert.Equal("credits", Game.Screen);
+		Game.Tap("goBack");
+		Assert.Equal("mainMenu", Game.Screen);
+
+		OTTTDScene.Run("key Escape");
+		Assert.Contains("QUIT GAME", texts("confirmationBox"));
+		tap("closeConfirmation", 0);
+		Assert.False(HeadlessPlayer.QuitRequested);
+		Assert.Equal("mainMenu", Game.Screen);
+
+		OTTTDScene.Run("key Escape");
+		tap("closeConfirmation", 1);
+		Assert.True(HeadlessPlayer.QuitRequested);
+		Assert.False(OTTTDScene.Run("wait 1"));
+	}
+
+	[Fact]
+	public void OptionsSetSoundMusicAndGibsAndKeepThemAcrossARestart()
+	{
+		Game.Start();
+		Game.Tap("optionsMenu");
+
+		tap("SetSoundEffects", 0);
+		MGUIInteraction slider = interactions("ChangeMusicSlider")[0];
+		Vector3 knob = screenPoint(slider);
+		OTTTDScene.Run("drag " + knob.x + " " + knob.y + " " + (knob.x - 1000f) + " " + knob.y);
+		tap("SetGibs", 0);
+		string playGames = log(() =>
+		{
+			Game.Tap("OpenGameCenter");
+			Game.Tap("OpenLeaderboard");
+		});
+		Assert.Equal(2, playGames.Split("CALVAVEX_ScoresAndAchievements.Login()").Length - 1);
+		Game.Tap("CloseOptions");
+		Assert.Empty(interactions("CloseOptions"));
+
+		restart();
+		Assert.False(MGSoundManager.instance._audioSoundOn);
+		Assert.Equal(0f, MGSoundManager.instance._audioMusicVolume);
+		Assert.Equal(GE_Main.gibsSetting.off, GE_Main.currentGibSetting);
+
+		Game.Tap("optionsMenu");
+		tap("SetSoundEffects", 1);
+		tap("SetGibs", 3);
+		Game.Tap("CloseOptions");
+		restart();
+		Assert.True(MGSoundManager.instance._audioSoundOn);
+		Assert.Equal(GE_Main.gibsSetting.high, GE_Main.currentGibSetting);
+	}
+
+	[Fact]
+	public void ANewSlotPlaysTheIntroThenRecruitsAndSavesTheEngineer()
+	{
+		Game.Start();
+		Game.Tap("startGame");
+		Assert.Equal("EMPTY", label("proceed", 0));
+		tap("proceed", 0);
+		Assert.Equal("storyIntro", Game.Screen);
+		Assert.Empty(interactions("skipIntro").Where(i => i.parentObj.gameObject.activeInHierarchy));
+		Game.Tap("showSkip");
+		Game.Tap("skipIntro");
+
+		Assert.Equal("newTeamMember", Game.Screen);
+		Assert.Contains("ENGINEER", texts("UI SCREEN newTeamMember"));
+		string before = texts("heroName")[0];
+		Game.Tap("randomizeName");
+		OTTTDScene.Run("wait 60");
+		string name = texts("heroName")[0];
+		Assert.NotEqual(before, name);
+		Game.Tap("proceed");
+		Assert.Equal("loading", Game.Screen);
+
+		restart();
+		Game.Tap("startGame");
+		Assert.Equal("GAME A", label("proceed", 0));
+		Assert.Contains("1 / 7", texts("frameA"));
+		tap("proceed", 0);
+		Assert.Equal("levelSelect", Game.Screen);
+		GE_HeroDataFile hero = GE_GameData.getHerobyClass(GE_HeroDataFile.ENUM_HeroClass.engineer);
+		Assert.Equal(name, hero.heroName.ToUpperInvariant());
+	}
+}
