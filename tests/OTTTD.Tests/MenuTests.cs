@@ -162,4 +162,47 @@ public class MenuTests
 		GE_HeroDataFile hero = GE_GameData.getHerobyClass(GE_HeroDataFile.ENUM_HeroClass.engineer);
 		Assert.Equal(name, hero.heroName.ToUpperInvariant());
 	}
+
+	[Fact]
+	public void AContinuedSlotShowsItsSummaryAndIsDeletedOnlyAfterConfirming()
+	{
+		newGame();
+		restart();
+		Game.Tap("startGame");
+
+		string[] summary = texts("frameA");
+		Assert.Contains("10", summary);
+		Assert.Contains("0 / " + GE_GameData.getCampaignLevels().Count * 3, summary);
+		Assert.Contains("1 / 7", summary);
+		Assert.Equal("EMPTY", label("proceed", 1));
+
+		tap("deleteSlotConfirm", 0);
+		Assert.Contains("CONFIRM DELETE", texts("confirmationBox"));
+		tap("closeConfirmation", 0);
+		Assert.Equal("GAME A", label("proceed", 0));
+
+		tap("deleteSlotConfirm", 0);
+		tap("closeConfirmation", 1);
+		Assert.Equal("saveSlot", Game.Screen);
+		Assert.Equal("EMPTY", label("proceed", 0));
+		Assert.Empty(interactions("deleteSlotConfirm"));
+
+		restart();
+		Game.Tap("startGame");
+		Assert.Equal("EMPTY", label("proceed", 0));
+		tap("proceed", 0);
+		Assert.Equal("storyIntro", Game.Screen);
+	}
+
+	[Fact]
+	public void TheCloudButtonIsHiddenAndDeadWhilePlayGamesIsSignedOut()
+	{
+		Game.Start();
+		Game.Tap("startGame");
+		MGUIInteraction cloud = interactions("OnBtnCloudPress")[0];
+		Assert.False(cloud.parentObj.visible);
+
+		Game.Tap("OnBtnCloudPress");
+		Assert.DoesNotContain(OTTTDScene.main.menuSystem.getCurrentScreen().GetComponentsInChildren<Transform>(true), t => t.name == "Cloud Save Popup");
+	}
 }

@@ -250,7 +250,7 @@ public class MGUIScreenBase : MGSubSystem
 
 		Camera cam = _parentSystem != null ? _parentSystem.currentCam : null;
 		BoxCollider box = inUI.hitBox;
-		if (cam == null || inUI.parentObj == null || box == null || !box.enabled || !box.gameObject.activeInHierarchy || !inUI.parentObj.gameObject.activeInHierarchy)
+		if (cam == null || inUI.parentObj == null || box == null || !box.enabled || !box.gameObject.activeInHierarchy || !inUI.parentObj.gameObject.activeInHierarchy || !inUI.parentObj.visible)
 		{
 			return false;
 		}
