@@ -205,4 +205,39 @@ public class MenuTests
 		Game.Tap("OnBtnCloudPress");
 		Assert.DoesNotContain(OTTTDScene.main.menuSystem.getCurrentScreen().GetComponentsInChildren<Transform>(true), t => t.name == "Cloud Save Popup");
 	}
+
+	[Fact]
+	public void LevelSelectLocksLevelsByTheRecordsAndOpensItsDoors()
+	{
+		newGame();
+		restart();
+		Game.Tap("startGame");
+		tap("proceed", 0);
+		Assert.Equal("levelSelect", Game.Screen);
+
+		Assert.Equal(new[] { "tutorial" }, interactions("selectLevel").Select(i => i.stringVal).ToArray());
+		Assert.Contains("2 - LOCKED", texts("listItem_level01"));
+		MGUIInteraction locked = OTTTDScene.main.menuSystem.getCurrentScreen()._interactions.Values.First(i => i.parentObj != null && i.parentObj.name == "listItem_level01");
+		Vector3 p = screenPoint(locked);
+		OTTTDScene.Run("tap " + p.x + " " + p.y);
+		Assert.Equal("levelSelect", Game.Screen);
+
+		Game.Tap("replayIntro");
+		Assert.Equal("storyIntro", Game.Screen);
+		OTTTDScene.Run("key Escape");
+		Assert.Equal("levelSelect", Game.Screen);
+
+		Game.Tap("goTeamManagement");
+		Assert.Equal("manageTeam", Game.Screen);
+		OTTTDScene.Run("key Escape");
+		Assert.Equal("levelSelect", Game.Screen);
+
+		Game.Tap("openEncyclopedia");
+		Assert.Equal("encyclopedia", Game.Screen);
+		OTTTDScene.Run("key Escape");
+		Assert.Equal("levelSelect", Game.Screen);
+
+		Game.Tap("goBack");
+		Assert.Equal("saveSlot", Game.Screen);
+	}
 }
