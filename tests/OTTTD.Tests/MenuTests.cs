@@ -240,4 +240,72 @@ public class MenuTests
 		Game.Tap("goBack");
 		Assert.Equal("saveSlot", Game.Screen);
 	}
+
+	[Fact]
+	public void AnAffordableWeaponIsAnnouncedOnceAndItsPopupLeadsToTheTeam()
+	{
+		newGame();
+		restart();
+		MGLocalStorage.setSaveSlot(0);
+		MGLocalStorage.setInt("heroCoins", 100000);
+		Game.Tap("startGame");
+		tap("proceed", 0);
+		MGUIInteraction weapon = interactions("GoToWeaponUnlock").Single();
+		Game.Tap("GoToWeaponUnlock");
+		Assert.Equal("manageTeam", Game.Screen);
+		Assert.Equal(weapon.stringVal, UI_Screen_ManageTeam._notificationWeapon);
+
+		OTTTDScene.Run("key Escape");
+		Assert.Equal("levelSelect", Game.Screen);
+		Assert.Empty(interactions("GoToWeaponUnlock"));
+	}
+
+	[Fact]
+	public void TheBriefingShowsTheSquadAndBeginsTheMission()
+	{
+		newGame();
+		restart();
+		Game.Tap("startGame");
+		tap("proceed", 0);
+		Game.Tap("selectLevel", "tutorial");
+		Assert.Equal("missionView", Game.Screen);
+		Assert.Contains("TUTORIAL", texts("UI SCREEN missionView"));
+		Assert.Equal(new[] { 1 }, interactions("editHero").Select(i => i.intVal).ToArray());
+		Assert.Empty(interactions("openHeroSelector"));
+
+		tap("editHero", 1);
+		Assert.Equal("manageTeam", Game.Screen);
+		Assert.Equal(1, UI_Screen_MissionView.pendingHeroSwapSlot);
+		OTTTDScene.Run("key Escape");
+		Assert.Equal("missionView", Game.Screen);
+
+		Game.Tap("goBack");
+		Assert.Equal("levelSelect", Game.Screen);
+		Game.Tap("selectLevel", "tutorial");
+		Assert.Equal("BEGIN", label("rollout", -1));
+		Game.Tap("rollout");
+		Assert.Equal("loading", Game.Screen);
+	}
+
+	[Fact]
+	public void CreditsScrollByDragAndReturnToTheMainMenuAtTheEnd()
+	{
+		Game.Start();
+		Game.Tap("creditsMenu");
+		string links = log(() => Game.Tap("ExternalLink", "http://www.studio.example"));
+		Assert.Contains("OpenURL: http://www.studio.example", links);
+
+		int frames = 0;
+		while (Game.Screen == "credits" && frames < 6000) { OTTTDScene.Run("wait 10"); frames += 10; }
+		Assert.Equal("mainMenu", Game.Screen);
+
+		Game.Tap("creditsMenu");
+		MGUIInteraction frame = interactions("SlideCredits")[0];
+		Vector3 p = screenPoint(frame);
+		int dragged = 0;
+		OTTTDScene.Run("drag " + p.x + " " + (p.y - 300f) + " " + p.x + " " + (p.y + 300f));
+		while (Game.Screen == "credits" && dragged < 6000) { OTTTDScene.Run("wait 10"); dragged += 10; }
+		Assert.Equal("mainMenu", Game.Screen);
+		Assert.True(dragged < frames - 60, dragged + " frames after the drag, " + frames + " without");
+	}
 }
