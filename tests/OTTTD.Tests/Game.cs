@@ -37,7 +37,7 @@ public static class Game
 	public static Vector3 Point(string handler, string stringVal = null)
 	{
 		MGUIScreenBase screen = OTTTDScene.main.menuSystem.getCurrentScreen();
-		MGUIInteraction ui = screen._interactions.Values.First(i => i.callback != null && i.callback.Method.Name == handler && (stringVal == null || i.stringVal == stringVal));
+		MGUIInteraction ui = screen._interactions.Values.First(i => i.parentObj != null && i.callback != null && i.callback.Method.Name == handler && (stringVal == null || i.stringVal == stringVal));
 		return OTTTDScene.main.menuSystem.uiCam.WorldToScreenPoint(ui.hitBox != null ? ui.hitBox.bounds.center : ui.parentObj.transform.position);
 	}
 }

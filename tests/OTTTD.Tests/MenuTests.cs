@@ -1,0 +1,311 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The menu screens: main menu, options, save slots, story intro, new team member, level select, mission briefing, credits.
+public class MenuTests
+{
+	// Taps the object whose interaction on the open screen calls the named handler with that intVal.
+	static void tap(string handler, int intVal)
+	{
+		MGUIInteraction ui = interactions(handler).First(i => i.intVal == intVal);
+		Vector3 p = screenPoint(ui);
+		OTTTDScene.Run("tap " + p.x + " " + p.y);
+	}
+
+	static MGUIInteraction[] interactions(string handler)
+	{
+		return OTTTDScene.main.menuSystem.getCurrentScreen()._interactions.Values.Where(i => i.parentObj != null && i.callback != null && i.callback.Method.Name == handler).ToArray();
+	}
+
+	static Vector3 screenPoint(MGUIInteraction ui)
+	{
+		return OTTTDScene.main.menuSystem.uiCam.WorldToScreenPoint(ui.hitBox != null ? ui.hitBox.bounds.center : ui.parentObj.transform.position);
+	}
+
+	// The texts shown under the open screen's object of that name.
+	static string[] texts(string objectName)
+	{
+		Transform t = OTTTDScene.main.menuSystem.getCurrentScreen().transform.GetComponentsInChildren<Transform>(true).First(c => c.name == objectName);
+		return t.GetComponentsInChildren<MGSpriteString>(true).Select(s => s.currentString).ToArray();
+	}
+
+	// The label of the button that calls the handler with that intVal.
+	static string label(string handler, int intVal)
+	{
+		return interactions(handler).First(i => i.intVal == intVal).parentObj.GetComponentsInChildren<MGSpriteString>(true)[0].currentString;
+	}
+
+	// Starts the program again on the same saves.
+	static void restart()
+	{
+		OTTTDScene.Build();
+		OTTTDScene.Boot();
+	}
+
+	static string log(Action inAction)
+	{
+		TextWriter old = Console.Out;
+		StringWriter w = new StringWriter();
+		Console.SetOut(w);
+		try { inAction(); }
+		finally { Console.SetOut(old); }
+		return w.ToString();
+	}
+
+	// A first game on slot A: the intro is skipped and the engineer recruited.
+	static void newGame()
+	{
+		Game.Start();
+		Game.Tap("startGame");
+		tap("proceed", 0);
+		Game.Tap("showSkip");
+		Game.Tap("skipIntro");
+		Game.Tap("proceed");
+	}
+
+	[Fact]
+	public void MainMenuLinksOpenTheirPagesAndTheBackKeyQuitsAfterConfirming()
+	{
+		Game.Start();
+
+		string links = log(() =>
+		{
+			foreach (MGUIInteraction link in interactions("followLink"))
+				Game.Tap("followLink", link.stringVal);
+		});
+		Assert.Contains("OpenURL: http://www.studio.example/forum/", links);
+		Assert.Contains("OpenURL: http://www.facebook.com/ExampleStudio", links);
+		Assert.Contains("OpenURL: http://twitter.com/examplestudio", links);
+
+		Game.Tap("creditsMenu");
+		Assert.Equal("credits", Game.Screen);
+		Game.Tap("goBack");
+		Assert.Equal("mainMenu", Game.Screen);
+
+		OTTTDScene.Run("key Escape");
+		Assert.Contains("QUIT GAME", texts("confirmationBox"));
+		tap("closeConfirmation", 0);
+		Assert.False(HeadlessPlayer.QuitRequested);
+		Assert.Equal("mainMenu", Game.Screen);
+
+		OTTTDScene.Run("key Escape");
+		tap("closeConfirmation", 1);
+		Assert.True(HeadlessPlayer.QuitRequested);
+		Assert.False(OTTTDScene.Run("wait 1"));
+	}
+
+	[Fact]
+	public void OptionsSetSoundMusicAndGibsAndKeepThemAcrossARestart()
+	{
+		Game.Start();
+		Game.Tap("optionsMenu");
+
+		tap("SetSoundEffects", 0);
+		MGUIInteraction slider = interactions("ChangeMusicSlider")[0];
+		Vector3 knob = screenPoint(slider);
+		OTTTDScene.Run("drag " + knob.x + " " + knob.y + " " + (knob.x - 1000f) + " " + knob.y);
+		tap("SetGibs", 0);
+		string playGames = log(() =>
+		{
+			Game.Tap("OpenGameCenter");
+			Game.Tap("OpenLeaderboard");
+		});
+		Assert.Equal(2, playGames.Split("CALVAVEX_ScoresAndAchievements.Login()").Length - 1);
+		Game.Tap("CloseOptions");
+		Assert.Empty(interactions("CloseOptions"));
+
+		restart();
+		Assert.False(MGSoundManager.instance._audioSoundOn);
+		Assert.Equal(0f, MGSoundManager.instance._audioMusicVolume);
+		Assert.Equal(GE_Main.gibsSetting.off, GE_Main.currentGibSetting);
+
+		Game.Tap("optionsMenu");
+		tap("SetSoundEffects", 1);
+		tap("SetGibs", 3);
+		Game.Tap("CloseOptions");
+		restart();
+		Assert.True(MGSoundManager.instance._audioSoundOn);
+		Assert.Equal(GE_Main.gibsSetting.high, GE_Main.currentGibSetting);
+	}
+
+	[Fact]
+	public void ANewSlotPlaysTheIntroThenRecruitsAndSavesTheEngineer()
+	{
+		Game.Start();
+		Game.Tap("startGame");
+		Assert.Equal("EMPTY", label("proceed", 0));
+		tap("proceed", 0);
+		Assert.Equal("storyIntro", Game.Screen);
+		Assert.Empty(interactions("skipIntro").Where(i => i.parentObj.gameObject.activeInHierarchy));
+		Game.Tap("showSkip");
+		Game.Tap("skipIntro");
+
+		Assert.Equal("newTeamMember", Game.Screen);
+		Assert.Contains("ENGINEER", texts("UI SCREEN newTeamMember"));
+		string before = texts("heroName")[0];
+		Game.Tap("randomizeName");
+		OTTTDScene.Run("wait 60");
+		string name = texts("heroName")[0];
+		Assert.NotEqual(before, name);
+		Game.Tap("proceed");
+		Assert.Equal("loading", Game.Screen);
+
+		restart();
+		Game.Tap("startGame");
+		Assert.Equal("GAME A", label("proceed", 0));
+		Assert.Contains("1 / 7", texts("frameA"));
+		tap("proceed", 0);
+		Assert.Equal("levelSelect", Game.Screen);
+		GE_HeroDataFile hero = GE_GameData.getHerobyClass(GE_HeroDataFile.ENUM_HeroClass.engineer);
+		Assert.Equal(name, hero.heroName.ToUpperInvariant());
+	}
+
+	[Fact]
+	public void AContinuedSlotShowsItsSummaryAndIsDeletedOnlyAfterConfirming()
+	{
+		newGame();
+		restart();
+		Game.Tap("startGame");
+
+		string[] summary = texts("frameA");
+		Assert.Contains("10", summary);
+		Assert.Contains("0 / " + GE_GameData.getCampaignLevels().Count * 3, summary);
+		Assert.Contains("1 / 7", summary);
+		Assert.Equal("EMPTY", label("proceed", 1));
+
+		tap("deleteSlotConfirm", 0);
+		Assert.Contains("CONFIRM DELETE", texts("confirmationBox"));
+		tap("closeConfirmation", 0);
+		Assert.Equal("GAME A", label("proceed", 0));
+
+		tap("deleteSlotConfirm", 0);
+		tap("closeConfirmation", 1);
+		Assert.Equal("saveSlot", Game.Screen);
+		Assert.Equal("EMPTY", label("proceed", 0));
+		Assert.Empty(interactions("deleteSlotConfirm"));
+
+		restart();
+		Game.Tap("startGame");
+		Assert.Equal("EMPTY", label("proceed", 0));
+		tap("proceed", 0);
+		Assert.Equal("storyIntro", Game.Screen);
+	}
+
+	[Fact]
+	public void TheCloudButtonIsHiddenAndDeadWhilePlayGamesIsSignedOut()
+	{
+		Game.Start();
+		Game.Tap("startGame");
+		MGUIInteraction cloud = interactions("OnBtnCloudPress")[0];
+		Assert.False(cloud.parentObj.visible);
+
+		Game.Tap("OnBtnCloudPress");
+		Assert.DoesNotContain(OTTTDScene.main.menuSystem.getCurrentScreen().GetComponentsInChildren<Transform>(true), t => t.name == "Cloud Save Popup");
+	}
+
+	[Fact]
+	public void LevelSelectLocksLevelsByTheRecordsAndOpensItsDoors()
+	{
+		newGame();
+		restart();
+		Game.Tap("startGame");
+		tap("proceed", 0);
+		Assert.Equal("levelSelect", Game.Screen);
+
+		Assert.Equal(new[] { "tutorial" }, interactions("selectLevel").Select(i => i.stringVal).ToArray());
+		Assert.Contains("2 - LOCKED", texts("listItem_level01"));
+		MGUIInteraction locked = OTTTDScene.main.menuSystem.getCurrentScreen()._interactions.Values.First(i => i.parentObj != null && i.parentObj.name == "listItem_level01");
+		Vector3 p = screenPoint(locked);
+		OTTTDScene.Run("tap " + p.x + " " + p.y);
+		Assert.Equal("levelSelect", Game.Screen);
+
+		Game.Tap("replayIntro");
+		Assert.Equal("storyIntro", Game.Screen);
+		OTTTDScene.Run("key Escape");
+		Assert.Equal("levelSelect", Game.Screen);
+
+		Game.Tap("goTeamManagement");
+		Assert.Equal("manageTeam", Game.Screen);
+		OTTTDScene.Run("key Escape");
+		Assert.Equal("levelSelect", Game.Screen);
+
+		Game.Tap("openEncyclopedia");
+		Assert.Equal("encyclopedia", Game.Screen);
+		OTTTDScene.Run("key Escape");
+		Assert.Equal("levelSelect", Game.Screen);
+
+		Game.Tap("goBack");
+		Assert.Equal("saveSlot", Game.Screen);
+	}
+
+	[Fact]
+	public void AnAffordableWeaponIsAnnouncedOnceAndItsPopupLeadsToTheTeam()
+	{
+		newGame();
+		restart();
+		MGLocalStorage.setSaveSlot(0);
+		MGLocalStorage.setInt("heroCoins", 100000);
+		Game.Tap("startGame");
+		tap("proceed", 0);
+		MGUIInteraction weapon = interactions("GoToWeaponUnlock").Single();
+		Game.Tap("GoToWeaponUnlock");
+		Assert.Equal("manageTeam", Game.Screen);
+		Assert.Equal(weapon.stringVal, UI_Screen_ManageTeam._notificationWeapon);
+
+		OTTTDScene.Run("key Escape");
+		Assert.Equal("levelSelect", Game.Screen);
+		Assert.Empty(interactions("GoToWeaponUnlock"));
+	}
+
+	[Fact]
+	public void TheBriefingShowsTheSquadAndBeginsTheMission()
+	{
+		newGame();
+		restart();
+		Game.Tap("startGame");
+		tap("proceed", 0);
+		Game.Tap("selectLevel", "tutorial");
+		Assert.Equal("missionView", Game.Screen);
+		Assert.Contains("TUTORIAL", texts("UI SCREEN missionView"));
+		Assert.Equal(new[] { 1 }, interactions("editHero").Select(i => i.intVal).ToArray());
+		Assert.Empty(interactions("openHeroSelector"));
+
+		tap("editHero", 1);
+		Assert.Equal("manageTeam", Game.Screen);
+		Assert.Equal(1, UI_Screen_MissionView.pendingHeroSwapSlot);
+		OTTTDScene.Run("key Escape");
+		Assert.Equal("missionView", Game.Screen);
+
+		Game.Tap("goBack");
+		Assert.Equal("levelSelect", Game.Screen);
+		Game.Tap("selectLevel", "tutorial");
+		Assert.Equal("BEGIN", label("rollout", -1));
+		Game.Tap("rollout");
+		Assert.Equal("loading", Game.Screen);
+	}
+
+	[Fact]
+	public void CreditsScrollByDragAndReturnToTheMainMenuAtTheEnd()
+	{
+		Game.Start();
+		Game.Tap("creditsMenu");
+		string links = log(() => Game.Tap("ExternalLink", "http://www.studio.example"));
+		Assert.Contains("OpenURL: http://www.studio.example", links);
+
+		int frames = 0;
+		while (Game.Screen == "credits" && frames < 6000) { OTTTDScene.Run("wait 10"); frames += 10; }
+		Assert.Equal("mainMenu", Game.Screen);
+
+		Game.Tap("creditsMenu");
+		MGUIInteraction frame = interactions("SlideCredits")[0];
+		Vector3 p = screenPoint(frame);
+		int dragged = 0;
+		OTTTDScene.Run("drag " + p.x + " " + (p.y - 300f) + " " + p.x + " " + (p.y + 300f));
+		while (Game.Screen == "credits" && dragged < 6000) { OTTTDScene.Run("wait 10"); dragged += 10; }
+		Assert.Equal("mainMenu", Game.Screen);
+		Assert.True(dragged < frames - 60, dragged + " frames after the drag, " + frames + " without");
+	}
+}
