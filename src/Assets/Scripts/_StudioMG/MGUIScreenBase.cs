@@ -392,6 +392,7 @@ public class MGUIScreenBase : MGSubSystem
 	{
 		MGSpriteString label;
 		MGBaseObject btn = createRectangularBtn(inLabel, inBaseColor, inLabelColor, inFont, inSprite, out label);
+		if (inFitTo != null) btn.transform.parent = inFitTo.transform;
 
 		float btnScaleX = 1f;
 		float targetW = (inFitTo != null ? inFitTo.w : width) - inPadding;
