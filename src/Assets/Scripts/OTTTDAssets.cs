@@ -684,6 +684,7 @@ public class OTTTDAssets : MonoBehaviour
 		// towers and hq
 		tower_installPoint = makeUnit("tower_installPoint", "GE_BaseTower", "unitSelection", null);
 		GE_BaseTower tower = tower_installPoint.GetComponent<GE_BaseTower>();
+		tower.canMove = false;
 		tower.markerObj = makeChild(tower_installPoint, "uiTowerPlacementMarker", true).gameObject;
 		tower.baseObj = makeChild(tower_installPoint, "base", true).gameObject;
 		tower.turretloc = makeChild(tower_installPoint, "turretLoc", false).gameObject;
@@ -824,6 +825,10 @@ public class OTTTDAssets : MonoBehaviour
 				else if (ft.IsArray)
 				{
 					f.SetValue(inComp, Array.CreateInstance(ft.GetElementType(), 0));
+				}
+				else if (ft.IsClass && ft.IsSerializable && ft.GetConstructor(Type.EmptyTypes) != null)
+				{
+					f.SetValue(inComp, Activator.CreateInstance(ft));
 				}
 				else if (typeof(Component).IsAssignableFrom(ft) && ft.Namespace == "UnityEngine")
 				{
