@@ -827,6 +827,10 @@ public class OTTTDAssets : MonoBehaviour
 				{
 					f.SetValue(inComp, Array.CreateInstance(ft.GetElementType(), 0));
 				}
+				else if (ft.IsClass && ft.IsSerializable && ft.GetConstructor(Type.EmptyTypes) != null)
+				{
+					f.SetValue(inComp, Activator.CreateInstance(ft));
+				}
 				else if (typeof(Component).IsAssignableFrom(ft) && ft.Namespace == "UnityEngine")
 				{
 					Type ct = (ft == typeof(Renderer)) ? typeof(MeshRenderer) : ft;
