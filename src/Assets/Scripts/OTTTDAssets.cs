@@ -684,7 +684,6 @@ public class OTTTDAssets : MonoBehaviour
 		// towers and hq
 		tower_installPoint = makeUnit("tower_installPoint", "GE_BaseTower", "unitSelection", null);
 		GE_BaseTower tower = tower_installPoint.GetComponent<GE_BaseTower>();
-		tower.canMove = false;
 		tower.markerObj = makeChild(tower_installPoint, "uiTowerPlacementMarker", true).gameObject;
 		tower.baseObj = makeChild(tower_installPoint, "base", true).gameObject;
 		tower.turretloc = makeChild(tower_installPoint, "turretLoc", false).gameObject;
