@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -16,9 +19,41 @@ public static class Game
 		return Restart();
 	}
 
+	// A new program starts with the game's static fields as their initialisers set them: the first start
+	// keeps a copy of them, and every start puts that copy back.
+	static List<KeyValuePair<FieldInfo, object>> _initialStatics;
+
+	static void resetStatics()
+	{
+		if (_initialStatics == null)
+		{
+			_initialStatics = new List<KeyValuePair<FieldInfo, object>>();
+			foreach (Type t in typeof(GE_Main).Assembly.GetTypes())
+			{
+				if (t.ContainsGenericParameters) continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral) _initialStatics.Add(new KeyValuePair<FieldInfo, object>(f, copy(f.GetValue(null))));
+			}
+		}
+		foreach (KeyValuePair<FieldInfo, object> s in _initialStatics)
+		{
+			if (!s.Key.IsInitOnly) s.Key.SetValue(null, copy(s.Value));
+			else if (s.Value is IList && !(s.Value is Array)) { IList l = (IList)s.Key.GetValue(null); l.Clear(); foreach (object o in (IList)s.Value) l.Add(o); }
+			else if (s.Value is IDictionary) { IDictionary d = (IDictionary)s.Key.GetValue(null); d.Clear(); foreach (DictionaryEntry e in (IDictionary)s.Value) d.Add(e.Key, e.Value); }
+		}
+	}
+
+	static object copy(object value)
+	{
+		if (value is Array) return ((Array)value).Clone();
+		if (value is IList || value is IDictionary) return Activator.CreateInstance(value.GetType(), value);
+		return value;
+	}
+
 	// Starts the game again on the saves the last run left.
 	public static GE_Main Restart()
 	{
+		resetStatics();
 		GE_Main main = OTTTDScene.Build();
 		OTTTDScene.Boot();
 		return main;
