@@ -182,14 +182,14 @@ public class OTTTDAssets : MonoBehaviour
 	static readonly string[] _heroClasses = { "engineer", "assault", "recon", "rocketeer", "saboteur", "bombardier", "scientist" };
 	static readonly string[] _chatterEvents = { "greeting", "awaitingOrder", "affirmative", "taunt", "victory", "defeat", "afterKilling", "attackBoosted" };
 
-	// weapon name prefix, class, physical damage, range
+	// weapon name prefix, class, physical damage, range, rounds per second, magazine, reload time
 	static readonly string[,] _heroWeaponTable = {
-		{ "wpn_mgun_",   "machineGun",     "6",  "350" },
-		{ "wpn_heavy_",  "heavy",          "10", "300" },
-		{ "wpn_sniper_", "sniper",         "40", "700" },
-		{ "wpn_tube_",   "rocketLauncher", "35", "550" },
-		{ "wpn_pistol_", "pistol",         "8",  "300" },
-		{ "wpn_mortar_", "mortar",         "30", "600" },
+		{ "wpn_mgun_",   "machineGun",     "6",  "350", "8", "30", "2" },
+		{ "wpn_heavy_",  "heavy",          "10", "300", "5", "20", "2" },
+		{ "wpn_sniper_", "sniper",         "40", "700", "1", "5",  "2" },
+		{ "wpn_tube_",   "rocketLauncher", "35", "550", "1", "3",  "2" },
+		{ "wpn_pistol_", "pistol",         "8",  "300", "3", "12", "1" },
+		{ "wpn_mortar_", "mortar",         "30", "600", "1", "4",  "2" },
 	};
 	const float ENEMY_WPN_DAMAGE = 5f;
 	const float ENEMY_WPN_RANGE = 200f;
@@ -422,6 +422,9 @@ public class OTTTDAssets : MonoBehaviour
 					wpn.weaponClass = (ENUM_weaponClass)Enum.Parse(typeof(ENUM_weaponClass), _heroWeaponTable[i, 1]);
 					wpn.physicalDamage = float.Parse(_heroWeaponTable[i, 2]);
 					wpn.range = float.Parse(_heroWeaponTable[i, 3]);
+					wpn.roundsPerSec = float.Parse(_heroWeaponTable[i, 4]);
+					wpn.magSize = float.Parse(_heroWeaponTable[i, 5]);
+					wpn.reloadTime = float.Parse(_heroWeaponTable[i, 6]);
 				}
 			}
 			_heroWeapons[inName] = t;
