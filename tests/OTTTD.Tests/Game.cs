@@ -19,6 +19,7 @@ public static class Game
 	// Starts the game again on the saves the last run left.
 	public static GE_Main Restart()
 	{
+		MGLocalStorage.setSaveSlot(-1); // a program starts with no slot chosen; the game's statics outlive the last run here
 		GE_Main main = OTTTDScene.Build();
 		OTTTDScene.Boot();
 		return main;
