@@ -66,7 +66,10 @@ public class MGCoreSystem : MonoBehaviour
 		}
 
 		_currentScreen = screen;
-		screen.setCustomInputVal(customInputVal);
+		if (customInputVal != string.Empty)
+		{
+			screen.setCustomInputVal(customInputVal); // an empty value keeps what the screen was left with (UI_Screen_ManageTeam.addMoney)
+		}
 		screen.openScreen();
 		trackUIScreen(dKey);
 	}

@@ -273,6 +273,14 @@ public class MGUIScreenBase : MGSubSystem
 		Vector3 o = t.InverseTransformPoint(origin) - box.center;
 		Vector3 d = t.InverseTransformPoint(origin + dir) - box.center - o;
 		Vector3 half = new Vector3(Mathf.Abs(box.size.x), Mathf.Abs(box.size.y), Mathf.Abs(box.size.z)) * 0.5f;
+		Vector3 scale = t.lossyScale;
+		if (scale.x == 0f || scale.y == 0f || scale.z == 0f)
+		{
+			// a box flattened by a zero scale has no inverse: test its world bounds
+			o = origin - box.bounds.center;
+			d = dir;
+			half = box.bounds.extents;
+		}
 
 		float tMin = float.MinValue;
 		float tMax = float.MaxValue;
@@ -410,6 +418,7 @@ public class MGUIScreenBase : MGSubSystem
 	private MGBaseObject createRectangularBtn(string inLabel, Color inBaseColor, Color inLabelColor, string inFont, string inSprite, out MGSpriteString outLabel)
 	{
 		MGBaseObject btn = createSpriteNamed(inSprite != string.Empty ? inSprite : "gRectangularBtnA");
+		btn.gameObject.name = "customObj_btnContainer"; // the name the game finds a button by (UI_Screen_IAP)
 		MGMeshUtil.setMeshColorOnGameObject(btn.gameObject, inBaseColor);
 
 		outLabel = createCustomObject<MGSpriteString>("label");
