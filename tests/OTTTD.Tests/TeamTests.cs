@@ -144,4 +144,127 @@ public class TeamTests
 		Assert.Equal("manageTeam", Game.Screen);
 		Assert.NotNull(find("listItemInteraction", i => isWeapon(i, "wpn_heavy_tachyonHyperblaster")));
 	}
+
+	[Fact]
+	public void ArmourShopBuysWithCoinsAndGemsEquipsOwnedArmourAndSendsTheShortToTheShop()
+	{
+		startInTeam(slot => {
+			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
+			hire(GE_HeroDataFile.ENUM_HeroClass.recon, "Rex Scope");
+			GE_GameData.setHeroCoins(5000);
+			GE_GameData.setGems(4);
+		});
+
+		tap("openHeroView", i => i.intVal == 0);
+		tap("openArmourShop");
+		tap("listItemInteraction", i => isArmour(i, "engineerArmour_impact"));
+		GE_BaseArmour armour = listItem(find("purchaseArmour", i => isArmour(i, "engineerArmour_impact"))).armour;
+		Assert.True(armour.calculateCoinCost() > 0 && armour.calculateGemCost() > 0);
+		tap("purchaseArmour", i => isArmour(i, "engineerArmour_impact"));
+
+		Assert.Equal(5000 - armour.calculateCoinCost(), MGLocalStorage.getInt("heroCoins"));
+		Assert.Equal(4 - armour.calculateGemCost(), MGLocalStorage.getInt("gems"));
+		Assert.Contains("engineerArmour_impact", MGLocalStorage.getString("armourInventory"));
+		Assert.Equal("engineerArmour_impact", GE_GameData.getHeroTeam()[0].getArmourPrefabName());
+		Assert.Equal(GE_GameData.getHeroTeam()[0].equippedArmourID, savedHero(0).equippedArmourID);
+
+		tap("openArmourShop");
+		tap("listItemInteraction", i => isArmour(i, "engineerArmour_default"));
+		tap("selectArmour", i => isArmour(i, "engineerArmour_default"));
+		Assert.Equal("engineerArmour_default", GE_GameData.getHeroTeam()[0].getArmourPrefabName());
+		Assert.Equal(GE_GameData.getHeroTeam()[0].equippedArmourID, savedHero(0).equippedArmourID);
+		Assert.Equal(4 - armour.calculateGemCost(), GE_GameData.getNumGems());
+
+		tap("nextHero");
+		tap("openArmourShop");
+		tap("listItemInteraction", i => isArmour(i, "reconArmour_specOps"));
+		Assert.Null(find("purchaseArmour", i => isArmour(i, "reconArmour_specOps")));
+		tap("OpenIapMenuFromArmour", i => isArmour(i, "reconArmour_specOps"));
+		Assert.Equal("iAP", Game.Screen);
+		Assert.DoesNotContain("reconArmour_specOps", MGLocalStorage.getString("armourInventory"));
+		Assert.Equal(5000 - armour.calculateCoinCost(), MGLocalStorage.getInt("heroCoins"));
+
+		tap("goBack");
+		Assert.Equal("manageTeam", Game.Screen);
+		Assert.NotNull(find("listItemInteraction", i => isArmour(i, "reconArmour_specOps")));
+	}
+
+	static UIO_SkillTreeNode node(MGUIInteraction i)
+	{
+		return i.parentObj as UIO_SkillTreeNode;
+	}
+
+	[Fact]
+	public void SkillTreeTrainsWithSkillPointsAndResetsForAGemOnlyWhileOneIsLeft()
+	{
+		startInTeam(slot => {
+			GE_HeroDataFile hero = hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
+			hero.giveXP(GE_GameData.xpLookupTable[2]);
+			GE_GameData.setGems(1);
+		});
+		GE_HeroDataFile bob = GE_GameData.getHeroTeam()[0];
+		int points = bob.getNumUnspentSkillPoints();
+		Assert.True(points > 0);
+
+		tap("openHeroView");
+		tap("openHeroSkillTree");
+		tap("selectSkillHandler", i => node(i) != null && node(i).skill.skillName == "endurance");
+		tap("trainSkill", i => i.stringVal == "endurance");
+
+		Assert.Equal(1, bob.skillRanks["endurance"].skillRank);
+		Assert.True(bob.getNumUnspentSkillPoints() < points);
+		Assert.Equal(1, savedHero(0).skillRanks["endurance"].skillRank);
+
+		// the reset button shows while no skill is selected
+		tap("goBack");
+		tap("openHeroSkillTree");
+		tap("RespecSkills");
+		tap("closeConfirmation", i => i.intVal == 1);
+		Assert.Equal(0, MGLocalStorage.getInt("gems"));
+		Assert.Equal(new[] { "ultratower" }, savedHero(0).skillRanks.Keys.ToArray());
+		Assert.Equal(points, bob.getNumUnspentSkillPoints());
+
+		// no gem left: the reset button asks nothing
+		tap("RespecSkills");
+		Assert.Null(find("closeConfirmation"));
+	}
+
+	[Fact]
+	public void ADeadHeroIsRevivedForAGemAndNotWithoutOne()
+	{
+		startInTeam(slot => {
+			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket").KillHero(true);
+			hire(GE_HeroDataFile.ENUM_HeroClass.assault, "Ann Anvil").KillHero(true);
+			GE_GameData.setGems(1);
+		});
+		Assert.True(savedHero(0).IsDead);
+		Assert.Null(find("openHeroView", i => i.intVal == 0));
+
+		tap("reviveHero", i => i.stringVal == "Bob Sprocket");
+		Assert.False(savedHero(0).IsDead);
+		Assert.Equal(0, MGLocalStorage.getInt("gems"));
+		Assert.NotNull(find("openHeroView", i => i.intVal == 0));
+
+		tap("reviveHero", i => i.stringVal == "Ann Anvil");
+		Assert.True(savedHero(1).IsDead);
+		Assert.Equal(0, MGLocalStorage.getInt("gems"));
+	}
+
+	[Fact]
+	public void AnEarlyPlayerWithoutGemsGetsADeadHeroRevivedFree()
+	{
+		startInLevelSelect(slot => {
+			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket").KillHero(true);
+		});
+		Assert.True(savedHero(0).IsDead);
+
+		tap("goTeamManagement");
+		Assert.False(savedHero(0).IsDead);
+		Assert.Equal(1, MGLocalStorage.getInt("free_revives"));
+		Assert.Equal(0, MGLocalStorage.getInt("gems"));
+
+		tap("closeFreeRevivePopup");
+		Assert.Null(find("closeFreeRevivePopup"));
+		Assert.NotNull(find("openHeroView"));
+	}
 }

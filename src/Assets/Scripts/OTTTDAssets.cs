@@ -191,6 +191,8 @@ public class OTTTDAssets : MonoBehaviour
 		{ "wpn_pistol_", "pistol",         "8",  "300" },
 		{ "wpn_mortar_", "mortar",         "30", "600" },
 	};
+	const int ARMOUR_COIN_COST = 4000;
+	const int ARMOUR_GEM_COST = 3;
 	const float ENEMY_WPN_DAMAGE = 5f;
 	const float ENEMY_WPN_RANGE = 200f;
 
@@ -441,6 +443,9 @@ public class OTTTDAssets : MonoBehaviour
 			{
 				armour.armourClass = (ENUM_armourClass)Enum.Parse(typeof(ENUM_armourClass), inName.Substring(0, split));
 			}
+			// shop prices an inspector would hold: the default suit is free, the better one costs coins and gems
+			armour.coinCostOverride = inName.EndsWith("_default") ? 0 : ARMOUR_COIN_COST;
+			armour.gemCostOverride = inName.EndsWith("_default") ? 0 : ARMOUR_GEM_COST;
 			wireInspectorFields(armour);
 			_heroArmour[inName] = t;
 		}
