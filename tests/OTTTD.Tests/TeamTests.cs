@@ -8,9 +8,19 @@ public class TeamTests
 {
 	// Boots, writes slot A as a continued game would have it (through the game's own save code), then
 	// goes main menu -> START GAME -> slot A -> level select.
-	static void startInLevelSelect(Action<int> prepareSlot)
+	static void startInLevelSelect(Action<int> prepareSlot, bool offline = false)
 	{
-		Game.Start();
+		if (offline)
+		{
+			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "otttd-tests-" + Guid.NewGuid().ToString("N")));
+			OTTTDScene.Build();
+			HeadlessPlayer.Reachability = NetworkReachability.NotReachable;
+			OTTTDScene.Boot();
+		}
+		else
+		{
+			Game.Start();
+		}
 		MGLocalStorage.setGlobalFloat("gameVersion", GE_GameData.game_version);
 		GE_GameData.clearListsAndDictionaries();
 		MGLocalStorage.setSaveSlot(0);
@@ -266,5 +276,69 @@ public class TeamTests
 		tap("closeFreeRevivePopup");
 		Assert.Null(find("closeFreeRevivePopup"));
 		Assert.NotNull(find("openHeroView"));
+	}
+
+	// texts shown on the open screen
+	static string[] shown()
+	{
+		MGUIScreenBase screen = OTTTDScene.main.menuSystem.getCurrentScreen();
+		return screen.GetComponentsInChildren<MGSpriteString>().Where(t => t.gameObject.activeInHierarchy).Select(t => t.currentString).ToArray();
+	}
+
+	static string[] cellSkus()
+	{
+		MGUIScreenBase screen = OTTTDScene.main.menuSystem.getCurrentScreen();
+		return screen._interactions.Values.Where(i => i.callback != null && i.callback.Method.Name == "buyIAP" && i.parentObj != null && i.parentObj.gameObject.activeInHierarchy).Select(i => i.stringVal).ToArray();
+	}
+
+	[Fact]
+	public void ShopListsPricedPacksAndAnUnpaidPurchaseGivesNothing()
+	{
+		startInTeam(slot => {
+			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
+			GE_GameData.setHeroCoins(100);
+			GE_GameData.setGems(2);
+		});
+
+		tap("addMoney");
+		Assert.Equal("iAP", Game.Screen);
+		Assert.Equal(new[] { "iap_id_coins_0", "iap_id_coins_1", "iap_id_coins_2", "iap_id_coins_3", "iap_id_coins_4" }, cellSkus());
+		Assert.Contains(CALVAVEX_Iap.GetPriceString("iap_id_coins_0"), shown());
+		Assert.Equal("0.99", CALVAVEX_Iap.GetPriceString("iap_id_coins_0"));
+
+		tap("SetIapType", i => i.intVal == 1);
+		Assert.Equal(new[] { "iap_id_gems_0", "iap_id_gems_1", "iap_id_gems_2" }, cellSkus());
+		tap("SetIapType", i => i.intVal == 2);
+		Assert.Equal(5, cellSkus().Length);
+
+		tap("buyIAP", i => i.stringVal == "iap_id_coins_and_gems_0");
+		OTTTDScene.Run("wait 60");
+		Assert.False(CALVAVEX_Iap.isPending());
+		Assert.Equal(100, GE_GameData.getNumHeroCoins());
+		Assert.Equal(2, GE_GameData.getNumGems());
+		Assert.Equal(100, MGLocalStorage.getInt("heroCoins"));
+		Assert.Equal(2, MGLocalStorage.getInt("gems"));
+		Assert.Equal(0f, MGLocalStorage.getGlobalFloat("premiumUnlock", 0f));
+
+		tap("goBack");
+		Assert.Equal("manageTeam", Game.Screen);
+	}
+
+	[Fact]
+	public void ShopSaysStoreNotAvailableWhenTheNetworkIsUnreachableAndCancelGoesBack()
+	{
+		// the billing plugin's support flag as a fresh start of the program has it
+		typeof(CALVAVEX_Iap).GetField("pluginSupportGoogle", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+		startInLevelSelect(slot => hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket"), true);
+		tap("goTeamManagement");
+
+		tap("addMoney");
+		Assert.Equal("iAP", Game.Screen);
+		Assert.Contains("CONNECTING", shown());
+		OTTTDScene.Run("wait 400");
+		Assert.Contains("STORE NOT AVAILABLE", shown());
+
+		tap("closeConfirmation", i => i.intVal == 0);
+		Assert.Equal("manageTeam", Game.Screen);
 	}
 }
