@@ -341,4 +341,73 @@ public class TeamTests
 		tap("closeConfirmation", i => i.intVal == 0);
 		Assert.Equal("manageTeam", Game.Screen);
 	}
+
+	static string[] encyclopediaList()
+	{
+		MGUIScreenBase screen = OTTTDScene.main.menuSystem.getCurrentScreen();
+		return screen._interactions.Values.Where(i => i.callback != null && i.callback.Method.Name == "ListItemInteraction" && i.parentObj != null && i.parentObj.gameObject.activeInHierarchy).OrderBy(i => i.intVal).Select(i => ((UIO_EncyclopediaListItem)i.parentObj).itemDisplayName).ToArray();
+	}
+
+	static void openEntry(string inID)
+	{
+		tap("ListItemInteraction", i => i.stringVal == inID);
+	}
+
+	[Fact]
+	public void EncyclopediaListsTopicsShowsDiscoveredPagesKeepsTheRestLockedAndGoesBack()
+	{
+		startInLevelSelect(slot => {
+			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
+			GE_GameData.setEnemyDiscovered(OTTTDAssets.instance.enemyPrefabs["crab"].GetComponent<GE_BaseEnemy>());
+			GE_GameData.setTechLevel(1);
+		});
+
+		tap("openEncyclopedia");
+		Assert.Equal("encyclopedia", Game.Screen);
+		Assert.Equal(new[] { "Heroes", "Towers", "Steamcrust", "Horror" }, encyclopediaList());
+
+		openEntry("Heroes");
+		string[] heroes = encyclopediaList();
+		Assert.Equal(7, heroes.Length);
+		Assert.Equal("engineer", heroes[0]);
+		Assert.All(heroes.Skip(1), h => Assert.Equal("Unknown Hero", h));
+		openEntry("engineer");
+		Assert.Contains("ENGINEER", shown());
+		Assert.Contains(shown(), t => t.StartsWith(GE_GameData.getClassDescription(GE_HeroDataFile.ENUM_HeroClass.engineer)));
+		Assert.NotNull(find("UnitRotate"));
+		openEntry("assault");
+		Assert.Contains(shown(), t => t.Contains("is yet to recruit this hero"));
+
+		tap("ListGoBack");
+		Assert.Equal(new[] { "Heroes", "Towers", "Steamcrust", "Horror" }, encyclopediaList());
+		openEntry("Steamcrust");
+		string[] steamcrust = encyclopediaList();
+		Assert.Contains("Crabtaur", steamcrust);
+		Assert.Contains("Undiscovered", steamcrust);
+		Assert.DoesNotContain("Kraken Tentacle", steamcrust);
+		openEntry("crab");
+		Assert.Contains("CRABTAUR", shown());
+		Assert.Contains(OTTTDAssets.instance.enemyPrefabs["crab"].GetComponent<GE_BaseEnemy>().healthBase.ToString(), shown());
+		openEntry("helicrab");
+		Assert.Contains(shown(), t => t.StartsWith("This enemy has not yet been discovered"));
+		Assert.Contains("???", shown());
+
+		tap("ListGoBack");
+		openEntry("Towers");
+		Assert.Equal(12, encyclopediaList().Length);
+		Assert.Contains("Undiscovered Tower", encyclopediaList());
+		Assert.Contains("Gatling Tower", encyclopediaList());
+		openEntry("gatling");
+		Assert.NotNull(find("UnitRotate"));
+		tap("NextTowerLevel", i => i.intVal == 2);
+		Assert.NotNull(find("NextTowerLevel", i => i.intVal == 1));
+		Assert.NotNull(find("NextTowerLevel", i => i.intVal == 3));
+		tap("ListGoBack");
+		openEntry("Horror");
+		Assert.Contains("Undiscovered", encyclopediaList());
+
+		tap("ListGoBack");
+		tap("goBack");
+		Assert.Equal("levelSelect", Game.Screen);
+	}
 }

@@ -741,7 +741,7 @@ public class Encyclopedia : MGBaseObject
             heroObj.initEquipment();
 			heroObj.transform.localScale = Vector3.one * 4.25f;
 			
-			if(!unlockEverything && GE_GameData.getHeroSlotsUnlocked() < (int)inClass)
+			if(!unlockEverything && GE_GameData.getHeroSlotsUnlocked() <= (int)inClass)
 			{
 				Create3DView(heroObj,"Herocorp"+GE_GameData.TM+" is yet to recruit this hero. Come back after you have wasted some more enemies.",false,false,false);
 			}
