@@ -8,7 +8,7 @@ public class TeamTests
 {
 	// Boots, writes slot A as a continued game would have it (through the game's own save code), then
 	// goes main menu -> START GAME -> slot A -> level select.
-	static void startInLevelSelect(Action<int> prepareSlot, bool offline = false)
+	static void startInLevelSelect(Action prepareSlot, bool offline = false)
 	{
 		if (offline)
 		{
@@ -26,7 +26,7 @@ public class TeamTests
 		MGLocalStorage.setSaveSlot(0);
 		MGLocalStorage.setInt("hasData", 1);
 		MGLocalStorage.setInt("hasplayedIntro", 1);
-		prepareSlot(0);
+		prepareSlot();
 		GE_GameData.dataSave_heroTeam();
 		MGLocalStorage.saveAll();
 
@@ -45,7 +45,7 @@ public class TeamTests
 		return hero;
 	}
 
-	static void startInTeam(Action<int> prepareSlot)
+	static void startInTeam(Action prepareSlot)
 	{
 		startInLevelSelect(prepareSlot);
 		tap("goTeamManagement");
@@ -94,7 +94,7 @@ public class TeamTests
 	[Fact]
 	public void RosterOpensTheHeroViewWhereAnAbilityIsSwapped()
 	{
-		startInTeam(slot => {
+		startInTeam(() => {
 			GE_HeroDataFile hero = hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
 			hero.addSkillBySkillName("shieldDeploy");
 			hero.addSkillBySkillName("remoteRepair");
@@ -114,7 +114,7 @@ public class TeamTests
 	[Fact]
 	public void WeaponShopBuysWithCoinsEquipsOwnedWeaponsAndSendsTheShortToTheShop()
 	{
-		startInTeam(slot => {
+		startInTeam(() => {
 			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
 			hire(GE_HeroDataFile.ENUM_HeroClass.assault, "Ann Anvil");
 			GE_GameData.setHeroCoins(10000);
@@ -158,7 +158,7 @@ public class TeamTests
 	[Fact]
 	public void ArmourShopBuysWithCoinsAndGemsEquipsOwnedArmourAndSendsTheShortToTheShop()
 	{
-		startInTeam(slot => {
+		startInTeam(() => {
 			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
 			hire(GE_HeroDataFile.ENUM_HeroClass.recon, "Rex Scope");
 			GE_GameData.setHeroCoins(5000);
@@ -207,7 +207,7 @@ public class TeamTests
 	[Fact]
 	public void SkillTreeTrainsWithSkillPointsAndResetsForAGemOnlyWhileOneIsLeft()
 	{
-		startInTeam(slot => {
+		startInTeam(() => {
 			GE_HeroDataFile hero = hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
 			hero.giveXP(GE_GameData.xpLookupTable[2]);
 			GE_GameData.setGems(1);
@@ -242,7 +242,7 @@ public class TeamTests
 	[Fact]
 	public void ADeadHeroIsRevivedForAGemAndNotWithoutOne()
 	{
-		startInTeam(slot => {
+		startInTeam(() => {
 			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket").KillHero(true);
 			hire(GE_HeroDataFile.ENUM_HeroClass.assault, "Ann Anvil").KillHero(true);
 			GE_GameData.setGems(1);
@@ -263,7 +263,7 @@ public class TeamTests
 	[Fact]
 	public void AnEarlyPlayerWithoutGemsGetsADeadHeroRevivedFree()
 	{
-		startInLevelSelect(slot => {
+		startInLevelSelect(() => {
 			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket").KillHero(true);
 		});
 		Assert.True(savedHero(0).IsDead);
@@ -294,7 +294,7 @@ public class TeamTests
 	[Fact]
 	public void ShopListsPricedPacksAndAnUnpaidPurchaseGivesNothing()
 	{
-		startInTeam(slot => {
+		startInTeam(() => {
 			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
 			GE_GameData.setHeroCoins(100);
 			GE_GameData.setGems(2);
@@ -329,7 +329,7 @@ public class TeamTests
 	{
 		// the billing plugin's support flag as a fresh start of the program has it
 		typeof(CALVAVEX_Iap).GetField("pluginSupportGoogle", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
-		startInLevelSelect(slot => hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket"), true);
+		startInLevelSelect(() => hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket"), true);
 		tap("goTeamManagement");
 
 		tap("addMoney");
@@ -356,7 +356,7 @@ public class TeamTests
 	[Fact]
 	public void EncyclopediaListsTopicsShowsDiscoveredPagesKeepsTheRestLockedAndGoesBack()
 	{
-		startInLevelSelect(slot => {
+		startInLevelSelect(() => {
 			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
 			GE_GameData.setEnemyDiscovered(OTTTDAssets.instance.enemyPrefabs["crab"].GetComponent<GE_BaseEnemy>());
 			GE_GameData.setTechLevel(1);
