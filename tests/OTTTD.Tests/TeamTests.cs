@@ -4,8 +4,14 @@ using UnityEngine;
 using Xunit;
 
 // Manage team, shop (iAP) and encyclopedia, reached from the main menu through a continued save slot.
-public class TeamTests
+public class TeamTests : IDisposable
 {
+	// the chosen save slot is static in the game: leave it unchosen, as a fresh start of the program has it
+	public void Dispose()
+	{
+		MGLocalStorage.setSaveSlot(-1);
+	}
+
 	// Boots, writes slot A as a continued game would have it (through the game's own save code), then
 	// goes main menu -> START GAME -> slot A -> level select.
 	static void startInLevelSelect(Action prepareSlot, bool offline = false)
