@@ -1,0 +1,419 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Manage team, shop (iAP) and encyclopedia, reached from the main menu through a continued save slot.
+public class TeamTests : IDisposable
+{
+	// the chosen save slot is static in the game: leave it unchosen, as a fresh start of the program has it
+	public void Dispose()
+	{
+		MGLocalStorage.setSaveSlot(-1);
+	}
+
+	// Boots, writes slot A as a continued game would have it (through the game's own save code), then
+	// goes main menu -> START GAME -> slot A -> level select.
+	static void startInLevelSelect(Action prepareSlot, bool offline = false)
+	{
+		if (offline)
+		{
+			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "otttd-tests-" + Guid.NewGuid().ToString("N")));
+			OTTTDScene.Build();
+			HeadlessPlayer.Reachability = NetworkReachability.NotReachable;
+			OTTTDScene.Boot();
+		}
+		else
+		{
+			Game.Start();
+		}
+		MGLocalStorage.setGlobalFloat("gameVersion", GE_GameData.game_version);
+		GE_GameData.clearListsAndDictionaries();
+		MGLocalStorage.setSaveSlot(0);
+		MGLocalStorage.setInt("hasData", 1);
+		MGLocalStorage.setInt("hasplayedIntro", 1);
+		prepareSlot();
+		GE_GameData.dataSave_heroTeam();
+		MGLocalStorage.saveAll();
+
+		Game.Tap("startGame");
+		tap("proceed", i => i.intVal == 0);
+		Assert.Equal("levelSelect", Game.Screen);
+	}
+
+	static GE_HeroDataFile hire(GE_HeroDataFile.ENUM_HeroClass inClass, string inName)
+	{
+		GE_HeroDataFile hero = GE_GameData.createNewHero(inClass, inName);
+		GE_GameData.createDefaultWeaponForHero(hero, true);
+		GE_GameData.createDefaultArmourForHero(hero);
+		GE_GameData.addHeroToTeam(hero);
+		GE_GameData.setHeroSlotsUnlocked(GE_GameData.getHeroTeam().Count);
+		return hero;
+	}
+
+	static void startInTeam(Action prepareSlot)
+	{
+		startInLevelSelect(prepareSlot);
+		tap("goTeamManagement");
+		Assert.Equal("manageTeam", Game.Screen);
+	}
+
+	static MGUIInteraction find(string handler, Func<MGUIInteraction, bool> where = null)
+	{
+		MGUIScreenBase screen = OTTTDScene.main.menuSystem.getCurrentScreen();
+		return screen._interactions.Values.FirstOrDefault(i => i.callback != null && i.callback.Method.Name == handler && i.parentObj != null && i.parentObj.gameObject.activeInHierarchy && (where == null || where(i)));
+	}
+
+	// Taps the active object on the open screen whose interaction calls the handler (and matches).
+	static void tap(string handler, Func<MGUIInteraction, bool> where = null)
+	{
+		MGUIInteraction ui = find(handler, where);
+		Assert.True(ui != null, "nothing to tap for " + handler + " on " + Game.Screen);
+		Vector3 p = OTTTDScene.main.menuSystem.uiCam.WorldToScreenPoint(ui.hitBox != null ? ui.hitBox.bounds.center : ui.parentObj.transform.position);
+		OTTTDScene.Run("tap " + p.x + " " + p.y);
+	}
+
+	static UIO_ListItem listItem(MGUIInteraction i)
+	{
+		return (i.callback.Target as UIO_ListItem) ?? (i.parentObj as UIO_ListItem);
+	}
+
+	static bool isWeapon(MGUIInteraction i, string inPrefab)
+	{
+		UIO_ListItem item = listItem(i);
+		return item != null && item.wpnData != null && item.wpnData.prefabName == inPrefab;
+	}
+
+	static bool isArmour(MGUIInteraction i, string inPrefab)
+	{
+		UIO_ListItem item = listItem(i);
+		return item != null && item.armourData != null && item.armourData.prefabName == inPrefab;
+	}
+
+	static GE_HeroDataFile savedHero(int inSlot)
+	{
+		GE_HeroDataFile hero = new GE_HeroDataFile();
+		hero.deserializeData(MGLocalStorage.getString("heroTeam_slot" + inSlot));
+		return hero;
+	}
+
+	[Fact]
+	public void RosterOpensTheHeroViewWhereAnAbilityIsSwapped()
+	{
+		startInTeam(() => {
+			GE_HeroDataFile hero = hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
+			hero.addSkillBySkillName("shieldDeploy");
+			hero.addSkillBySkillName("remoteRepair");
+		});
+		Assert.Equal("ultratower", savedHero(0).equippedAbilityID_A);
+
+		tap("openHeroView");
+		Assert.NotNull(find("openWeaponShop"));
+		tap("swapAbilityA");
+		Assert.Null(find("selectSkill", i => i.stringVal == "shieldWave"));
+		tap("selectSkill", i => i.stringVal == "remoteRepair");
+
+		Assert.Equal("remoteRepair", savedHero(0).equippedAbilityID_A);
+		Assert.NotNull(find("swapAbilityA"));
+	}
+
+	[Fact]
+	public void WeaponShopBuysWithCoinsEquipsOwnedWeaponsAndSendsTheShortToTheShop()
+	{
+		startInTeam(() => {
+			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
+			hire(GE_HeroDataFile.ENUM_HeroClass.assault, "Ann Anvil");
+			GE_GameData.setHeroCoins(10000);
+		});
+
+		tap("openHeroView", i => i.intVal == 0);
+		tap("openWeaponShop");
+		tap("listItemInteraction", i => isWeapon(i, "wpn_mgun_ak5000"));
+		int cost = listItem(find("purchaseWeapon", i => isWeapon(i, "wpn_mgun_ak5000"))).weapon.calculateCoinCost();
+		tap("purchaseWeapon", i => isWeapon(i, "wpn_mgun_ak5000"));
+
+		Assert.Equal(10000 - cost, MGLocalStorage.getInt("heroCoins"));
+		Assert.Contains("wpn_mgun_ak5000", MGLocalStorage.getString("wpnInventory"));
+		Assert.Equal("wpn_mgun_ak5000", GE_GameData.getHeroTeam()[0].getWeaponPrefabName());
+		Assert.Equal(GE_GameData.getHeroTeam()[0].equippedWpnID, savedHero(0).equippedWpnID);
+
+		// an owned weapon is equipped again for nothing
+		tap("openWeaponShop");
+		tap("listItemInteraction", i => isWeapon(i, "wpn_mgun_HCI_MG_MK1"));
+		tap("selectWeapon", i => isWeapon(i, "wpn_mgun_HCI_MG_MK1"));
+		Assert.Equal("wpn_mgun_HCI_MG_MK1", GE_GameData.getHeroTeam()[0].getWeaponPrefabName());
+		Assert.Equal(GE_GameData.getHeroTeam()[0].equippedWpnID, savedHero(0).equippedWpnID);
+		Assert.Equal(10000 - cost, GE_GameData.getNumHeroCoins());
+
+		// the next hero's better weapon costs more than is left: no purchase, the shop opens instead
+		tap("nextHero");
+		tap("openWeaponShop");
+		tap("listItemInteraction", i => isWeapon(i, "wpn_heavy_tachyonHyperblaster"));
+		Assert.Null(find("purchaseWeapon", i => isWeapon(i, "wpn_heavy_tachyonHyperblaster")));
+		tap("OpenIapMenuFromWeapon", i => isWeapon(i, "wpn_heavy_tachyonHyperblaster"));
+		Assert.Equal("iAP", Game.Screen);
+		Assert.Equal(10000 - cost, MGLocalStorage.getInt("heroCoins"));
+		Assert.DoesNotContain("wpn_heavy_tachyonHyperblaster", MGLocalStorage.getString("wpnInventory"));
+
+		// back from the shop: the same hero's weapon list
+		tap("goBack");
+		Assert.Equal("manageTeam", Game.Screen);
+		Assert.NotNull(find("listItemInteraction", i => isWeapon(i, "wpn_heavy_tachyonHyperblaster")));
+	}
+
+	[Fact]
+	public void ArmourShopBuysWithCoinsAndGemsEquipsOwnedArmourAndSendsTheShortToTheShop()
+	{
+		startInTeam(() => {
+			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
+			hire(GE_HeroDataFile.ENUM_HeroClass.recon, "Rex Scope");
+			GE_GameData.setHeroCoins(5000);
+			GE_GameData.setGems(4);
+		});
+
+		tap("openHeroView", i => i.intVal == 0);
+		tap("openArmourShop");
+		tap("listItemInteraction", i => isArmour(i, "engineerArmour_impact"));
+		GE_BaseArmour armour = listItem(find("purchaseArmour", i => isArmour(i, "engineerArmour_impact"))).armour;
+		Assert.True(armour.calculateCoinCost() > 0 && armour.calculateGemCost() > 0);
+		tap("purchaseArmour", i => isArmour(i, "engineerArmour_impact"));
+
+		Assert.Equal(5000 - armour.calculateCoinCost(), MGLocalStorage.getInt("heroCoins"));
+		Assert.Equal(4 - armour.calculateGemCost(), MGLocalStorage.getInt("gems"));
+		Assert.Contains("engineerArmour_impact", MGLocalStorage.getString("armourInventory"));
+		Assert.Equal("engineerArmour_impact", GE_GameData.getHeroTeam()[0].getArmourPrefabName());
+		Assert.Equal(GE_GameData.getHeroTeam()[0].equippedArmourID, savedHero(0).equippedArmourID);
+
+		tap("openArmourShop");
+		tap("listItemInteraction", i => isArmour(i, "engineerArmour_default"));
+		tap("selectArmour", i => isArmour(i, "engineerArmour_default"));
+		Assert.Equal("engineerArmour_default", GE_GameData.getHeroTeam()[0].getArmourPrefabName());
+		Assert.Equal(GE_GameData.getHeroTeam()[0].equippedArmourID, savedHero(0).equippedArmourID);
+		Assert.Equal(4 - armour.calculateGemCost(), GE_GameData.getNumGems());
+
+		tap("nextHero");
+		tap("openArmourShop");
+		tap("listItemInteraction", i => isArmour(i, "reconArmour_specOps"));
+		Assert.Null(find("purchaseArmour", i => isArmour(i, "reconArmour_specOps")));
+		tap("OpenIapMenuFromArmour", i => isArmour(i, "reconArmour_specOps"));
+		Assert.Equal("iAP", Game.Screen);
+		Assert.DoesNotContain("reconArmour_specOps", MGLocalStorage.getString("armourInventory"));
+		Assert.Equal(5000 - armour.calculateCoinCost(), MGLocalStorage.getInt("heroCoins"));
+
+		tap("goBack");
+		Assert.Equal("manageTeam", Game.Screen);
+		Assert.NotNull(find("listItemInteraction", i => isArmour(i, "reconArmour_specOps")));
+	}
+
+	static UIO_SkillTreeNode node(MGUIInteraction i)
+	{
+		return i.parentObj as UIO_SkillTreeNode;
+	}
+
+	[Fact]
+	public void SkillTreeTrainsWithSkillPointsAndResetsForAGemOnlyWhileOneIsLeft()
+	{
+		startInTeam(() => {
+			GE_HeroDataFile hero = hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
+			hero.giveXP(GE_GameData.xpLookupTable[2]);
+			GE_GameData.setGems(1);
+		});
+		GE_HeroDataFile bob = GE_GameData.getHeroTeam()[0];
+		int points = bob.getNumUnspentSkillPoints();
+		Assert.True(points > 0);
+
+		tap("openHeroView");
+		tap("openHeroSkillTree");
+		tap("selectSkillHandler", i => node(i) != null && node(i).skill.skillName == "endurance");
+		tap("trainSkill", i => i.stringVal == "endurance");
+
+		Assert.Equal(1, bob.skillRanks["endurance"].skillRank);
+		Assert.True(bob.getNumUnspentSkillPoints() < points);
+		Assert.Equal(1, savedHero(0).skillRanks["endurance"].skillRank);
+
+		// the reset button shows while no skill is selected
+		tap("goBack");
+		tap("openHeroSkillTree");
+		tap("RespecSkills");
+		tap("closeConfirmation", i => i.intVal == 1);
+		Assert.Equal(0, MGLocalStorage.getInt("gems"));
+		Assert.Equal(new[] { "ultratower" }, savedHero(0).skillRanks.Keys.ToArray());
+		Assert.Equal(points, bob.getNumUnspentSkillPoints());
+
+		// no gem left: the reset button asks nothing
+		tap("RespecSkills");
+		Assert.Null(find("closeConfirmation"));
+	}
+
+	[Fact]
+	public void ADeadHeroIsRevivedForAGemAndNotWithoutOne()
+	{
+		startInTeam(() => {
+			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket").KillHero(true);
+			hire(GE_HeroDataFile.ENUM_HeroClass.assault, "Ann Anvil").KillHero(true);
+			GE_GameData.setGems(1);
+		});
+		Assert.True(savedHero(0).IsDead);
+		Assert.Null(find("openHeroView", i => i.intVal == 0));
+
+		tap("reviveHero", i => i.stringVal == "Bob Sprocket");
+		Assert.False(savedHero(0).IsDead);
+		Assert.Equal(0, MGLocalStorage.getInt("gems"));
+		Assert.NotNull(find("openHeroView", i => i.intVal == 0));
+
+		tap("reviveHero", i => i.stringVal == "Ann Anvil");
+		Assert.True(savedHero(1).IsDead);
+		Assert.Equal(0, MGLocalStorage.getInt("gems"));
+	}
+
+	[Fact]
+	public void AnEarlyPlayerWithoutGemsGetsADeadHeroRevivedFree()
+	{
+		startInLevelSelect(() => {
+			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket").KillHero(true);
+		});
+		Assert.True(savedHero(0).IsDead);
+
+		tap("goTeamManagement");
+		Assert.False(savedHero(0).IsDead);
+		Assert.Equal(1, MGLocalStorage.getInt("free_revives"));
+		Assert.Equal(0, MGLocalStorage.getInt("gems"));
+
+		tap("closeFreeRevivePopup");
+		Assert.Null(find("closeFreeRevivePopup"));
+		Assert.NotNull(find("openHeroView"));
+	}
+
+	// texts shown on the open screen
+	static string[] shown()
+	{
+		MGUIScreenBase screen = OTTTDScene.main.menuSystem.getCurrentScreen();
+		return screen.GetComponentsInChildren<MGSpriteString>().Where(t => t.gameObject.activeInHierarchy).Select(t => t.currentString).ToArray();
+	}
+
+	static string[] cellSkus()
+	{
+		MGUIScreenBase screen = OTTTDScene.main.menuSystem.getCurrentScreen();
+		return screen._interactions.Values.Where(i => i.callback != null && i.callback.Method.Name == "buyIAP" && i.parentObj != null && i.parentObj.gameObject.activeInHierarchy).Select(i => i.stringVal).ToArray();
+	}
+
+	[Fact]
+	public void ShopListsPricedPacksAndAnUnpaidPurchaseGivesNothing()
+	{
+		startInTeam(() => {
+			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
+			GE_GameData.setHeroCoins(100);
+			GE_GameData.setGems(2);
+		});
+
+		tap("addMoney");
+		Assert.Equal("iAP", Game.Screen);
+		Assert.Equal(new[] { "iap_id_coins_0", "iap_id_coins_1", "iap_id_coins_2", "iap_id_coins_3", "iap_id_coins_4" }, cellSkus());
+		Assert.Contains(CALVAVEX_Iap.GetPriceString("iap_id_coins_0"), shown());
+		Assert.Equal("0.99", CALVAVEX_Iap.GetPriceString("iap_id_coins_0"));
+
+		tap("SetIapType", i => i.intVal == 1);
+		Assert.Equal(new[] { "iap_id_gems_0", "iap_id_gems_1", "iap_id_gems_2" }, cellSkus());
+		tap("SetIapType", i => i.intVal == 2);
+		Assert.Equal(5, cellSkus().Length);
+
+		tap("buyIAP", i => i.stringVal == "iap_id_coins_and_gems_0");
+		OTTTDScene.Run("wait 60");
+		Assert.False(CALVAVEX_Iap.isPending());
+		Assert.Equal(100, GE_GameData.getNumHeroCoins());
+		Assert.Equal(2, GE_GameData.getNumGems());
+		Assert.Equal(100, MGLocalStorage.getInt("heroCoins"));
+		Assert.Equal(2, MGLocalStorage.getInt("gems"));
+		Assert.Equal(0f, MGLocalStorage.getGlobalFloat("premiumUnlock", 0f));
+
+		tap("goBack");
+		Assert.Equal("manageTeam", Game.Screen);
+	}
+
+	[Fact]
+	public void ShopSaysStoreNotAvailableWhenTheNetworkIsUnreachableAndCancelGoesBack()
+	{
+		// the billing plugin's support flag as a fresh start of the program has it
+		typeof(CALVAVEX_Iap).GetField("pluginSupportGoogle", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+		startInLevelSelect(() => hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket"), true);
+		tap("goTeamManagement");
+
+		tap("addMoney");
+		Assert.Equal("iAP", Game.Screen);
+		Assert.Contains("CONNECTING", shown());
+		OTTTDScene.Run("wait 400");
+		Assert.Contains("STORE NOT AVAILABLE", shown());
+
+		tap("closeConfirmation", i => i.intVal == 0);
+		Assert.Equal("manageTeam", Game.Screen);
+	}
+
+	static string[] encyclopediaList()
+	{
+		MGUIScreenBase screen = OTTTDScene.main.menuSystem.getCurrentScreen();
+		return screen._interactions.Values.Where(i => i.callback != null && i.callback.Method.Name == "ListItemInteraction" && i.parentObj != null && i.parentObj.gameObject.activeInHierarchy).OrderBy(i => i.intVal).Select(i => ((UIO_EncyclopediaListItem)i.parentObj).itemDisplayName).ToArray();
+	}
+
+	static void openEntry(string inID)
+	{
+		tap("ListItemInteraction", i => i.stringVal == inID);
+	}
+
+	[Fact]
+	public void EncyclopediaListsTopicsShowsDiscoveredPagesKeepsTheRestLockedAndGoesBack()
+	{
+		startInLevelSelect(() => {
+			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
+			GE_GameData.setEnemyDiscovered(OTTTDAssets.instance.enemyPrefabs["crab"].GetComponent<GE_BaseEnemy>());
+			GE_GameData.setTechLevel(1);
+		});
+
+		tap("openEncyclopedia");
+		Assert.Equal("encyclopedia", Game.Screen);
+		Assert.Equal(new[] { "Heroes", "Towers", "Steamcrust", "Horror" }, encyclopediaList());
+
+		openEntry("Heroes");
+		string[] heroes = encyclopediaList();
+		Assert.Equal(7, heroes.Length);
+		Assert.Equal("engineer", heroes[0]);
+		Assert.All(heroes.Skip(1), h => Assert.Equal("Unknown Hero", h));
+		openEntry("engineer");
+		Assert.Contains("ENGINEER", shown());
+		Assert.Contains(shown(), t => t.StartsWith(GE_GameData.getClassDescription(GE_HeroDataFile.ENUM_HeroClass.engineer)));
+		Assert.NotNull(find("UnitRotate"));
+		openEntry("assault");
+		Assert.Contains(shown(), t => t.Contains("is yet to recruit this hero"));
+
+		tap("ListGoBack");
+		Assert.Equal(new[] { "Heroes", "Towers", "Steamcrust", "Horror" }, encyclopediaList());
+		openEntry("Steamcrust");
+		string[] steamcrust = encyclopediaList();
+		Assert.Contains("Crabtaur", steamcrust);
+		Assert.Contains("Undiscovered", steamcrust);
+		Assert.DoesNotContain("Kraken Tentacle", steamcrust);
+		openEntry("crab");
+		Assert.Contains("CRABTAUR", shown());
+		Assert.Contains(OTTTDAssets.instance.enemyPrefabs["crab"].GetComponent<GE_BaseEnemy>().healthBase.ToString(), shown());
+		openEntry("helicrab");
+		Assert.Contains(shown(), t => t.StartsWith("This enemy has not yet been discovered"));
+		Assert.Contains("???", shown());
+
+		tap("ListGoBack");
+		openEntry("Towers");
+		Assert.Equal(12, encyclopediaList().Length);
+		Assert.Contains("Undiscovered Tower", encyclopediaList());
+		Assert.Contains("Gatling Tower", encyclopediaList());
+		openEntry("gatling");
+		Assert.NotNull(find("UnitRotate"));
+		tap("NextTowerLevel", i => i.intVal == 2);
+		Assert.NotNull(find("NextTowerLevel", i => i.intVal == 1));
+		Assert.NotNull(find("NextTowerLevel", i => i.intVal == 3));
+		tap("ListGoBack");
+		openEntry("Horror");
+		Assert.Contains("Undiscovered", encyclopediaList());
+
+		tap("ListGoBack");
+		tap("goBack");
+		Assert.Equal("levelSelect", Game.Screen);
+	}
+}
