@@ -6,7 +6,7 @@ using Xunit;
 public class LevelTests
 {
 	// A returning player's save: intro seen, tutorial passed, the engineer in the team; then BEGIN on mission 1.
-	static void StartLevelOne()
+	static void StartLevelOne(bool heroDead = false)
 	{
 		Game.Start();
 		MGLocalStorage.setGlobalFloat("gameVersion", GE_GameData.game_version);
@@ -18,6 +18,7 @@ public class LevelTests
 		GE_GameData.createDefaultWeaponForHero(hero, true);
 		GE_GameData.createDefaultArmourForHero(hero);
 		GE_GameData.addHeroToTeam(hero);
+		if (heroDead) { hero.KillHero(true); GE_GameData.setGems(1); }
 		GE_GameData.dataSave_heroTeam();
 		MGLocalStorage.saveAll();
 
@@ -79,7 +80,7 @@ public class LevelTests
 	[Fact]
 	public void BeginLoadsTheMapAndUndefendedHQFallsToTheWavesThenRetryReloads()
 	{
-		StartLevelOne();
+		StartLevelOne(true); // the engineer lies dead: no hero defends the HQ
 		GE_SubSys_UnitManager units = GE_SubSys_UnitManager.instance;
 		GE_HeroCorpHQ hq = units.getHQ();
 		Assert.Equal(new Vector3(0f, 0f, -1100f), hq.transform.position);
