@@ -59,6 +59,48 @@ public static class Game
 		return main;
 	}
 
+	// Boots, writes slot A as a continued game would have it (through the game's own save code), then
+	// goes main menu -> START GAME -> slot A -> level select.
+	public static void StartInLevelSelect(Action prepareSlot, bool offline = false)
+	{
+		if (offline)
+		{
+			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "otttd-tests-" + Guid.NewGuid().ToString("N")));
+			OTTTDScene.Build();
+			HeadlessPlayer.Reachability = NetworkReachability.NotReachable;
+			OTTTDScene.Boot();
+		}
+		else
+		{
+			Start();
+		}
+		MGLocalStorage.setGlobalFloat("gameVersion", GE_GameData.game_version);
+		GE_GameData.clearListsAndDictionaries();
+		MGLocalStorage.setSaveSlot(0);
+		MGLocalStorage.setInt("hasData", 1);
+		MGLocalStorage.setInt("hasplayedIntro", 1);
+		prepareSlot();
+		GE_GameData.dataSave_heroTeam();
+		MGLocalStorage.saveAll();
+
+		Tap("startGame");
+		MGUIInteraction slotA = OTTTDScene.main.menuSystem.getCurrentScreen()._interactions.Values.First(i => i.callback != null && i.callback.Method.Name == "proceed" && i.intVal == 0);
+		Vector3 p = OTTTDScene.main.menuSystem.uiCam.WorldToScreenPoint(slotA.hitBox != null ? slotA.hitBox.bounds.center : slotA.parentObj.transform.position);
+		OTTTDScene.Run("tap " + p.x + " " + p.y);
+		Assert.Equal("levelSelect", Screen);
+	}
+
+	// Adds a hero of that class with its default weapon and armour to the team being written.
+	public static GE_HeroDataFile Hire(GE_HeroDataFile.ENUM_HeroClass inClass, string inName)
+	{
+		GE_HeroDataFile hero = GE_GameData.createNewHero(inClass, inName);
+		GE_GameData.createDefaultWeaponForHero(hero, true);
+		GE_GameData.createDefaultArmourForHero(hero);
+		GE_GameData.addHeroToTeam(hero);
+		GE_GameData.setHeroSlotsUnlocked(GE_GameData.getHeroTeam().Count);
+		return hero;
+	}
+
 	public static string Screen { get { return OTTTDScene.CurrentScreen(); } }
 
 	// Taps the object whose interaction on the open screen calls the named handler.

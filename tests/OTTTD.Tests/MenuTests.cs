@@ -32,6 +32,13 @@ public class MenuTests
 		return t.GetComponentsInChildren<MGSpriteString>(true).Select(s => s.currentString).ToArray();
 	}
 
+	// The texts on the level list's entry of that level (a rebuilt list names its entries anew: listItem_<level>_<n>).
+	static string[] levelTexts(string level)
+	{
+		Transform t = OTTTDScene.main.menuSystem.getCurrentScreen().transform.GetComponentsInChildren<Transform>().First(c => c.name == "listItem_" + level || c.name.StartsWith("listItem_" + level + "_"));
+		return t.GetComponentsInChildren<MGSpriteString>(true).Select(s => s.currentString).ToArray();
+	}
+
 	// The label of the button that calls the handler with that intVal.
 	static string label(string handler, int intVal)
 	{
@@ -285,6 +292,114 @@ public class MenuTests
 		Assert.Equal("BEGIN", label("rollout", -1));
 		Game.Tap("rollout");
 		Assert.Equal("loading", Game.Screen);
+	}
+
+	[Fact]
+	public void RecordsUnlockTheNextLevelAndTheEndlessTabLocksLevelsByStarsAndBeginsEndless()
+	{
+		Game.StartInLevelSelect(() => {
+			Game.Hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
+			Game.Hire(GE_HeroDataFile.ENUM_HeroClass.assault, "Ann Anvil");
+			GE_GameData.setCampaignLevelRecord("tutorial", 3);
+			GE_GameData.setCampaignLevelRecord("level01", 3);
+		});
+
+		// level01's record unlocks level02, which is still to be played
+		Assert.Equal(new[] { "tutorial", "level01", "level02" }, interactions("selectLevel").Select(i => i.stringVal).ToArray());
+		Assert.Equal("REPLAY", label("selectLevel", 1));
+		Assert.Equal("PLAY", label("selectLevel", 2));
+		Assert.Contains("4 - LOCKED", levelTexts("level03"));
+		Game.Tap("selectLevel", "level02");
+		Assert.Equal("missionView", Game.Screen);
+		Assert.Contains("MISSION 2", texts("UI SCREEN missionView"));
+		Assert.Equal("BEGIN", label("rollout", -1));
+		Game.Tap("goBack");
+
+		// 6 stars: the endless levels that ask for up to 6 are open, the rest show what they ask
+		tap("ToggleEndlessMode", 1);
+		Assert.True(GE_Main.instance.endlessMode);
+		Assert.Equal(new[] { "level01", "level02" }, interactions("selectLevel").Select(i => i.stringVal).ToArray());
+		Assert.Equal("PLAY", label("selectLevel", 1));
+		Assert.Contains("E2 -MISSION 2", levelTexts("level02"));
+		Assert.Equal(new[] { "E3 - LOCKED", ": 12" }, levelTexts("level03"));
+		Assert.Equal(new[] { "E5 - LOCKED", ": 24" }, levelTexts("level05"));
+
+		tap("ToggleEndlessMode", 0);
+		Assert.False(GE_Main.instance.endlessMode);
+		Assert.Equal(new[] { "tutorial", "level01", "level02" }, interactions("selectLevel").Select(i => i.stringVal).ToArray());
+
+		tap("ToggleEndlessMode", 1);
+		Game.Tap("selectLevel", "level02");
+		Assert.Equal("missionView", Game.Screen);
+		Assert.Contains("HIGHEST WAVE: 0", texts("UI SCREEN missionView"));
+		Assert.Equal("BEGIN ENDLESS", label("rollout", -1));
+		Game.Tap("rollout");
+		Assert.Equal("loading", Game.Screen);
+		Assert.True(GE_Main.instance.endlessMode);
+		Assert.Equal("level02", GE_Main.instance.selectedLevel);
+	}
+
+	[Fact]
+	public void SwapPutsAHeroFromTheRosterIntoTheBriefingSlotButNotOneAlreadyInTheSquad()
+	{
+		Game.StartInLevelSelect(() => {
+			Game.Hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
+			Game.Hire(GE_HeroDataFile.ENUM_HeroClass.assault, "Ann Anvil");
+			Game.Hire(GE_HeroDataFile.ENUM_HeroClass.recon, "Rex Scope");
+			Game.Hire(GE_HeroDataFile.ENUM_HeroClass.rocketeer, "Roy Booster");
+		});
+		Game.Tap("selectLevel", "tutorial");
+		Assert.Equal(new[] { 1, 2, 3 }, interactions("openHeroSelector").Select(i => i.intVal).ToArray());
+
+		tap("openHeroSelector", 2);
+		Assert.Equal("manageTeam", Game.Screen);
+		tap("openHeroView", 0);
+		Assert.Equal("manageTeam", Game.Screen);
+		Assert.Equal(1, GE_GameData.getActiveHeroSlot2());
+
+		tap("openHeroView", 3);
+		Assert.Equal("missionView", Game.Screen);
+		Assert.Equal(3, GE_GameData.getActiveHeroSlot2());
+		Assert.Equal(3, MGLocalStorage.getInt("activeSlot2"));
+		Assert.Contains("ROY BOOSTER", texts("heroFrame"));
+		Assert.DoesNotContain("ANN ANVIL", texts("heroFrame"));
+	}
+
+	[Fact]
+	public void UnspentSkillPointsAreAnnouncedOnceAndThePopupOpensTheHerosSkillTree()
+	{
+		Game.StartInLevelSelect(() => {
+			Game.Hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket").giveXP(GE_GameData.xpLookupTable[2]);
+		});
+		Assert.NotEmpty(interactions("CloseSkillUnlockPopup"));
+
+		Game.Tap("GoToSkillUnlock");
+		Assert.Equal("manageTeam", Game.Screen);
+		Assert.Equal(GE_HeroDataFile.ENUM_HeroClass.engineer, UI_Screen_ManageTeam._notificationClass);
+		Assert.NotEmpty(interactions("selectSkillHandler"));
+
+		OTTTDScene.Run("key Escape");
+		Assert.Equal("levelSelect", Game.Screen);
+		Assert.Empty(interactions("GoToSkillUnlock"));
+	}
+
+	[Fact]
+	public void ThePausePanelOpensTheOptionsAndClosingThemReturnsToIt()
+	{
+		TutorialTests.StartTutorial();
+		Game.Tap("closeTip");
+		Game.Tap("pauseGame");
+		Game.Tap("optionsMenu");
+		Assert.Contains("OPTIONS", texts("optionsBox"));
+
+		tap("SetSoundEffects", 0);
+		Game.Tap("CloseOptions");
+		Assert.Empty(interactions("CloseOptions"));
+		Assert.Equal(0f, MGLocalStorage.getGlobalFloat("soundOn"));
+		Assert.True(GE_Main.instance.isPaused());
+
+		Game.Tap("resumeGame");
+		Assert.True(GE_Main.instance.missionRunning());
 	}
 
 	[Fact]

@@ -12,48 +12,9 @@ public class TeamTests : IDisposable
 		MGLocalStorage.setSaveSlot(-1);
 	}
 
-	// Boots, writes slot A as a continued game would have it (through the game's own save code), then
-	// goes main menu -> START GAME -> slot A -> level select.
-	static void startInLevelSelect(Action prepareSlot, bool offline = false)
-	{
-		if (offline)
-		{
-			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "otttd-tests-" + Guid.NewGuid().ToString("N")));
-			OTTTDScene.Build();
-			HeadlessPlayer.Reachability = NetworkReachability.NotReachable;
-			OTTTDScene.Boot();
-		}
-		else
-		{
-			Game.Start();
-		}
-		MGLocalStorage.setGlobalFloat("gameVersion", GE_GameData.game_version);
-		GE_GameData.clearListsAndDictionaries();
-		MGLocalStorage.setSaveSlot(0);
-		MGLocalStorage.setInt("hasData", 1);
-		MGLocalStorage.setInt("hasplayedIntro", 1);
-		prepareSlot();
-		GE_GameData.dataSave_heroTeam();
-		MGLocalStorage.saveAll();
-
-		Game.Tap("startGame");
-		tap("proceed", i => i.intVal == 0);
-		Assert.Equal("levelSelect", Game.Screen);
-	}
-
-	static GE_HeroDataFile hire(GE_HeroDataFile.ENUM_HeroClass inClass, string inName)
-	{
-		GE_HeroDataFile hero = GE_GameData.createNewHero(inClass, inName);
-		GE_GameData.createDefaultWeaponForHero(hero, true);
-		GE_GameData.createDefaultArmourForHero(hero);
-		GE_GameData.addHeroToTeam(hero);
-		GE_GameData.setHeroSlotsUnlocked(GE_GameData.getHeroTeam().Count);
-		return hero;
-	}
-
 	static void startInTeam(Action prepareSlot)
 	{
-		startInLevelSelect(prepareSlot);
+		Game.StartInLevelSelect(prepareSlot);
 		tap("goTeamManagement");
 		Assert.Equal("manageTeam", Game.Screen);
 	}
@@ -101,7 +62,7 @@ public class TeamTests : IDisposable
 	public void RosterOpensTheHeroViewWhereAnAbilityIsSwapped()
 	{
 		startInTeam(() => {
-			GE_HeroDataFile hero = hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
+			GE_HeroDataFile hero = Game.Hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
 			hero.addSkillBySkillName("shieldDeploy");
 			hero.addSkillBySkillName("remoteRepair");
 		});
@@ -121,8 +82,8 @@ public class TeamTests : IDisposable
 	public void WeaponShopBuysWithCoinsEquipsOwnedWeaponsAndSendsTheShortToTheShop()
 	{
 		startInTeam(() => {
-			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
-			hire(GE_HeroDataFile.ENUM_HeroClass.assault, "Ann Anvil");
+			Game.Hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
+			Game.Hire(GE_HeroDataFile.ENUM_HeroClass.assault, "Ann Anvil");
 			GE_GameData.setHeroCoins(10000);
 		});
 
@@ -165,8 +126,8 @@ public class TeamTests : IDisposable
 	public void ArmourShopBuysWithCoinsAndGemsEquipsOwnedArmourAndSendsTheShortToTheShop()
 	{
 		startInTeam(() => {
-			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
-			hire(GE_HeroDataFile.ENUM_HeroClass.recon, "Rex Scope");
+			Game.Hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
+			Game.Hire(GE_HeroDataFile.ENUM_HeroClass.recon, "Rex Scope");
 			GE_GameData.setHeroCoins(5000);
 			GE_GameData.setGems(4);
 		});
@@ -214,7 +175,7 @@ public class TeamTests : IDisposable
 	public void SkillTreeTrainsWithSkillPointsAndResetsForAGemOnlyWhileOneIsLeft()
 	{
 		startInTeam(() => {
-			GE_HeroDataFile hero = hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
+			GE_HeroDataFile hero = Game.Hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
 			hero.giveXP(GE_GameData.xpLookupTable[2]);
 			GE_GameData.setGems(1);
 		});
@@ -249,8 +210,8 @@ public class TeamTests : IDisposable
 	public void ADeadHeroIsRevivedForAGemAndNotWithoutOne()
 	{
 		startInTeam(() => {
-			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket").KillHero(true);
-			hire(GE_HeroDataFile.ENUM_HeroClass.assault, "Ann Anvil").KillHero(true);
+			Game.Hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket").KillHero(true);
+			Game.Hire(GE_HeroDataFile.ENUM_HeroClass.assault, "Ann Anvil").KillHero(true);
 			GE_GameData.setGems(1);
 		});
 		Assert.True(savedHero(0).IsDead);
@@ -269,8 +230,8 @@ public class TeamTests : IDisposable
 	[Fact]
 	public void AnEarlyPlayerWithoutGemsGetsADeadHeroRevivedFree()
 	{
-		startInLevelSelect(() => {
-			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket").KillHero(true);
+		Game.StartInLevelSelect(() => {
+			Game.Hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket").KillHero(true);
 		});
 		Assert.True(savedHero(0).IsDead);
 
@@ -301,7 +262,7 @@ public class TeamTests : IDisposable
 	public void ShopListsPricedPacksAndAnUnpaidPurchaseGivesNothing()
 	{
 		startInTeam(() => {
-			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
+			Game.Hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
 			GE_GameData.setHeroCoins(100);
 			GE_GameData.setGems(2);
 		});
@@ -335,7 +296,7 @@ public class TeamTests : IDisposable
 	{
 		// the billing plugin's support flag as a fresh start of the program has it
 		typeof(CALVAVEX_Iap).GetField("pluginSupportGoogle", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
-		startInLevelSelect(() => hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket"), true);
+		Game.StartInLevelSelect(() => Game.Hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket"), true);
 		tap("goTeamManagement");
 
 		tap("addMoney");
@@ -362,8 +323,8 @@ public class TeamTests : IDisposable
 	[Fact]
 	public void EncyclopediaListsTopicsShowsDiscoveredPagesKeepsTheRestLockedAndGoesBack()
 	{
-		startInLevelSelect(() => {
-			hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
+		Game.StartInLevelSelect(() => {
+			Game.Hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
 			GE_GameData.setEnemyDiscovered(OTTTDAssets.instance.enemyPrefabs["crab"].GetComponent<GE_BaseEnemy>());
 			GE_GameData.setTechLevel(1);
 		});
