@@ -60,6 +60,7 @@ public class HeroTests
 		Game.Tap("startGame");
 		tapUI("proceed", null, 0);
 		Assert.Equal("levelSelect", Game.Screen);
+		if (hasHandler("CloseSkillUnlockPopup")) Game.Tap("CloseSkillUnlockPopup");
 		tapUI("selectLevel", "level01");
 		Assert.Equal("missionView", Game.Screen);
 		Game.Tap("rollout");
@@ -67,6 +68,11 @@ public class HeroTests
 		Assert.Equal("gameplay", Game.Screen);
 		if (UI_Screen_Gameplay.instance._tipBox != null) Game.Tap("closeTip");
 		OTTTDScene.Run("wait 240");
+	}
+
+	static bool hasHandler(string handler)
+	{
+		return OTTTDScene.main.menuSystem.getCurrentScreen()._interactions.Values.Any(i => i.callback != null && i.callback.Method.Name == handler);
 	}
 
 	static GE_BaseHero heroOf(GE_HeroDataFile inData)
@@ -217,5 +223,154 @@ public class HeroTests
 		Assert.Equal(50 - cost, GE_GameData.getNumGems());
 		stored.deserializeData(MGLocalStorage.getString("heroTeam_slot" + team[1].teamIndex));
 		Assert.False(stored.IsDead);
+	}
+
+	static Vector3 cardPoint(GE_BaseHero inHero)
+	{
+		return OTTTDScene.main.menuSystem.uiCam.WorldToScreenPoint(inHero.heroCard.transform.position);
+	}
+
+	[Fact]
+	public void DraggingAcrossPortraitsSelectsBothHeroesWhoSpreadAroundTheTappedPoint()
+	{
+		Game.Start();
+		List<GE_HeroDataFile> team = prepareSlot(0, GE_HeroDataFile.ENUM_HeroClass.engineer, GE_HeroDataFile.ENUM_HeroClass.assault);
+		save();
+		beginLevel1();
+		GE_BaseHero engineer = heroOf(team[0]);
+		GE_BaseHero assault = heroOf(team[1]);
+
+		Vector3 a = cardPoint(engineer), b = cardPoint(assault);
+		OTTTDScene.Run("drag " + a.x + " " + a.y + " " + b.x + " " + b.y);
+		Assert.Equal(new GE_BaseUnit[] { engineer, assault }, GE_SubSys_UnitManager.instance.getSelectedUnits());
+
+		// each takes its own place on a circle round the point
+		Vector3 point = new Vector3(-100f, 0f, -600f);
+		tapWorld(point);
+		Assert.True((engineer.targetPosition - (point + new Vector3(38f, 0f, 0f))).magnitude < 2f, "engineer sent to " + engineer.targetPosition);
+		Assert.True((assault.targetPosition - (point + new Vector3(-38f, 0f, 0f))).magnitude < 2f, "assault sent to " + assault.targetPosition);
+		OTTTDScene.Run("wait 360");
+		Assert.True((engineer.groundPosition - point).magnitude < 60f, "engineer at " + engineer.groundPosition);
+		Assert.True((assault.groundPosition - point).magnitude < 60f, "assault at " + assault.groundPosition);
+		Assert.True((engineer.groundPosition - assault.groundPosition).magnitude > 40f);
+	}
+
+	[Fact]
+	public void DoubleTapOnAPortraitCentresTheMapOnItsHero()
+	{
+		Game.Start();
+		List<GE_HeroDataFile> team = prepareSlot(0, GE_HeroDataFile.ENUM_HeroClass.engineer, GE_HeroDataFile.ENUM_HeroClass.assault);
+		save();
+		beginLevel1();
+		GE_BaseHero assault = heroOf(team[1]);
+		Camera cam = GE_GameMap.instance.mapCamera;
+		System.Func<bool> nearCentre = () => { Vector3 p = cam.WorldToScreenPoint(assault.transform.position); return Mathf.Abs(p.x - 512f) < 384f && Mathf.Abs(p.y - 384f) < 288f; };
+
+		OTTTDScene.Run("drag 500 600 500 100");
+		OTTTDScene.Run("wait 60");
+		Assert.False(nearCentre());
+
+		// one tap selects without moving the map
+		tapUI("selectHeroFromPortait", null, 1);
+		OTTTDScene.Run("wait 120");
+		Assert.Equal(new GE_BaseUnit[] { assault }, GE_SubSys_UnitManager.instance.getSelectedUnits());
+		Assert.False(nearCentre());
+
+		tapUI("selectHeroFromPortait", null, 1);
+		tapUI("selectHeroFromPortait", null, 1);
+		OTTTDScene.Run("wait 120");
+		Assert.True(nearCentre(), "hero at " + cam.WorldToScreenPoint(assault.transform.position));
+		Assert.Equal(new GE_BaseUnit[] { assault }, GE_SubSys_UnitManager.instance.getSelectedUnits());
+	}
+
+	[Fact]
+	public void MissionEndGivesEachDeployedHeroTheMissionsXPSavedAndShowsALevelUp()
+	{
+		Game.Start();
+		List<GE_HeroDataFile> team = prepareSlot(0, GE_HeroDataFile.ENUM_HeroClass.engineer, GE_HeroDataFile.ENUM_HeroClass.assault,
+			GE_HeroDataFile.ENUM_HeroClass.recon, GE_HeroDataFile.ENUM_HeroClass.saboteur);
+		int assaultXP = GE_GameData.xpLookupTable[3];
+		team[1].giveXP(assaultXP);
+		save();
+		beginLevel1();
+		Game.Tap("beginMission");
+		GE_Main.instance.debugTimeScaleMultiplier = 6f;
+		for (int i = 0; i < 600 && GE_Main.instance.missionRunning(); i++) OTTTDScene.Run("wait 10");
+		Assert.False(GE_SubSys_UnitManager.instance.getHQ().isDead);
+		for (int i = 0; i < 150 && !hasHandler("setCharactersGainXP"); i++) OTTTDScene.Run("wait 10");
+		OTTTDScene.Run("wait 120");
+		Game.Tap("setCharactersGainXP");
+		OTTTDScene.Run("wait 200");
+
+		int xp = GE_GameMap.instance.XpToGive;
+		Assert.True(xp > 0 && assaultXP + xp < GE_GameData.xpLookupTable[4]);
+		GE_GameData.dataLoad_heroTeam();
+		Assert.Equal(new[] { xp, assaultXP + xp, xp, 0 }, team.Select(h => GE_GameData.getHeroByName(h.heroName).xp).ToArray());
+		Assert.Equal(new[] { 3, 4, 3, 1 }, team.Select(h => GE_GameData.getHeroByName(h.heroName).HeroLevel).ToArray());
+
+		// a cell for each deployed hero: the fresh heroes cross a level, the assault stays on its own
+		UIO_HeroXpGainCell[] cells = Object.FindObjectsOfType<UIO_HeroXpGainCell>();
+		System.Func<string, string> label = name => cells.Single(c => c.heroData.heroName == name).GetComponentsInChildren<MGSpriteString>(true).Single(l => l.gameObject.name == "levelUp").currentString;
+		Assert.Equal(3, cells.Length);
+		Assert.Equal("LEVEL UP", label(team[0].heroName));
+		Assert.Equal("XP", label(team[1].heroName));
+		Assert.Equal("LEVEL UP", label(team[2].heroName));
+	}
+
+	[Fact]
+	public void AbilityCardFillsWithTheCooldownAndIsReadyOnceFull()
+	{
+		Game.Start();
+		List<GE_HeroDataFile> team = prepareSlot(0, GE_HeroDataFile.ENUM_HeroClass.engineer, GE_HeroDataFile.ENUM_HeroClass.assault);
+		save();
+		beginLevel1();
+		GE_BaseHero assault = heroOf(team[1]);
+		UIO_ActiveAbilityCard card = assault.heroCard.abilityCardA;
+		GE_BaseActiveAbility shockWave = card.ability;
+		UIO_FilledSprite fill = card.GetComponentsInChildren<UIO_FilledSprite>(true).Single();
+		System.Func<Color> icon = () => card.effectIcon.GetComponent<MeshFilter>().mesh.colors[0];
+		Assert.Equal("shockWave", shockWave.skillName);
+		Assert.Equal(1f, fill.FillAmount);
+
+		tapUI("executeAbility", null, int.MinValue, card);
+		Assert.True(fill.FillAmount < 0.05f);
+		Assert.Equal(Color.gray, icon());
+
+		// half way through the cooldown the card is half filled, and a tap does not use the ability again
+		GE_Main.instance.debugTimeScaleMultiplier = 6f;
+		OTTTDScene.Run("wait 290");
+		Assert.Equal(0.5f, fill.FillAmount, 1);
+		Assert.Equal(shockWave.timerP, fill.FillAmount, 3);
+		tapUI("executeAbility", null, int.MinValue, card);
+		Assert.True(shockWave.timerP > 0.5f);
+		Assert.Equal(Color.gray, icon());
+
+		OTTTDScene.Run("wait 320");
+		Assert.Equal(1f, fill.FillAmount);
+		Assert.Equal(Color.white, icon());
+	}
+
+	[Fact]
+	public void AutoShieldShieldsItsHeroOnceItsHealthFallsUnderAQuarter()
+	{
+		Game.Start();
+		List<GE_HeroDataFile> team = prepareSlot(0, GE_HeroDataFile.ENUM_HeroClass.engineer, GE_HeroDataFile.ENUM_HeroClass.assault);
+		team[1].addSkillBySkillName("autoShield", 1);
+		save();
+		beginLevel1();
+		GE_BaseHero assault = heroOf(team[1]);
+
+		assault.dealDamage(assault.getHealth() * 0.7f, GE_GameConst.dmgType.physical, null);
+		OTTTDScene.Run("wait 1");
+		Assert.False(assault.hasShield());
+
+		assault.dealDamage(assault.getHealth() * 0.2f, GE_GameConst.dmgType.physical, null);
+		OTTTDScene.Run("wait 1");
+		Assert.True(assault.hasShield());
+		float health = assault.getHealthP();
+		Assert.True(health < 0.25f);
+		assault.dealDamage(100000f, GE_GameConst.dmgType.physical, null);
+		Assert.False(assault.isDead);
+		Assert.Equal(health, assault.getHealthP());
 	}
 }

@@ -763,6 +763,7 @@ public class OTTTDAssets : MonoBehaviour
 		ui_selectionRing = makeVisual("ui_selectionRing", "UIO_SelectionRing");
 		ui_selectionRingUnit = makeVisual("ui_selectionRingUnit", "MGBaseObject");
 		ui_heroPortrait = makeVisual("ui_heroPortrait", "UIO_HeroCard");
+		foreach (Transform c in ui_heroPortrait.GetComponentsInChildren<Transform>(true)) c.gameObject.layer = LayerMask.NameToLayer("UI"); // the UI camera's layer: the portrait drag ray-casts it
 		ui_unitDisplayPanel = makeVisual("ui_unitDisplayPanel", "UIO_UnitDisplayPanel");
 		ui_wpndmgPie = makeVisual("ui_wpndmgPie", "UIO_WPNDMGPie");
 		ui_verticalPercentageBar = makeVisual("ui_verticalPercentageBar", "MGVerticalPercentageBar");
