@@ -6,7 +6,7 @@ using Xunit;
 public class LevelTests
 {
 	// A returning player's save: intro seen, tutorial passed, the engineer in the team; then BEGIN on mission 1.
-	static void StartLevelOne(bool heroDead = false)
+	internal static void StartLevelOne(bool heroDead = false)
 	{
 		Game.Start();
 		MGLocalStorage.setGlobalFloat("gameVersion", GE_GameData.game_version);
@@ -50,7 +50,7 @@ public class LevelTests
 	}
 
 	// end panels pop in with a short animation: tap once they stand still
-	static void TapWhenSettled(string handler)
+	internal static void TapWhenSettled(string handler)
 	{
 		OTTTDScene.Run("wait 120");
 		Game.Tap(handler);
@@ -62,7 +62,7 @@ public class LevelTests
 	}
 
 	// Runs the mission fast until the condition holds (or the frame budget runs out).
-	static void RunUntil(Func<bool> condition, int maxFrames = 3000)
+	internal static void RunUntil(Func<bool> condition, int maxFrames = 3000)
 	{
 		GE_Main.instance.debugTimeScaleMultiplier = 6f;
 		for (int i = 0; i < maxFrames && !condition(); i += 10) OTTTDScene.Run("wait 10");

@@ -7,7 +7,7 @@ using Xunit;
 public class TowerTests
 {
 	// A continued game in slot A, saved by the game's own save code: a team, star records, a tech level.
-	static void PrepareSlot(int techLevel, int teamSize)
+	internal static void PrepareSlot(int techLevel, int teamSize)
 	{
 		MGLocalStorage.setGlobalFloat("gameVersion", GE_GameData.game_version);
 		MGLocalStorage.setSaveSlot(0);
@@ -21,7 +21,7 @@ public class TowerTests
 	}
 
 	// main menu -> START GAME -> slot A -> level -> briefing BEGIN -> loading -> gameplay, then the tower sites drop in.
-	static void StartMission(string level)
+	internal static void StartMission(string level)
 	{
 		Game.Tap("startGame");
 		Game.Tap("proceed");
