@@ -287,6 +287,18 @@ public class TeamTests : IDisposable
 		Assert.Equal(2, MGLocalStorage.getInt("gems"));
 		Assert.Equal(0f, MGLocalStorage.getGlobalFloat("premiumUnlock", 0f));
 
+		// only a test's own call makes the billing stand-in pay: then the pack's coins and gems arrive
+		GoogleIAB.testPurchasesSucceed = true;
+		try
+		{
+			tap("buyIAP", i => i.stringVal == "iap_id_coins_and_gems_0");
+			OTTTDScene.Run("wait 60");
+		}
+		finally { GoogleIAB.testPurchasesSucceed = false; }
+		Assert.True(GE_GameData.getNumHeroCoins() > 100);
+		Assert.True(GE_GameData.getNumGems() > 2);
+		Assert.Equal(GE_GameData.getNumHeroCoins(), MGLocalStorage.getInt("heroCoins"));
+
 		tap("goBack");
 		Assert.Equal("manageTeam", Game.Screen);
 	}
