@@ -14,7 +14,7 @@ public class EndlessTests
 		HeadlessPlayer.Frames(30);
 		Assert.Equal("levelSelect", Game.Screen);
 
-		tapIntVal("ToggleEndlessMode", 1);
+		Game.Tap("ToggleEndlessMode", i => i.intVal == 1);
 		Assert.True(GE_Main.instance.endlessMode);
 		Game.Tap("selectLevel", "level01");
 		Assert.Equal("missionView", Game.Screen);
@@ -36,13 +36,5 @@ public class EndlessTests
 		Assert.Equal(3, GE_GameData.getEndlessLevelBestWave("level01"));
 		Assert.True(GE_GameData.getEndlessLevelHighscore("level01") >= 50000);
 		Assert.Equal(0, GE_GameData.getEndlessLevelRecord("level01"));
-	}
-
-	static void tapIntVal(string handler, int intVal)
-	{
-		MGUIScreenBase screen = OTTTDScene.main.menuSystem.getCurrentScreen();
-		MGUIInteraction ui = screen._interactions.Values.First(i => i.callback != null && i.callback.Method.Name == handler && i.intVal == intVal);
-		Vector3 p = OTTTDScene.main.menuSystem.uiCam.WorldToScreenPoint(ui.hitBox != null ? ui.hitBox.bounds.center : ui.parentObj.transform.position);
-		OTTTDScene.Run("tap " + p.x + " " + p.y);
 	}
 }

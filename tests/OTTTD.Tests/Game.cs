@@ -84,9 +84,7 @@ public static class Game
 		MGLocalStorage.saveAll();
 
 		Tap("startGame");
-		MGUIInteraction slotA = OTTTDScene.main.menuSystem.getCurrentScreen()._interactions.Values.First(i => i.callback != null && i.callback.Method.Name == "proceed" && i.intVal == 0);
-		Vector3 p = OTTTDScene.main.menuSystem.uiCam.WorldToScreenPoint(slotA.hitBox != null ? slotA.hitBox.bounds.center : slotA.parentObj.transform.position);
-		OTTTDScene.Run("tap " + p.x + " " + p.y);
+		Tap("proceed", i => i.intVal == 0);
 		Assert.Equal("levelSelect", Screen);
 	}
 
@@ -103,18 +101,50 @@ public static class Game
 
 	public static string Screen { get { return OTTTDScene.CurrentScreen(); } }
 
+	// The interaction on the open screen whose object still stands and which calls the named handler (and matches), or null.
+	public static MGUIInteraction Find(string handler, Func<MGUIInteraction, bool> where = null)
+	{
+		MGUIScreenBase screen = OTTTDScene.main.menuSystem.getCurrentScreen();
+		return screen._interactions.Values.FirstOrDefault(i => i.parentObj != null && i.callback != null && i.callback.Method.Name == handler && (where == null || where(i)));
+	}
+
+	public static bool HasHandler(string handler)
+	{
+		return Find(handler) != null;
+	}
+
 	// Taps the object whose interaction on the open screen calls the named handler.
 	public static void Tap(string handler, string stringVal = null)
 	{
-		Vector3 p = Point(handler, stringVal);
+		Tap(handler, i => stringVal == null || i.stringVal == stringVal);
+	}
+
+	public static void Tap(string handler, Func<MGUIInteraction, bool> where)
+	{
+		TapOn(Find(handler, where));
+	}
+
+	public static void TapOn(MGUIInteraction ui)
+	{
+		Vector3 p = ScreenPoint(ui);
 		OTTTDScene.Run("tap " + p.x + " " + p.y);
 	}
 
 	// The screen point of the object whose interaction on the open screen calls the named handler.
 	public static Vector3 Point(string handler, string stringVal = null)
 	{
-		MGUIScreenBase screen = OTTTDScene.main.menuSystem.getCurrentScreen();
-		MGUIInteraction ui = screen._interactions.Values.First(i => i.parentObj != null && i.callback != null && i.callback.Method.Name == handler && (stringVal == null || i.stringVal == stringVal));
+		return ScreenPoint(Find(handler, i => stringVal == null || i.stringVal == stringVal));
+	}
+
+	public static Vector3 ScreenPoint(MGUIInteraction ui)
+	{
 		return OTTTDScene.main.menuSystem.uiCam.WorldToScreenPoint(ui.hitBox != null ? ui.hitBox.bounds.center : ui.parentObj.transform.position);
+	}
+
+	// Taps the map where a world position shows through the map camera.
+	public static void TapWorld(Vector3 world)
+	{
+		Vector3 p = GE_GameMap.instance.mapCamera.WorldToScreenPoint(world);
+		OTTTDScene.Run("tap " + p.x + " " + p.y);
 	}
 }

@@ -40,39 +40,20 @@ public class HeroTests
 		MGLocalStorage.saveAll();
 	}
 
-	static void tapUI(string handler, string stringVal = null, int intVal = int.MinValue, Object parent = null)
-	{
-		MGUIScreenBase screen = OTTTDScene.main.menuSystem.getCurrentScreen();
-		MGUIInteraction ui = screen._interactions.Values.First(i => i.callback != null && i.callback.Method.Name == handler && (stringVal == null || i.stringVal == stringVal) && (intVal == int.MinValue || i.intVal == intVal) && (parent == null || i.parentObj == parent));
-		Vector3 p = OTTTDScene.main.menuSystem.uiCam.WorldToScreenPoint(ui.hitBox != null ? ui.hitBox.bounds.center : ui.parentObj.transform.position);
-		OTTTDScene.Run("tap " + p.x + " " + p.y);
-	}
-
-	static void tapWorld(Vector3 inPos)
-	{
-		Vector3 p = GE_GameMap.instance.mapCamera.WorldToScreenPoint(inPos);
-		OTTTDScene.Run("tap " + p.x + " " + p.y);
-	}
-
 	// main menu → START GAME → slot 0 → level 1 → briefing → BEGIN, then the heroes' drop; closes the tech tip if one shows.
 	static void beginLevel1()
 	{
 		Game.Tap("startGame");
-		tapUI("proceed", null, 0);
+		Game.Tap("proceed", i => i.intVal == 0);
 		Assert.Equal("levelSelect", Game.Screen);
-		if (hasHandler("CloseSkillUnlockPopup")) Game.Tap("CloseSkillUnlockPopup");
-		tapUI("selectLevel", "level01");
+		if (Game.HasHandler("CloseSkillUnlockPopup")) Game.Tap("CloseSkillUnlockPopup");
+		Game.Tap("selectLevel", "level01");
 		Assert.Equal("missionView", Game.Screen);
 		Game.Tap("rollout");
 		OTTTDScene.Run("wait 300");
 		Assert.Equal("gameplay", Game.Screen);
 		if (UI_Screen_Gameplay.instance._tipBox != null) Game.Tap("closeTip");
 		OTTTDScene.Run("wait 240");
-	}
-
-	static bool hasHandler(string handler)
-	{
-		return OTTTDScene.main.menuSystem.getCurrentScreen()._interactions.Values.Any(i => i.callback != null && i.callback.Method.Name == handler);
 	}
 
 	static GE_BaseHero heroOf(GE_HeroDataFile inData)
@@ -111,16 +92,16 @@ public class HeroTests
 		GE_BaseHero engineer = heroOf(team[0]);
 		GE_BaseHero assault = heroOf(team[1]);
 
-		tapWorld(engineer.hitLoc.transform.position);
+		Game.TapWorld(engineer.hitLoc.transform.position);
 		Assert.Equal(new GE_BaseUnit[] { engineer }, GE_SubSys_UnitManager.instance.getSelectedUnits());
 		Vector3 point = new Vector3(-150f, 0f, -600f);
-		tapWorld(point);
+		Game.TapWorld(point);
 		OTTTDScene.Run("wait 360");
 		Assert.True((engineer.groundPosition - point).magnitude < 40f, "engineer at " + engineer.groundPosition);
 		Assert.True((assault.groundPosition - new Vector3(0f, 0f, -900f)).magnitude < 1f);
 
 		// the portrait card selects too
-		tapUI("selectHeroFromPortait", null, 1);
+		Game.Tap("selectHeroFromPortait", i => i.intVal == 1);
 		Assert.Equal(new GE_BaseUnit[] { assault }, GE_SubSys_UnitManager.instance.getSelectedUnits());
 	}
 
@@ -133,8 +114,8 @@ public class HeroTests
 		beginLevel1();
 		GE_BaseHero assault = heroOf(team[0]);
 
-		tapWorld(assault.hitLoc.transform.position);
-		tapWorld(new Vector3(0f, 0f, 500f));
+		Game.TapWorld(assault.hitLoc.transform.position);
+		Game.TapWorld(new Vector3(0f, 0f, 500f));
 		int spawned = 0, killedUpField = 0;
 		List<GE_BaseUnit> seen = new List<GE_BaseUnit>();
 		for (int i = 0; i < 90 && killedUpField == 0; i++)
@@ -162,10 +143,10 @@ public class HeroTests
 		Assert.True(landmine.requiresTarget);
 		Assert.Equal(1f, landmine.timerP);
 
-		tapUI("prepAbility", null, int.MinValue, saboteur.heroCard.abilityCardA);
+		Game.Tap("prepAbility", i => i.parentObj == saboteur.heroCard.abilityCardA);
 		Assert.True(landmine.activeEffectIsPrepped);
 		Vector3 point = new Vector3(-200f, 0f, -300f);
-		tapWorld(point);
+		Game.TapWorld(point);
 		Assert.False(landmine.activeEffectIsPrepped);
 		Assert.True(landmine.timerP < 0.1f);
 		OTTTDScene.Run("wait 120");
@@ -173,7 +154,7 @@ public class HeroTests
 
 		// cooling down, the card does nothing; the cooldown refills with time
 		float was = landmine.timerP;
-		tapUI("prepAbility", null, int.MinValue, saboteur.heroCard.abilityCardA);
+		Game.Tap("prepAbility", i => i.parentObj == saboteur.heroCard.abilityCardA);
 		Assert.False(landmine.activeEffectIsPrepped);
 		OTTTDScene.Run("wait 120");
 		Assert.True(landmine.timerP > was);
@@ -218,7 +199,7 @@ public class HeroTests
 		Game.Tap("goTeamManagement");
 		Assert.Equal("manageTeam", Game.Screen);
 		int cost = loaded.GetReviveCost();
-		tapUI("reviveHero", loaded.heroName);
+		Game.Tap("reviveHero", loaded.heroName);
 		Assert.False(loaded.IsDead);
 		Assert.Equal(50 - cost, GE_GameData.getNumGems());
 		stored.deserializeData(MGLocalStorage.getString("heroTeam_slot" + team[1].teamIndex));
@@ -246,7 +227,7 @@ public class HeroTests
 
 		// each takes its own place on a circle round the point
 		Vector3 point = new Vector3(-100f, 0f, -600f);
-		tapWorld(point);
+		Game.TapWorld(point);
 		Assert.True((engineer.targetPosition - (point + new Vector3(38f, 0f, 0f))).magnitude < 2f, "engineer sent to " + engineer.targetPosition);
 		Assert.True((assault.targetPosition - (point + new Vector3(-38f, 0f, 0f))).magnitude < 2f, "assault sent to " + assault.targetPosition);
 		OTTTDScene.Run("wait 360");
@@ -271,13 +252,13 @@ public class HeroTests
 		Assert.False(nearCentre());
 
 		// one tap selects without moving the map
-		tapUI("selectHeroFromPortait", null, 1);
+		Game.Tap("selectHeroFromPortait", i => i.intVal == 1);
 		OTTTDScene.Run("wait 120");
 		Assert.Equal(new GE_BaseUnit[] { assault }, GE_SubSys_UnitManager.instance.getSelectedUnits());
 		Assert.False(nearCentre());
 
-		tapUI("selectHeroFromPortait", null, 1);
-		tapUI("selectHeroFromPortait", null, 1);
+		Game.Tap("selectHeroFromPortait", i => i.intVal == 1);
+		Game.Tap("selectHeroFromPortait", i => i.intVal == 1);
 		OTTTDScene.Run("wait 120");
 		Assert.True(nearCentre(), "hero at " + cam.WorldToScreenPoint(assault.transform.position));
 		Assert.Equal(new GE_BaseUnit[] { assault }, GE_SubSys_UnitManager.instance.getSelectedUnits());
@@ -297,7 +278,7 @@ public class HeroTests
 		GE_Main.instance.debugTimeScaleMultiplier = 6f;
 		for (int i = 0; i < 600 && GE_Main.instance.missionRunning(); i++) OTTTDScene.Run("wait 10");
 		Assert.False(GE_SubSys_UnitManager.instance.getHQ().isDead);
-		for (int i = 0; i < 150 && !hasHandler("setCharactersGainXP"); i++) OTTTDScene.Run("wait 10");
+		for (int i = 0; i < 150 && !Game.HasHandler("setCharactersGainXP"); i++) OTTTDScene.Run("wait 10");
 		OTTTDScene.Run("wait 120");
 		Game.Tap("setCharactersGainXP");
 		OTTTDScene.Run("wait 200");
@@ -332,7 +313,7 @@ public class HeroTests
 		Assert.Equal("shockWave", shockWave.skillName);
 		Assert.Equal(1f, fill.FillAmount);
 
-		tapUI("executeAbility", null, int.MinValue, card);
+		Game.Tap("executeAbility", i => i.parentObj == card);
 		Assert.True(fill.FillAmount < 0.05f);
 		Assert.Equal(Color.gray, icon());
 
@@ -341,7 +322,7 @@ public class HeroTests
 		OTTTDScene.Run("wait 290");
 		Assert.Equal(0.5f, fill.FillAmount, 1);
 		Assert.Equal(shockWave.timerP, fill.FillAmount, 3);
-		tapUI("executeAbility", null, int.MinValue, card);
+		Game.Tap("executeAbility", i => i.parentObj == card);
 		Assert.True(shockWave.timerP > 0.5f);
 		Assert.Equal(Color.gray, icon());
 

@@ -36,7 +36,7 @@ public class LevelTests
 	// closes an unlock notice if the level list shows one, drags the list back to the top, taps the level
 	static void TapLevel(string level)
 	{
-		if (HasHandler("CloseSkillUnlockPopup")) Game.Tap("CloseSkillUnlockPopup");
+		if (Game.HasHandler("CloseSkillUnlockPopup")) Game.Tap("CloseSkillUnlockPopup");
 		OTTTDScene.Run("drag 760 300 760 100");
 		OTTTDScene.Run("wait 60");
 		Game.Tap("selectLevel", level);
@@ -46,7 +46,7 @@ public class LevelTests
 	{
 		for (int i = 0; i < 400 && !(Game.Screen == "gameplay" && GE_Main.instance.missionRunning()); i++) OTTTDScene.Run("wait 1");
 		Assert.Equal("gameplay", Game.Screen);
-		if (HasHandler("closeTip")) Game.Tap("closeTip");
+		if (Game.HasHandler("closeTip")) Game.Tap("closeTip");
 	}
 
 	// end panels pop in with a short animation: tap once they stand still
@@ -54,11 +54,6 @@ public class LevelTests
 	{
 		OTTTDScene.Run("wait 120");
 		Game.Tap(handler);
-	}
-
-	static bool HasHandler(string handler)
-	{
-		return OTTTDScene.main.menuSystem.getCurrentScreen()._interactions.Values.Any(i => i.callback != null && i.callback.Method.Name == handler);
 	}
 
 	// Runs the mission fast until the condition holds (or the frame budget runs out).
@@ -71,9 +66,7 @@ public class LevelTests
 
 	static void BuildGatling(int siteIndex)
 	{
-		GE_BaseUnit site = GE_SubSys_UnitManager.instance.getTowers()[siteIndex];
-		Vector3 p = GE_GameMap.instance.mapCamera.WorldToScreenPoint(site.transform.position);
-		OTTTDScene.Run("tap " + p.x + " " + p.y);
+		Game.TapWorld(GE_SubSys_UnitManager.instance.getTowers()[siteIndex].transform.position);
 		Game.Tap("buildTower", "gatling");
 	}
 
@@ -101,11 +94,11 @@ public class LevelTests
 		RunUntil(() => hq.getHealthP() < 1f);
 		Assert.True(crab == null || Vector3.Distance(crab.transform.position, hq.transform.position) < 400f);
 		RunUntil(() => hq.isDead);
-		RunUntil(() => HasHandler("setCharactersGainXP"), 1500);
+		RunUntil(() => Game.HasHandler("setCharactersGainXP"), 1500);
 		Assert.False(GE_Main.instance.missionRunning());
 		Assert.Equal(0, GE_GameData.getCampaignLevelRecord("level01"));
 		TapWhenSettled("setCharactersGainXP");
-		RunUntil(() => HasHandler("restartGame"), 600);
+		RunUntil(() => Game.HasHandler("restartGame"), 600);
 
 		TapWhenSettled("restartGame");
 		Assert.Equal("loading", Game.Screen);
@@ -138,9 +131,9 @@ public class LevelTests
 		Assert.Equal(3, GE_GameData.getCampaignLevelRecord("level01"));
 		Assert.True(GE_GameData.getNumHeroCoins() > coins);
 
-		RunUntil(() => HasHandler("setCharactersGainXP"), 1500);
+		RunUntil(() => Game.HasHandler("setCharactersGainXP"), 1500);
 		TapWhenSettled("setCharactersGainXP");
-		RunUntil(() => HasHandler("endScreenContinue"), 1500);
+		RunUntil(() => Game.HasHandler("endScreenContinue"), 1500);
 		GE_GameData.dataLoad_heroTeam();
 		Assert.Equal(GE_GameMap.instance.XpToGive, GE_GameData.getHeroTeam()[0].xp);
 		Assert.True(GE_GameMap.instance.XpToGive > 0);

@@ -7,22 +7,9 @@ using Xunit;
 // The menu screens: main menu, options, save slots, story intro, new team member, level select, mission briefing, credits.
 public class MenuTests
 {
-	// Taps the object whose interaction on the open screen calls the named handler with that intVal.
-	static void tap(string handler, int intVal)
-	{
-		MGUIInteraction ui = interactions(handler).First(i => i.intVal == intVal);
-		Vector3 p = screenPoint(ui);
-		OTTTDScene.Run("tap " + p.x + " " + p.y);
-	}
-
 	static MGUIInteraction[] interactions(string handler)
 	{
 		return OTTTDScene.main.menuSystem.getCurrentScreen()._interactions.Values.Where(i => i.parentObj != null && i.callback != null && i.callback.Method.Name == handler).ToArray();
-	}
-
-	static Vector3 screenPoint(MGUIInteraction ui)
-	{
-		return OTTTDScene.main.menuSystem.uiCam.WorldToScreenPoint(ui.hitBox != null ? ui.hitBox.bounds.center : ui.parentObj.transform.position);
 	}
 
 	// The texts shown under the open screen's object of that name.
@@ -67,7 +54,7 @@ public class MenuTests
 	{
 		Game.Start();
 		Game.Tap("startGame");
-		tap("proceed", 0);
+		Game.Tap("proceed", i => i.intVal == 0);
 		Game.Tap("showSkip");
 		Game.Tap("skipIntro");
 		Game.Tap("proceed");
@@ -94,12 +81,12 @@ public class MenuTests
 
 		OTTTDScene.Run("key Escape");
 		Assert.Contains("QUIT GAME", texts("confirmationBox"));
-		tap("closeConfirmation", 0);
+		Game.Tap("closeConfirmation", i => i.intVal == 0);
 		Assert.False(HeadlessPlayer.QuitRequested);
 		Assert.Equal("mainMenu", Game.Screen);
 
 		OTTTDScene.Run("key Escape");
-		tap("closeConfirmation", 1);
+		Game.Tap("closeConfirmation", i => i.intVal == 1);
 		Assert.True(HeadlessPlayer.QuitRequested);
 		Assert.False(OTTTDScene.Run("wait 1"));
 	}
@@ -110,11 +97,11 @@ public class MenuTests
 		Game.Start();
 		Game.Tap("optionsMenu");
 
-		tap("SetSoundEffects", 0);
+		Game.Tap("SetSoundEffects", i => i.intVal == 0);
 		MGUIInteraction slider = interactions("ChangeMusicSlider")[0];
-		Vector3 knob = screenPoint(slider);
+		Vector3 knob = Game.ScreenPoint(slider);
 		OTTTDScene.Run("drag " + knob.x + " " + knob.y + " " + (knob.x - 1000f) + " " + knob.y);
-		tap("SetGibs", 0);
+		Game.Tap("SetGibs", i => i.intVal == 0);
 		string playGames = log(() =>
 		{
 			Game.Tap("OpenGameCenter");
@@ -130,8 +117,8 @@ public class MenuTests
 		Assert.Equal(GE_Main.gibsSetting.off, GE_Main.currentGibSetting);
 
 		Game.Tap("optionsMenu");
-		tap("SetSoundEffects", 1);
-		tap("SetGibs", 3);
+		Game.Tap("SetSoundEffects", i => i.intVal == 1);
+		Game.Tap("SetGibs", i => i.intVal == 3);
 		Game.Tap("CloseOptions");
 		restart();
 		Assert.True(MGSoundManager.instance._audioSoundOn);
@@ -144,7 +131,7 @@ public class MenuTests
 		Game.Start();
 		Game.Tap("startGame");
 		Assert.Equal("EMPTY", label("proceed", 0));
-		tap("proceed", 0);
+		Game.Tap("proceed", i => i.intVal == 0);
 		Assert.Equal("storyIntro", Game.Screen);
 		Assert.Empty(interactions("skipIntro").Where(i => i.parentObj.gameObject.activeInHierarchy));
 		Game.Tap("showSkip");
@@ -164,7 +151,7 @@ public class MenuTests
 		Game.Tap("startGame");
 		Assert.Equal("GAME A", label("proceed", 0));
 		Assert.Contains("1 / 7", texts("frameA"));
-		tap("proceed", 0);
+		Game.Tap("proceed", i => i.intVal == 0);
 		Assert.Equal("levelSelect", Game.Screen);
 		GE_HeroDataFile hero = GE_GameData.getHerobyClass(GE_HeroDataFile.ENUM_HeroClass.engineer);
 		Assert.Equal(name, hero.heroName.ToUpperInvariant());
@@ -183,13 +170,13 @@ public class MenuTests
 		Assert.Contains("1 / 7", summary);
 		Assert.Equal("EMPTY", label("proceed", 1));
 
-		tap("deleteSlotConfirm", 0);
+		Game.Tap("deleteSlotConfirm", i => i.intVal == 0);
 		Assert.Contains("CONFIRM DELETE", texts("confirmationBox"));
-		tap("closeConfirmation", 0);
+		Game.Tap("closeConfirmation", i => i.intVal == 0);
 		Assert.Equal("GAME A", label("proceed", 0));
 
-		tap("deleteSlotConfirm", 0);
-		tap("closeConfirmation", 1);
+		Game.Tap("deleteSlotConfirm", i => i.intVal == 0);
+		Game.Tap("closeConfirmation", i => i.intVal == 1);
 		Assert.Equal("saveSlot", Game.Screen);
 		Assert.Equal("EMPTY", label("proceed", 0));
 		Assert.Empty(interactions("deleteSlotConfirm"));
@@ -197,7 +184,7 @@ public class MenuTests
 		restart();
 		Game.Tap("startGame");
 		Assert.Equal("EMPTY", label("proceed", 0));
-		tap("proceed", 0);
+		Game.Tap("proceed", i => i.intVal == 0);
 		Assert.Equal("storyIntro", Game.Screen);
 	}
 
@@ -219,13 +206,13 @@ public class MenuTests
 		newGame();
 		restart();
 		Game.Tap("startGame");
-		tap("proceed", 0);
+		Game.Tap("proceed", i => i.intVal == 0);
 		Assert.Equal("levelSelect", Game.Screen);
 
 		Assert.Equal(new[] { "tutorial" }, interactions("selectLevel").Select(i => i.stringVal).ToArray());
 		Assert.Contains("2 - LOCKED", texts("listItem_level01"));
 		MGUIInteraction locked = OTTTDScene.main.menuSystem.getCurrentScreen()._interactions.Values.First(i => i.parentObj != null && i.parentObj.name == "listItem_level01");
-		Vector3 p = screenPoint(locked);
+		Vector3 p = Game.ScreenPoint(locked);
 		OTTTDScene.Run("tap " + p.x + " " + p.y);
 		Assert.Equal("levelSelect", Game.Screen);
 
@@ -256,7 +243,7 @@ public class MenuTests
 		MGLocalStorage.setSaveSlot(0);
 		MGLocalStorage.setInt("heroCoins", 100000);
 		Game.Tap("startGame");
-		tap("proceed", 0);
+		Game.Tap("proceed", i => i.intVal == 0);
 		MGUIInteraction weapon = interactions("GoToWeaponUnlock").Single();
 		Game.Tap("GoToWeaponUnlock");
 		Assert.Equal("manageTeam", Game.Screen);
@@ -273,14 +260,14 @@ public class MenuTests
 		newGame();
 		restart();
 		Game.Tap("startGame");
-		tap("proceed", 0);
+		Game.Tap("proceed", i => i.intVal == 0);
 		Game.Tap("selectLevel", "tutorial");
 		Assert.Equal("missionView", Game.Screen);
 		Assert.Contains("TUTORIAL", texts("UI SCREEN missionView"));
 		Assert.Equal(new[] { 1 }, interactions("editHero").Select(i => i.intVal).ToArray());
 		Assert.Empty(interactions("openHeroSelector"));
 
-		tap("editHero", 1);
+		Game.Tap("editHero", i => i.intVal == 1);
 		Assert.Equal("manageTeam", Game.Screen);
 		Assert.Equal(1, UI_Screen_MissionView.pendingHeroSwapSlot);
 		OTTTDScene.Run("key Escape");
@@ -316,7 +303,7 @@ public class MenuTests
 		Game.Tap("goBack");
 
 		// 6 stars: the endless levels that ask for up to 6 are open, the rest show what they ask
-		tap("ToggleEndlessMode", 1);
+		Game.Tap("ToggleEndlessMode", i => i.intVal == 1);
 		Assert.True(GE_Main.instance.endlessMode);
 		Assert.Equal(new[] { "level01", "level02" }, interactions("selectLevel").Select(i => i.stringVal).ToArray());
 		Assert.Equal("PLAY", label("selectLevel", 1));
@@ -324,11 +311,11 @@ public class MenuTests
 		Assert.Equal(new[] { "E3 - LOCKED", ": 12" }, levelTexts("level03"));
 		Assert.Equal(new[] { "E5 - LOCKED", ": 24" }, levelTexts("level05"));
 
-		tap("ToggleEndlessMode", 0);
+		Game.Tap("ToggleEndlessMode", i => i.intVal == 0);
 		Assert.False(GE_Main.instance.endlessMode);
 		Assert.Equal(new[] { "tutorial", "level01", "level02" }, interactions("selectLevel").Select(i => i.stringVal).ToArray());
 
-		tap("ToggleEndlessMode", 1);
+		Game.Tap("ToggleEndlessMode", i => i.intVal == 1);
 		Game.Tap("selectLevel", "level02");
 		Assert.Equal("missionView", Game.Screen);
 		Assert.Contains("HIGHEST WAVE: 0", texts("UI SCREEN missionView"));
@@ -351,13 +338,13 @@ public class MenuTests
 		Game.Tap("selectLevel", "tutorial");
 		Assert.Equal(new[] { 1, 2, 3 }, interactions("openHeroSelector").Select(i => i.intVal).ToArray());
 
-		tap("openHeroSelector", 2);
+		Game.Tap("openHeroSelector", i => i.intVal == 2);
 		Assert.Equal("manageTeam", Game.Screen);
-		tap("openHeroView", 0);
+		Game.Tap("openHeroView", i => i.intVal == 0);
 		Assert.Equal("manageTeam", Game.Screen);
 		Assert.Equal(1, GE_GameData.getActiveHeroSlot2());
 
-		tap("openHeroView", 3);
+		Game.Tap("openHeroView", i => i.intVal == 3);
 		Assert.Equal("missionView", Game.Screen);
 		Assert.Equal(3, GE_GameData.getActiveHeroSlot2());
 		Assert.Equal(3, MGLocalStorage.getInt("activeSlot2"));
@@ -392,7 +379,7 @@ public class MenuTests
 		Game.Tap("optionsMenu");
 		Assert.Contains("OPTIONS", texts("optionsBox"));
 
-		tap("SetSoundEffects", 0);
+		Game.Tap("SetSoundEffects", i => i.intVal == 0);
 		Game.Tap("CloseOptions");
 		Assert.Empty(interactions("CloseOptions"));
 		Assert.Equal(0f, MGLocalStorage.getGlobalFloat("soundOn"));
@@ -416,7 +403,7 @@ public class MenuTests
 
 		Game.Tap("creditsMenu");
 		MGUIInteraction frame = interactions("SlideCredits")[0];
-		Vector3 p = screenPoint(frame);
+		Vector3 p = Game.ScreenPoint(frame);
 		int dragged = 0;
 		OTTTDScene.Run("drag " + p.x + " " + (p.y - 300f) + " " + p.x + " " + (p.y + 300f));
 		while (Game.Screen == "credits" && dragged < 6000) { OTTTDScene.Run("wait 10"); dragged += 10; }

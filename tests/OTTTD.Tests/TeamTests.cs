@@ -21,8 +21,7 @@ public class TeamTests : IDisposable
 
 	static MGUIInteraction find(string handler, Func<MGUIInteraction, bool> where = null)
 	{
-		MGUIScreenBase screen = OTTTDScene.main.menuSystem.getCurrentScreen();
-		return screen._interactions.Values.FirstOrDefault(i => i.callback != null && i.callback.Method.Name == handler && i.parentObj != null && i.parentObj.gameObject.activeInHierarchy && (where == null || where(i)));
+		return Game.Find(handler, i => i.parentObj.gameObject.activeInHierarchy && (where == null || where(i)));
 	}
 
 	// Taps the active object on the open screen whose interaction calls the handler (and matches).
@@ -30,8 +29,7 @@ public class TeamTests : IDisposable
 	{
 		MGUIInteraction ui = find(handler, where);
 		Assert.True(ui != null, "nothing to tap for " + handler + " on " + Game.Screen);
-		Vector3 p = OTTTDScene.main.menuSystem.uiCam.WorldToScreenPoint(ui.hitBox != null ? ui.hitBox.bounds.center : ui.parentObj.transform.position);
-		OTTTDScene.Run("tap " + p.x + " " + p.y);
+		Game.TapOn(ui);
 	}
 
 	static UIO_ListItem listItem(MGUIInteraction i)

@@ -37,19 +37,6 @@ public class TowerTests
 		return GE_SubSys_UnitManager.instance.getTowers().Cast<GE_BaseTower>().Where(t => !t.isHQTower).ToList();
 	}
 
-	static void TapSite(GE_BaseTower site)
-	{
-		Vector3 p = GE_GameMap.instance.mapCamera.WorldToScreenPoint(site.transform.position);
-		OTTTDScene.Run("tap " + p.x + " " + p.y);
-	}
-
-	static void TapRadial(string handler, int intVal)
-	{
-		MGUIInteraction ui = OTTTDScene.main.menuSystem.getCurrentScreen()._interactions.Values.First(i => i.callback != null && i.callback.Method.Name == handler && i.intVal == intVal);
-		Vector3 p = OTTTDScene.main.menuSystem.uiCam.WorldToScreenPoint(ui.hitBox != null ? ui.hitBox.bounds.center : ui.parentObj.transform.position);
-		OTTTDScene.Run("tap " + p.x + " " + p.y);
-	}
-
 	static int Money { get { return GE_GameMap.instance.buildMoney; } }
 
 	[Fact]
@@ -80,7 +67,7 @@ public class TowerTests
 		List<GE_BaseTower> sites = Sites();
 		Assert.Equal(425, Money);
 
-		TapSite(sites[0]);
+		Game.TapWorld(sites[0].transform.position);
 		Game.Tap("buildTower", "gatling");
 		Assert.Equal(275, Money);
 		OTTTDScene.Run("wait 200");
@@ -89,18 +76,18 @@ public class TowerTests
 		Assert.IsType<GE_TurretGatling>(sites[0].getWPN());
 
 		// rocket needs tech level 3: its button is a lock that builds nothing
-		TapSite(sites[1]);
+		Game.TapWorld(sites[1].transform.position);
 		Game.Tap("btnLocked", "rocket");
 		OTTTDScene.Run("wait 200");
 		Assert.Equal(275, Money);
 		Assert.False(sites[1].hasInstallation());
 
-		TapSite(sites[1]);
+		Game.TapWorld(sites[1].transform.position);
 		Game.Tap("buildTower", "pulseCannon");
 		Assert.Equal(125, Money);
 
 		// 125 left, a gatling costs 150
-		TapSite(sites[2]);
+		Game.TapWorld(sites[2].transform.position);
 		Game.Tap("buildTower", "gatling");
 		OTTTDScene.Run("wait 200");
 		Assert.Equal(125, Money);
@@ -118,7 +105,7 @@ public class TowerTests
 		StartMission("level04");
 		OTTTDScene.Run("wait 200");
 		GE_BaseTower tower = Sites()[0];
-		TapSite(tower);
+		Game.TapWorld(tower.transform.position);
 		Game.Tap("buildTower", "gatling");
 		OTTTDScene.Run("wait 200");
 		Assert.Equal(150f, tower.getWPN().physicalDamage);
@@ -164,12 +151,12 @@ public class TowerTests
 		OTTTDScene.Run("wait 200");
 		GE_BaseTower tower = Sites()[0];
 		Assert.Equal(700, Money);
-		TapSite(tower);
+		Game.TapWorld(tower.transform.position);
 		Game.Tap("buildTower", "rocket");
 		OTTTDScene.Run("wait 200");
 		Assert.Equal(550, Money);
 
-		TapSite(tower);
+		Game.TapWorld(tower.transform.position);
 		Game.Tap("upgradeTower");
 		Assert.Equal(350, Money);
 		OTTTDScene.Run("wait 200");
@@ -178,8 +165,8 @@ public class TowerTests
 		Assert.IsType<GE_TurretRocket>(tower.getWPN());
 
 		// specialisation path C of the rocket: the anti air battery, which leaves ground enemies alone
-		TapSite(tower);
-		TapRadial("towerSpecialize", 2);
+		Game.TapWorld(tower.transform.position);
+		Game.Tap("towerSpecialize", i => i.intVal == 2);
 		Assert.Equal(50, Money);
 		OTTTDScene.Run("wait 200");
 		Assert.Equal("AABattery", tower.towerIDName);
@@ -187,7 +174,7 @@ public class TowerTests
 		Assert.False(tower.canHitGroundUnits);
 
 		// upgrading the battery costs 200: refused with 50
-		TapSite(tower);
+		Game.TapWorld(tower.transform.position);
 		Game.Tap("upgradeTower");
 		OTTTDScene.Run("wait 200");
 		Assert.Equal(50, Money);
@@ -196,7 +183,7 @@ public class TowerTests
 		// enemies passing by damage it; a repair restores it for its cost
 		for (int i = 0; i < 6000 && tower.getHealthP() == 1f; i++) OTTTDScene.Run("wait 1");
 		Assert.True(tower.getHealthP() < 1f);
-		TapSite(tower);
+		Game.TapWorld(tower.transform.position);
 		int before = Money;
 		int cost = (int)tower.getRepairCost();
 		Game.Tap("repairTower");
@@ -204,7 +191,7 @@ public class TowerTests
 		Assert.Equal(before - cost, Money);
 
 		// selling gives back half of cost + costInc * level at full health
-		TapSite(tower);
+		Game.TapWorld(tower.transform.position);
 		before = Money;
 		Game.Tap("sellTower");
 		Assert.Equal(before + 75, Money);

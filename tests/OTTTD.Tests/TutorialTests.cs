@@ -21,15 +21,15 @@ public class TutorialTests
 
 		waitFor("tutorialCondition_A");
 		GE_BaseUnit hero = GE_SubSys_UnitManager.instance.getHeroes()[0];
-		tapWorld(hero.transform.position);
+		Game.TapWorld(hero.transform.position);
 		Assert.True(hero.isSelected);
 
 		waitFor("tutorialCondition_B");
-		tapWorld(named<Vector3>("_namedPositionNodes", "A"));
+		Game.TapWorld(named<Vector3>("_namedPositionNodes", "A"));
 
 		waitFor("tutorialCondition_towerA_hasInstallation");
 		int cash = GE_GameMap.instance.buildMoney;
-		tapWorld(named<GE_BaseTower>("_identifiableTowers", "deploy_A").transform.position);
+		Game.TapWorld(named<GE_BaseTower>("_identifiableTowers", "deploy_A").transform.position);
 		Game.Tap("buildTower", "gatling");
 		Assert.True(GE_GameMap.instance.buildMoney < cash);
 
@@ -37,15 +37,15 @@ public class TutorialTests
 		waitFor("tutorialCondition_E");
 		GE_BaseTower towerB = named<GE_BaseTower>("_identifiableTowers", "tutorialTower_B");
 		Assert.True(towerB.getHealthP() < 0.5f);
-		tapWorld(hero.transform.position);
-		tapWorld(named<Vector3>("_namedPositionNodes", "B"));
+		Game.TapWorld(hero.transform.position);
+		Game.TapWorld(named<Vector3>("_namedPositionNodes", "B"));
 
 		waitFor("tutorialCondition_F");
 		Assert.True(towerB.getHealthP() > 0.96f);
 		Game.Tap("prepAbility");
 
 		waitFor("tutorialCondition_G");
-		tapWorld(towerB.transform.position);
+		Game.TapWorld(towerB.transform.position);
 
 		for (int i = 0; i < 120 && GE_Main.instance.missionRunning(); i++) HeadlessPlayer.Frames(60);
 		Assert.Empty(GE_SubSys_MissionManager.instance.getWaves());
@@ -80,12 +80,6 @@ public class TutorialTests
 		if (waves.Count == 0) return null;
 		List<GE_WaveEvent> events = waves[0].getWaveEvents();
 		return events.Count > 0 ? events[events.Count - 1].waitCondition : null;
-	}
-
-	static void tapWorld(Vector3 world)
-	{
-		Vector3 p = GE_GameMap.instance.mapCamera.WorldToScreenPoint(world);
-		OTTTDScene.Run("tap " + p.x + " " + p.y);
 	}
 
 	static T named<T>(string field, string key)
