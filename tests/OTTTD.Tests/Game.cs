@@ -74,11 +74,7 @@ public static class Game
 		{
 			Start();
 		}
-		MGLocalStorage.setGlobalFloat("gameVersion", GE_GameData.game_version);
-		GE_GameData.clearListsAndDictionaries();
-		MGLocalStorage.setSaveSlot(0);
-		MGLocalStorage.setInt("hasData", 1);
-		MGLocalStorage.setInt("hasplayedIntro", 1);
+		ContinuedSlot();
 		prepareSlot();
 		GE_GameData.dataSave_heroTeam();
 		MGLocalStorage.saveAll();
@@ -86,6 +82,17 @@ public static class Game
 		Tap("startGame");
 		Tap("proceed", i => i.intVal == 0);
 		Assert.Equal("levelSelect", Screen);
+	}
+
+	// Starts writing slot A as a returning player's, through the game's own save code: data of this version,
+	// the intro seen. The caller adds the team, records and the rest.
+	public static void ContinuedSlot()
+	{
+		MGLocalStorage.setGlobalFloat("gameVersion", GE_GameData.game_version);
+		GE_GameData.clearListsAndDictionaries();
+		MGLocalStorage.setSaveSlot(0);
+		MGLocalStorage.setInt("hasData", 1);
+		MGLocalStorage.setInt("hasplayedIntro", 1);
 	}
 
 	// Adds a hero of that class with its default weapon and armour to the team being written.

@@ -12,12 +12,8 @@ public class HeroTests
 	// each with its default weapon and armour and the given skills trained.
 	static List<GE_HeroDataFile> prepareSlot(int inGems, params GE_HeroDataFile.ENUM_HeroClass[] classes)
 	{
-		MGLocalStorage.setGlobalFloat("gameVersion", GE_GameData.game_version);
-		MGLocalStorage.setSaveSlot(0);
-		GE_GameData.clearListsAndDictionaries();
+		Game.ContinuedSlot();
 		GE_GameData.loadCoreValuesOnCurrentSlot();
-		MGLocalStorage.setInt("hasData", 1);
-		MGLocalStorage.setInt("hasplayedIntro", 1);
 		GE_GameData.setCampaignLevelRecord("tutorial", 3);
 		GE_GameData.setGems(inGems);
 		List<GE_HeroDataFile> team = new List<GE_HeroDataFile>();

@@ -9,10 +9,7 @@ public class LevelTests
 	internal static void StartLevelOne(bool heroDead = false)
 	{
 		Game.Start();
-		MGLocalStorage.setGlobalFloat("gameVersion", GE_GameData.game_version);
-		MGLocalStorage.setSaveSlot(0);
-		MGLocalStorage.setInt("hasData", 1);
-		MGLocalStorage.setInt("hasplayedIntro", 1);
+		Game.ContinuedSlot();
 		GE_GameData.setCampaignLevelRecord("tutorial", 3);
 		GE_HeroDataFile hero = GE_GameData.createNewHero(GE_HeroDataFile.ENUM_HeroClass.engineer);
 		GE_GameData.createDefaultWeaponForHero(hero, true);

@@ -9,11 +9,7 @@ public class TowerTests
 	// A continued game in slot A, saved by the game's own save code: a team, star records, a tech level.
 	internal static void PrepareSlot(int techLevel, int teamSize)
 	{
-		MGLocalStorage.setGlobalFloat("gameVersion", GE_GameData.game_version);
-		MGLocalStorage.setSaveSlot(0);
-		MGLocalStorage.setInt("hasData", 1);
-		MGLocalStorage.setInt("hasplayedIntro", 1);
-		GE_GameData.clearListsAndDictionaries();
+		Game.ContinuedSlot();
 		for (int i = 0; i < teamSize; i++) GE_GameData.addHeroToTeam(GE_GameData.createNewHero((GE_HeroDataFile.ENUM_HeroClass)i));
 		GE_GameData.dataSave_heroTeam();
 		foreach (GE_LevelInfo lvl in GE_GameData.getCampaignLevels()) GE_GameData.setCampaignLevelRecord(lvl.prefabName, 3);
