@@ -19,17 +19,11 @@ public class UIO_NotificationCircle : MGBaseObject
 	{
 		if (_circle == null)
 		{
-			_circle = _uiScreen.createSpriteNamed("gSkillPointsCircle");
+			_circle = _uiScreen.createSkillCircle(inValue);
 			_circle.transform.parent = transform;
 			_circle.LPZ();
 			MGMeshUtil.setMeshColorOnGameObject(_circle.gameObject, OTTTDAssets.gcol_btnOrange);
-
-			_label = _uiScreen.createCustomObject<MGSpriteString>("notificationValue");
-			_label.transform.parent = _circle.transform;
-			_label.LPZ();
-			_label.lz = -1f;
-			_label.alignment = MGSpriteString.stringAlignment.center;
-			_label.vertAlignment = MGSpriteString.stringVerticalAlignment.center;
+			_label = _circle.GetComponentInChildren<MGSpriteString>();
 		}
 
 		_label.setString(inValue.ToString(), inValue >= 100 ? "font_OTTTD_subHeading" : "font_OTTTD_heading", Color.white, true);
