@@ -36,14 +36,14 @@ public class HeroTests
 		MGLocalStorage.saveAll();
 	}
 
-	// main menu → START GAME → slot 0 → level 1 → briefing → BEGIN, then the heroes' drop; closes the tech tip if one shows.
-	static void beginLevel1()
+	// main menu → START GAME → slot 0 → the level → briefing → BEGIN, then the heroes' drop; closes the tech tip if one shows.
+	static void beginLevel1(string inLevel = "level01")
 	{
 		Game.Tap("startGame");
 		Game.Tap("proceed", i => i.intVal == 0);
 		Assert.Equal("levelSelect", Game.Screen);
 		if (Game.HasHandler("CloseSkillUnlockPopup")) Game.Tap("CloseSkillUnlockPopup");
-		Game.Tap("selectLevel", "level01");
+		Game.Tap("selectLevel", inLevel);
 		Assert.Equal("missionView", Game.Screen);
 		Game.Tap("rollout");
 		OTTTDScene.Run("wait 300");
@@ -170,21 +170,28 @@ public class HeroTests
 	}
 
 	[Fact]
-	public void HeroKilledInAMissionIsSavedDeadAndRevivedForGems()
+	public void HeroLeftInTheEnemiesPathFallsIsSavedDeadAndRevivedForAGem()
 	{
 		Game.Start();
-		List<GE_HeroDataFile> team = prepareSlot(50, GE_HeroDataFile.ENUM_HeroClass.engineer, GE_HeroDataFile.ENUM_HeroClass.assault);
+		List<GE_HeroDataFile> team = prepareSlot(1, GE_HeroDataFile.ENUM_HeroClass.engineer, GE_HeroDataFile.ENUM_HeroClass.assault);
+		GE_GameData.setCampaignLevelRecord("level01", 3);
+		GE_GameData.setCampaignLevelRecord("level02", 3);
 		save();
-		beginLevel1();
-		GE_BaseHero assault = heroOf(team[1]);
+		beginLevel1("level03");
+		GE_BaseHero engineer = heroOf(team[0]);
 
-		GE_HeroDataFile loaded = assault.datafile;
-		assault.dealDamage(100000f, GE_GameConst.dmgType.physical, null);
-		Assert.True(assault.isDead);
+		// BRING IT, and the engineer walks to where the enemies come in and is left there
+		Game.Tap("beginMission");
+		Game.TapWorld(engineer.hitLoc.transform.position);
+		OTTTDScene.Run("wait 100");
+		Game.TapWorld(new Vector3(0f, 0f, 1100f));
+		GE_Main.instance.debugTimeScaleMultiplier = 6f;
+		for (int i = 0; i < 300 && !engineer.isDead; i++) OTTTDScene.Run("wait 10");
+		Assert.True(engineer.isDead);
 		OTTTDScene.Run("wait 400");
 		Assert.NotNull(UI_Screen_Gameplay.instance._deadHeroFrame);
 		GE_HeroDataFile stored = new GE_HeroDataFile();
-		stored.deserializeData(MGLocalStorage.getString("heroTeam_slot" + team[1].teamIndex));
+		stored.deserializeData(MGLocalStorage.getString("heroTeam_slot" + team[0].teamIndex));
 		Assert.True(stored.IsDead);
 		Game.Tap("closeHeroDiedPopup");
 
@@ -194,11 +201,10 @@ public class HeroTests
 		Assert.Equal("levelSelect", Game.Screen);
 		Game.Tap("goTeamManagement");
 		Assert.Equal("manageTeam", Game.Screen);
-		int cost = loaded.GetReviveCost();
-		Game.Tap("reviveHero", loaded.heroName);
-		Assert.False(loaded.IsDead);
-		Assert.Equal(50 - cost, GE_GameData.getNumGems());
-		stored.deserializeData(MGLocalStorage.getString("heroTeam_slot" + team[1].teamIndex));
+		Assert.Contains("KIA", OTTTDScene.main.menuSystem.getCurrentScreen().GetComponentsInChildren<MGSpriteString>().Select(t => t.currentString));
+		Game.Tap("reviveHero", engineer.datafile.heroName);
+		Assert.Equal(0, GE_GameData.getNumGems());
+		stored.deserializeData(MGLocalStorage.getString("heroTeam_slot" + team[0].teamIndex));
 		Assert.False(stored.IsDead);
 	}
 

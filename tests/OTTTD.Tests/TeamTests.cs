@@ -205,24 +205,17 @@ public class TeamTests : IDisposable
 	}
 
 	[Fact]
-	public void ADeadHeroIsRevivedForAGemAndNotWithoutOne()
+	public void ADeadHeroIsNotRevivedWithoutAGemOnceTheFreeRevivesAreUsed()
 	{
 		startInTeam(() => {
 			Game.Hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket").KillHero(true);
-			Game.Hire(GE_HeroDataFile.ENUM_HeroClass.assault, "Ann Anvil").KillHero(true);
-			GE_GameData.setGems(1);
+			GE_GameData.setFreeRevivesUsed(3);
 		});
-		Assert.True(savedHero(0).IsDead);
 		Assert.Null(find("openHeroView", i => i.intVal == 0));
 
 		tap("reviveHero", i => i.stringVal == "Bob Sprocket");
-		Assert.False(savedHero(0).IsDead);
-		Assert.Equal(0, MGLocalStorage.getInt("gems"));
-		Assert.NotNull(find("openHeroView", i => i.intVal == 0));
-
-		tap("reviveHero", i => i.stringVal == "Ann Anvil");
-		Assert.True(savedHero(1).IsDead);
-		Assert.Equal(0, MGLocalStorage.getInt("gems"));
+		Assert.True(savedHero(0).IsDead);
+		Assert.Null(find("openHeroView", i => i.intVal == 0));
 	}
 
 	[Fact]

@@ -135,32 +135,32 @@ public class OTTTDAssets : MonoBehaviour
 
 	static readonly string[] _fonts = { "font_OTTTD_heading", "font_OTTTD_subHeading", "font_OTTTD_body" };
 
-	// lookup, class, display name, world, health, kill money
+	// lookup, class, display name, world, health, kill money, weapon damage, weapon range
 	static readonly string[,] _enemyTable = {
-		{ "crab",                "GE_Crabtaur",          "Crabtaur",          "steamCrust", "120",  "12" },
-		{ "kaiserCrab",          "GE_KaiserCrab",        "Kaiser Crab",       "steamCrust", "600",  "40" },
-		{ "helicrab",            "GE_Helicrab",          "Helicrab",          "steamCrust", "150",  "15" },
-		{ "gunClam",             "GE_EnemySC_GunClam",   "Gun Clam",          "steamCrust", "200",  "18" },
-		{ "fishTank",            "GE_EnemySC_FishTank",  "Fish Tank",         "steamCrust", "450",  "30" },
-		{ "puffalin",            "GE_EnemySC_Puffalin",  "Puffalin",          "steamCrust", "180",  "16" },
-		{ "deathCod",            "GE_DeathCod",          "Death Cod",         "steamCrust", "100",  "10" },
-		{ "deathCod_small",      "GE_DeathCod",          "Small Death Cod",   "steamCrust", "60",   "6" },
-		{ "ultraCod",            "GE_DrCod",             "Ultra Cod",         "steamCrust", "300",  "25" },
-		{ "wartoise",            "GE_Wartoise",          "Wartoise",          "steamCrust", "500",  "35" },
-		{ "shanktopus",          "GE_Shanktopus",        "Shanktopus",        "steamCrust", "400",  "30" },
-		{ "sharkBoss",           "GE_SharkBoss",         "Shark Boss",        "steamCrust", "5000", "500" },
-		{ "krakenHead",          "GE_KrakenHead",        "Kraken Head",       "steamCrust", "8000", "800" },
-		{ "krakenTentacleTesla", "GE_KrakenTentacle",    "Kraken Tentacle",   "steamCrust", "800",  "50" },
-		{ "blob",                "GE_Blob",              "Blob",              "horror",     "100",  "10" },
-		{ "cultist",             "GE_Cultist",           "Cultist",           "horror",     "120",  "12" },
-		{ "thrower",             "GE_Thrower",           "Thrower",           "horror",     "150",  "14" },
-		{ "exploder",            "GE_Exploder",          "Exploder",          "horror",     "90",   "10" },
-		{ "sentientEntrails",    "GE_SentientEntrails",  "Sentient Entrails", "horror",     "70",   "8" },
-		{ "flyingSkull",         "GE_FlyingSkull",       "Flying Skull",      "horror",     "80",   "10" },
-		{ "horror",              "GE_GenericHorrorUnit", "Horror",            "horror",     "200",  "16" },
-		{ "headTenant",          "GE_HeadTenant",        "Head Tenant",       "horror",     "450",  "30" },
-		{ "ghostTrain",          "GE_GhostTrain",        "Ghost Train",       "horror",     "1500", "100" },
-		{ "mobilityButcher",     "GE_MobilityButcher",   "Mobility Butcher",  "horror",     "350",  "25" },
+		{ "crab",                "GE_Crabtaur",          "Crabtaur",          "steamCrust", "120",  "12", "240",  "200" },
+		{ "kaiserCrab",          "GE_KaiserCrab",        "Kaiser Crab",       "steamCrust", "600",  "40", "600",  "200" },
+		{ "helicrab",            "GE_Helicrab",          "Helicrab",          "steamCrust", "150",  "15", "200",  "250" },
+		{ "gunClam",             "GE_EnemySC_GunClam",   "Gun Clam",          "steamCrust", "200",  "18", "320",  "300" },
+		{ "fishTank",            "GE_EnemySC_FishTank",  "Fish Tank",         "steamCrust", "450",  "30", "480",  "300" },
+		{ "puffalin",            "GE_EnemySC_Puffalin",  "Puffalin",          "steamCrust", "180",  "16", "240",  "200" },
+		{ "deathCod",            "GE_DeathCod",          "Death Cod",         "steamCrust", "100",  "10", "200",  "200" },
+		{ "deathCod_small",      "GE_DeathCod",          "Small Death Cod",   "steamCrust", "60",   "6", "120",  "200" },
+		{ "ultraCod",            "GE_DrCod",             "Ultra Cod",         "steamCrust", "300",  "25", "400",  "250" },
+		{ "wartoise",            "GE_Wartoise",          "Wartoise",          "steamCrust", "500",  "35", "600",  "300" },
+		{ "shanktopus",          "GE_Shanktopus",        "Shanktopus",        "steamCrust", "400",  "30", "480",  "200" },
+		{ "sharkBoss",           "GE_SharkBoss",         "Shark Boss",        "steamCrust", "5000", "500", "1600", "300" },
+		{ "krakenHead",          "GE_KrakenHead",        "Kraken Head",       "steamCrust", "8000", "800", "2000", "400" },
+		{ "krakenTentacleTesla", "GE_KrakenTentacle",    "Kraken Tentacle",   "steamCrust", "800",  "50", "600",  "300" },
+		{ "blob",                "GE_Blob",              "Blob",              "horror",     "100",  "10", "160",  "200" },
+		{ "cultist",             "GE_Cultist",           "Cultist",           "horror",     "120",  "12", "240",  "250" },
+		{ "thrower",             "GE_Thrower",           "Thrower",           "horror",     "150",  "14", "320",  "350" },
+		{ "exploder",            "GE_Exploder",          "Exploder",          "horror",     "90",   "10", "240",  "200" },
+		{ "sentientEntrails",    "GE_SentientEntrails",  "Sentient Entrails", "horror",     "70",   "8", "120",  "200" },
+		{ "flyingSkull",         "GE_FlyingSkull",       "Flying Skull",      "horror",     "80",   "10", "160",  "250" },
+		{ "horror",              "GE_GenericHorrorUnit", "Horror",            "horror",     "200",  "16", "320",  "200" },
+		{ "headTenant",          "GE_HeadTenant",        "Head Tenant",       "horror",     "450",  "30", "480",  "250" },
+		{ "ghostTrain",          "GE_GhostTrain",        "Ghost Train",       "horror",     "1500", "100", "1200", "300" },
+		{ "mobilityButcher",     "GE_MobilityButcher",   "Mobility Butcher",  "horror",     "350",  "25", "480",  "200" },
 	};
 
 	// tower type, turret class
@@ -184,17 +184,16 @@ public class OTTTDAssets : MonoBehaviour
 
 	// weapon name prefix, class, physical damage, range, rounds per second, magazine, reload time
 	static readonly string[,] _heroWeaponTable = {
-		{ "wpn_mgun_",   "machineGun",     "6",  "350", "8", "30", "2" },
-		{ "wpn_heavy_",  "heavy",          "10", "300", "5", "20", "2" },
-		{ "wpn_sniper_", "sniper",         "40", "700", "1", "5",  "2" },
-		{ "wpn_tube_",   "rocketLauncher", "35", "550", "1", "3",  "2" },
-		{ "wpn_pistol_", "pistol",         "8",  "300", "3", "12", "1" },
-		{ "wpn_mortar_", "mortar",         "30", "600", "1", "4",  "2" },
+		{ "wpn_mgun_",   "machineGun",     "6",  "350", "8", "120",  "2" },
+		{ "wpn_heavy_",  "heavy",          "10", "300", "5", "80",   "2" },
+		{ "wpn_sniper_", "sniper",         "40", "700", "1", "20",   "2" },
+		{ "wpn_tube_",   "rocketLauncher", "35", "550", "1", "12",   "2" },
+		{ "wpn_pistol_", "pistol",         "8",  "300", "3", "48",   "1" },
+		{ "wpn_mortar_", "mortar",         "30", "600", "1", "16",   "2" },
 	};
 	const int ARMOUR_COIN_COST = 4000;
 	const int ARMOUR_GEM_COST = 3;
-	const float ENEMY_WPN_DAMAGE = 5f;
-	const float ENEMY_WPN_RANGE = 200f;
+	const float HQ_HEALTH = 4800f;
 
 	Transform _prefabRoot;
 	Mesh _mesh;
@@ -205,7 +204,6 @@ public class OTTTDAssets : MonoBehaviour
 	Dictionary<string, Transform> _heroArmour = new Dictionary<string, Transform>();
 	Dictionary<string, Transform> _levels = new Dictionary<string, Transform>();
 	Dictionary<string, Material> _backfaceMaterials = new Dictionary<string, Material>();
-	Transform _enemyWeapon;
 	Transform _grenade;
 	Transform _emptyHands;
 
@@ -683,12 +681,6 @@ public class OTTTDAssets : MonoBehaviour
 		_mesh.triangles = new int[] { 4, 5, 6, 4, 6, 7, 0, 2, 1, 0, 3, 2, 0, 1, 5, 0, 5, 4, 2, 3, 7, 2, 7, 6, 1, 2, 6, 1, 6, 5, 3, 0, 4, 3, 4, 7 };
 		_mesh.RecalculateBounds();
 
-		_enemyWeapon = makeWeapon("wpn_enemy", "GE_BaseWeapon");
-		GE_BaseWeapon ew = _enemyWeapon.GetComponent<GE_BaseWeapon>();
-		ew.weaponName = "enemy";
-		ew.physicalDamage = ENEMY_WPN_DAMAGE;
-		ew.range = ENEMY_WPN_RANGE;
-
 		// towers and hq
 		tower_installPoint = makeUnit("tower_installPoint", "GE_BaseTower", "unitSelection", null);
 		GE_BaseTower tower = tower_installPoint.GetComponent<GE_BaseTower>();
@@ -700,6 +692,7 @@ public class OTTTDAssets : MonoBehaviour
 		wire(tower_installPoint);
 
 		herocorp_hq = wire(makeUnit("herocorp_hq", "GE_HeroCorpHQ", "unitSelection", null));
+		herocorp_hq.GetComponent<GE_HeroCorpHQ>().healthBase = HQ_HEALTH;
 		delayedTowerDeployment = makeVisual("delayedTowerDeployment", "GE_DelayedDeployment");
 
 		// projectiles and forces
@@ -783,7 +776,10 @@ public class OTTTDAssets : MonoBehaviour
 
 		for (int i = 0; i < _enemyTable.GetLength(0); i++)
 		{
-			Transform t = makeUnit(_enemyTable[i, 0], _enemyTable[i, 1], "enemySelection", _enemyWeapon);
+			Transform wpn = makeWeapon("wpn_" + _enemyTable[i, 0], "GE_BaseWeapon");
+			wpn.GetComponent<GE_BaseWeapon>().physicalDamage = float.Parse(_enemyTable[i, 6]);
+			wpn.GetComponent<GE_BaseWeapon>().range = float.Parse(_enemyTable[i, 7]);
+			Transform t = makeUnit(_enemyTable[i, 0], _enemyTable[i, 1], "enemySelection", wpn);
 			GE_BaseEnemy enemy = t.GetComponent<GE_BaseEnemy>();
 			if (enemy != null)
 			{
