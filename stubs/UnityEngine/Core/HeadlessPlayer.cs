@@ -104,6 +104,12 @@ namespace UnityEngine
             Application._targetFrameRate = -1;
             QuitRequested = false;
             _reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            // the plugin stand-ins (outside this namespace) start as in a new program: no handlers on their events, no instances, no counts
+            foreach (System.Type t in typeof(HeadlessPlayer).Assembly.GetTypes())
+                if (t.Namespace != "UnityEngine" && !t.ContainsGenericParameters)
+                    foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+                        if (!f.IsLiteral && !f.IsInitOnly)
+                            f.SetValue(null, null);
         }
     }
 }
