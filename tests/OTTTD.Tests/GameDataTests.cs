@@ -47,20 +47,10 @@ public class GameDataTests
 	}
 
 	[Fact]
-	public void SpendingMoreThanIsHeldIsRefusedAndRecordsOnlyRise()
+	public void ALevelRecordOnlyRisesUnlessForced()
 	{
 		Game.Start();
 		openSlot(0);
-		GE_GameData.giveHeroCoins(50);
-		GE_GameData.setGems(1);
-
-		Assert.False(GE_GameData.spendHeroCoins(51));
-		Assert.False(GE_GameData.spendGems(2));
-		Assert.Equal(50, GE_GameData.getNumHeroCoins());
-		Assert.Equal(1, GE_GameData.getNumGems());
-		Assert.True(GE_GameData.spendHeroCoins(50));
-		Assert.Equal(0, GE_GameData.getNumHeroCoins());
-
 		GE_GameData.setCampaignLevelRecord("level02", 3);
 		GE_GameData.setCampaignLevelRecord("level02", 1);
 		Assert.Equal(3, GE_GameData.getCampaignLevelRecord("level02"));

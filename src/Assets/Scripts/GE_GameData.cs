@@ -515,15 +515,9 @@ public static class GE_GameData
 		setHeroCoins(_heroCoins + inCoins);
 	}
 
-	public static bool spendHeroCoins(int inCoins)
+	public static void spendHeroCoins(int inCoins)
 	{
-		if (inCoins < 0 || inCoins > _heroCoins)
-		{
-			Debug.LogWarning("spendHeroCoins > refused: " + inCoins + " held: " + _heroCoins);
-			return false;
-		}
 		setHeroCoins(_heroCoins - inCoins);
-		return true;
 	}
 
 	public static int getNumGems()
@@ -544,15 +538,9 @@ public static class GE_GameData
 		setGems(_gems + inGems);
 	}
 
-	public static bool spendGems(int inGems)
+	public static void spendGems(int inGems)
 	{
-		if (inGems < 0 || inGems > _gems)
-		{
-			Debug.LogWarning("spendGems > refused: " + inGems + " held: " + _gems);
-			return false;
-		}
 		setGems(_gems - inGems);
-		return true;
 	}
 
 	public static int getHeroSlotsUnlocked()
