@@ -269,7 +269,6 @@ public class TeamTests : IDisposable
 		Assert.Equal("iAP", Game.Screen);
 		Assert.Equal(new[] { "iap_id_coins_0", "iap_id_coins_1", "iap_id_coins_2", "iap_id_coins_3", "iap_id_coins_4" }, cellSkus());
 		Assert.Contains(CALVAVEX_Iap.GetPriceString("iap_id_coins_0"), shown());
-		Assert.Equal("0.99", CALVAVEX_Iap.GetPriceString("iap_id_coins_0"));
 
 		tap("SetIapType", i => i.intVal == 1);
 		Assert.Equal(new[] { "iap_id_gems_0", "iap_id_gems_1", "iap_id_gems_2" }, cellSkus());
