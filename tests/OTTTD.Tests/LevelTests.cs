@@ -165,6 +165,7 @@ public class LevelTests
 		OTTTDScene.Run("key Escape");
 		Assert.Equal("levelSelect", Game.Screen);
 		Assert.False(GE_Main.instance.missionInProgress());
+		Assert.Empty(GE_SubSys_UnitManager.instance.getEnemies());
 		Assert.Equal(0, GE_GameData.getCampaignLevelRecord("level01"));
 	}
 }

@@ -2,13 +2,13 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// A mission's HQ (health bar, defence tower), its messages, and leaving it from the pause panel.
+// A mission's HQ (health bar, defence tower) and its messages.
 public class MissionTests
 {
 	static GE_HeroCorpHQ HQ { get { return GE_SubSys_UnitManager.instance.getHQ(); } }
 
 	[Fact]
-	public void MessagesShowTheHQHealthBarFollowsTheHQAndThePausePanelsQuitReturnsToLevelSelect()
+	public void MessagesShowAndTheHQHealthBarFollowsTheHQ()
 	{
 		LevelTests.StartLevelOne(true); // the engineer lies dead: nothing stops the crabs
 		Assert.True(HQ.hqTower == null); // no HQ defence before level 6
@@ -26,16 +26,6 @@ public class MissionTests
 		OTTTDScene.Run("wait 1");
 		Assert.True(bar.gameObject.activeInHierarchy);
 		Assert.Equal(HQ.getHealthP(), bar.GetComponentsInChildren<UIO_FilledSprite>(true).Single().FillAmount);
-
-		// pause, then the panel's QUIT button
-		GE_Main.instance.debugTimeScaleMultiplier = 1f;
-		Game.Tap("pauseGame");
-		LevelTests.TapWhenSettled("quit");
-		OTTTDScene.Run("wait 30");
-		Assert.Equal("levelSelect", Game.Screen);
-		Assert.False(GE_Main.instance.missionInProgress());
-		Assert.Empty(GE_SubSys_UnitManager.instance.getEnemies());
-		Assert.Equal(0, GE_GameData.getCampaignLevelRecord("level01"));
 	}
 
 	[Fact]
