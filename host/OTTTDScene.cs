@@ -69,7 +69,7 @@ public static class OTTTDScene
 		return screen != null && screen.gameObject.activeSelf ? screen.gameObject.name.Replace("UI SCREEN ", "") : string.Empty;
 	}
 
-	// One input command: tap X Y, drag X1 Y1 X2 Y2, key NAME, wait N, quit. Returns false to stop.
+	// One input command: tap X Y, drag X1 Y1 X2 Y2, key NAME, focus 0|1, wait N, quit. Returns false to stop.
 	public static bool Run(string line)
 	{
 		string[] a = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -97,6 +97,9 @@ public static class OTTTDScene
 			case "key":
 				HeadlessPlayer.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true));
 				HeadlessPlayer.Frames(10);
+				break;
+			case "focus":
+				HeadlessPlayer.SendFocus(a[1] == "1");
 				break;
 			case "wait":
 				HeadlessPlayer.Frames(int.Parse(a[1]));

@@ -141,7 +141,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void PauseStopsTheMissionResumeGoesOnAndTheBackKeyPausesThenQuitsToLevelSelect()
+	public void PauseOrLostFocusStopsTheMissionResumeGoesOnAndTheBackKeyPausesThenQuitsToLevelSelect()
 	{
 		StartLevelOne();
 		Game.Tap("beginMission");
@@ -159,6 +159,14 @@ public class LevelTests
 		Assert.True(GE_Main.instance.missionRunning());
 		OTTTDScene.Run("wait 60");
 		Assert.NotEqual(p, enemy.transform.position);
+
+		// losing focus pauses it too, and the pause panel stays when focus returns
+		OTTTDScene.Run("focus 0");
+		Assert.True(GE_Main.instance.isPaused());
+		OTTTDScene.Run("focus 1");
+		OTTTDScene.Run("wait 60");
+		Assert.True(GE_Main.instance.isPaused());
+		Game.Tap("resumeGame");
 
 		OTTTDScene.Run("key Escape");
 		Assert.True(GE_Main.instance.isPaused());
