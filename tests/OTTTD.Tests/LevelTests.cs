@@ -141,7 +141,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void PauseStopsTheMissionResumeGoesOnAndTheBackKeyPausesThenQuitsToLevelSelect()
+	public void PauseOrLostFocusStopsTheMissionResumeGoesOnAndTheBackKeyPausesThenQuitsToLevelSelect()
 	{
 		StartLevelOne();
 		Game.Tap("beginMission");
@@ -160,11 +160,20 @@ public class LevelTests
 		OTTTDScene.Run("wait 60");
 		Assert.NotEqual(p, enemy.transform.position);
 
+		// losing focus pauses it too, and the pause panel stays when focus returns
+		OTTTDScene.Run("focus 0");
+		Assert.True(GE_Main.instance.isPaused());
+		OTTTDScene.Run("focus 1");
+		OTTTDScene.Run("wait 60");
+		Assert.True(GE_Main.instance.isPaused());
+		Game.Tap("resumeGame");
+
 		OTTTDScene.Run("key Escape");
 		Assert.True(GE_Main.instance.isPaused());
 		OTTTDScene.Run("key Escape");
 		Assert.Equal("levelSelect", Game.Screen);
 		Assert.False(GE_Main.instance.missionInProgress());
+		Assert.Empty(GE_SubSys_UnitManager.instance.getEnemies());
 		Assert.Equal(0, GE_GameData.getCampaignLevelRecord("level01"));
 	}
 }
