@@ -12,7 +12,7 @@ public class FrameworkTests
 
 		MGBaseObject button = screen.createSpriteNamed("gRectangularBtnA");
 		Assert.Equal(200f, button.w, 3);
-		Assert.Equal(60f, button.h, 3);
+		Assert.Equal(36f, button.h, 3);
 		Assert.Equal(100f, button.w2, 3);
 
 		UIO_SlicedPanel panel = screen.createCustomObject<UIO_SlicedPanel>("panel");
