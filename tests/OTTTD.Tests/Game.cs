@@ -137,6 +137,18 @@ public static class Game
 		OTTTDScene.Run("tap " + p.x + " " + p.y);
 	}
 
+	// Taps as a player does once the screen has settled: where the active object that calls the handler (and matches)
+	// is drawn, which must be on the screen.
+	public static void TapSeen(string handler, Func<MGUIInteraction, bool> where = null)
+	{
+		OTTTDScene.Run("wait 60");
+		MGUIInteraction ui = Find(handler, i => i.parentObj.gameObject.activeInHierarchy && (where == null || where(i)));
+		Assert.True(ui != null, "nothing to tap for " + handler + " on " + Screen);
+		Vector3 p = OTTTDScene.main.menuSystem.uiCam.WorldToScreenPoint(ui.parentObj.transform.position);
+		Assert.True(p.x >= 0f && p.x <= UnityEngine.Screen.width && p.y >= 0f && p.y <= UnityEngine.Screen.height, handler + " is drawn off the screen at " + p);
+		OTTTDScene.Run("tap " + p.x + " " + p.y);
+	}
+
 	// The screen point of the object whose interaction on the open screen calls the named handler.
 	public static Vector3 Point(string handler, string stringVal = null)
 	{

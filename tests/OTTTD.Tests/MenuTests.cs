@@ -170,7 +170,7 @@ public class MenuTests
 		Assert.Contains("1 / 7", summary);
 		Assert.Equal("EMPTY", label("proceed", 1));
 
-		Game.Tap("deleteSlotConfirm", i => i.intVal == 0);
+		Game.TapSeen("deleteSlotConfirm", i => i.intVal == 0);
 		Assert.Contains("CONFIRM DELETE", texts("confirmationBox"));
 		Game.Tap("closeConfirmation", i => i.intVal == 0);
 		Assert.Equal("GAME A", label("proceed", 0));

@@ -86,7 +86,7 @@ public class TeamTests : IDisposable
 		});
 
 		tap("openHeroView", i => i.intVal == 0);
-		tap("openWeaponShop");
+		Game.TapSeen("openWeaponShop");
 		tap("listItemInteraction", i => isWeapon(i, "wpn_mgun_ak5000"));
 		int cost = listItem(find("purchaseWeapon", i => isWeapon(i, "wpn_mgun_ak5000"))).weapon.calculateCoinCost();
 		tap("purchaseWeapon", i => isWeapon(i, "wpn_mgun_ak5000"));
@@ -131,11 +131,11 @@ public class TeamTests : IDisposable
 		});
 
 		tap("openHeroView", i => i.intVal == 0);
-		tap("openArmourShop");
+		Game.TapSeen("openArmourShop");
 		tap("listItemInteraction", i => isArmour(i, "engineerArmour_impact"));
 		GE_BaseArmour armour = listItem(find("purchaseArmour", i => isArmour(i, "engineerArmour_impact"))).armour;
 		Assert.True(armour.calculateCoinCost() > 0 && armour.calculateGemCost() > 0);
-		tap("purchaseArmour", i => isArmour(i, "engineerArmour_impact"));
+		Game.TapSeen("purchaseArmour", i => isArmour(i, "engineerArmour_impact"));
 
 		Assert.Equal(5000 - armour.calculateCoinCost(), MGLocalStorage.getInt("heroCoins"));
 		Assert.Equal(4 - armour.calculateGemCost(), MGLocalStorage.getInt("gems"));
@@ -154,7 +154,7 @@ public class TeamTests : IDisposable
 		tap("openArmourShop");
 		tap("listItemInteraction", i => isArmour(i, "reconArmour_specOps"));
 		Assert.Null(find("purchaseArmour", i => isArmour(i, "reconArmour_specOps")));
-		tap("OpenIapMenuFromArmour", i => isArmour(i, "reconArmour_specOps"));
+		Game.TapSeen("OpenIapMenuFromArmour", i => isArmour(i, "reconArmour_specOps"));
 		Assert.Equal("iAP", Game.Screen);
 		Assert.DoesNotContain("reconArmour_specOps", MGLocalStorage.getString("armourInventory"));
 		Assert.Equal(5000 - armour.calculateCoinCost(), MGLocalStorage.getInt("heroCoins"));
