@@ -102,7 +102,7 @@ namespace UnityEngine
         {
             string ext = Path.GetExtension(file).ToLowerInvariant();
             int rank = Array.IndexOf(_textExtensions, ext);
-            if (ext == ".png")
+            if (ext == ".png" || ext == ".wav")
                 rank = _textExtensions.Length;
             if (rank < 0)
                 return int.MaxValue;
@@ -112,6 +112,8 @@ namespace UnityEngine
         private static Object _read(string file)
         {
             string name = Path.GetFileNameWithoutExtension(file);
+            if (string.Equals(Path.GetExtension(file), ".wav", StringComparison.OrdinalIgnoreCase))
+                return new AudioClip { name = name };
             if (!string.Equals(Path.GetExtension(file), ".png", StringComparison.OrdinalIgnoreCase))
             {
                 TextAsset text = new TextAsset(File.ReadAllBytes(file));

@@ -1,0 +1,7 @@
+// Headless stand-in for the Unity engine: UnityEngine.AudioClip. Loaded by name from Resources; holds no samples.
+namespace UnityEngine
+{
+    public sealed class AudioClip : Object
+    {
+    }
+}
