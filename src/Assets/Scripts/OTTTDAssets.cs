@@ -287,12 +287,7 @@ public class OTTTDAssets : MonoBehaviour
 			Dictionary<string, List<string>> events = new Dictionary<string, List<string>>();
 			foreach (string ev in _chatterEvents)
 			{
-				List<string> clips = new List<string>();
-				for (int i = 1; i <= 3; i++)
-				{
-					clips.Add(hc + "_" + ev + i);
-				}
-				events.Add(ev, clips);
+				events.Add(ev, new List<string> { hc + "_" + ev + "1" });
 			}
 			heroChatter.Add(hc, events);
 		}
