@@ -71,6 +71,9 @@ public class LevelTests
 	public void BeginLoadsTheMapAndUndefendedHQFallsToTheWavesThenRetryReloads()
 	{
 		StartLevelOne(true); // the engineer lies dead: no hero defends the HQ
+		AudioSource music = MGSoundManager.instance.GetComponent<AudioSource>();
+		Assert.True(music.isPlaying);
+		Assert.Equal("music_horror", music.clip.name);
 		GE_SubSys_UnitManager units = GE_SubSys_UnitManager.instance;
 		GE_HeroCorpHQ hq = units.getHQ();
 		Assert.Equal(new Vector3(0f, 0f, -1100f), hq.transform.position);
@@ -92,6 +95,7 @@ public class LevelTests
 		Assert.True(crab == null || Vector3.Distance(crab.transform.position, hq.transform.position) < 400f);
 		RunUntil(() => hq.isDead);
 		RunUntil(() => Game.HasHandler("setCharactersGainXP"), 1500);
+		Assert.False(music.isPlaying);
 		Assert.False(GE_Main.instance.missionRunning());
 		Assert.Equal(0, GE_GameData.getCampaignLevelRecord("level01"));
 		TapWhenSettled("setCharactersGainXP");

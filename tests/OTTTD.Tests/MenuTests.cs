@@ -95,13 +95,18 @@ public class MenuTests
 	public void OptionsSetSoundMusicAndGibsAndKeepThemAcrossARestart()
 	{
 		Game.Start();
+		AudioSource music = MGSoundManager.instance.GetComponent<AudioSource>();
+		Assert.True(music.isPlaying);
+		Assert.Equal("music_menu", music.clip.name);
 		Game.Tap("optionsMenu");
 
 		Game.Tap("SetSoundEffects", i => i.intVal == 0);
 		MGUIInteraction slider = interactions("ChangeMusicSlider")[0];
 		Vector3 knob = Game.ScreenPoint(slider);
 		OTTTDScene.Run("drag " + knob.x + " " + knob.y + " " + (knob.x - 1000f) + " " + knob.y);
+		Assert.Equal(0f, music.volume);
 		Game.Tap("SetGibs", i => i.intVal == 0);
+		Assert.Null(MGSoundManager.instance.getSoundObjByName(OTTTDAssets.sfx.sfx_uiSubtleClick.name).source);
 		string playGames = log(() =>
 		{
 			Game.Tap("OpenGameCenter");
@@ -114,11 +119,15 @@ public class MenuTests
 		restart();
 		Assert.False(MGSoundManager.instance._audioSoundOn);
 		Assert.Equal(0f, MGSoundManager.instance._audioMusicVolume);
+		Assert.Equal(0f, MGSoundManager.instance.GetComponent<AudioSource>().volume);
 		Assert.Equal(GE_Main.gibsSetting.off, GE_Main.currentGibSetting);
 
 		Game.Tap("optionsMenu");
 		Game.Tap("SetSoundEffects", i => i.intVal == 1);
 		Game.Tap("SetGibs", i => i.intVal == 3);
+		AudioSource click = MGSoundManager.instance.getSoundObjByName(OTTTDAssets.sfx.sfx_uiSubtleClick.name).source;
+		Assert.True(click.isPlaying);
+		Assert.Equal(0.6f, click.volume);
 		Game.Tap("CloseOptions");
 		restart();
 		Assert.True(MGSoundManager.instance._audioSoundOn);

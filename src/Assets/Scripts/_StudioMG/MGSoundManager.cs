@@ -10,11 +10,15 @@ public class MGSoundManager : MonoBehaviour
 
 	public int frameID;
 
+	const string SOUND_PATH = "sounds/";
+
 	private Dictionary<string, MGSoundObj> _soundObjs = new Dictionary<string, MGSoundObj>();
+	private AudioSource _music;
 
 	void Awake()
 	{
 		instance = this;
+		_music = gameObject.AddComponent<AudioSource>();
 
 		if (MGLocalStorage.getGlobalFloat("settingsStored", 0f) == 1f)
 		{
@@ -39,6 +43,7 @@ public class MGSoundManager : MonoBehaviour
 
 	public void playSoundByName(string inName, bool inVaryPitch = false, float inVolume = 1.0f, bool inLoop = false)
 	{
+		playSoundObj(getSoundObjByName(inName), inVaryPitch, inVolume, inLoop);
 	}
 
 	public MGSoundObj playSoundObj(SfxItem inSound, bool inVaryPitch = false, float inVolume = 1.0f, bool inLoop = false)
@@ -49,6 +54,16 @@ public class MGSoundManager : MonoBehaviour
 		MGSoundObj soundObj = inSound as MGSoundObj;
 		if (soundObj == null)
 			soundObj = getSoundObjByName(inSound.name);
+		if (!_audioSoundOn)
+			return soundObj;
+
+		if (soundObj.source == null)
+			soundObj.source = gameObject.AddComponent<AudioSource>();
+		soundObj.source.clip = Resources.Load<AudioClip>(SOUND_PATH + soundObj.name);
+		soundObj.source.volume = inSound.volume * inVolume;
+		soundObj.source.pitch = inVaryPitch ? Random.Range(0.9f, 1.1f) : 1f;
+		soundObj.source.loop = inLoop;
+		soundObj.source.Play();
 		return soundObj;
 	}
 
@@ -60,21 +75,37 @@ public class MGSoundManager : MonoBehaviour
 
 	public void stopSound(MGSoundObj inSound)
 	{
+		if (inSound.source != null)
+			inSound.source.Stop();
 	}
 
 	public void setMusic(string inMusicName, bool inLoop = true)
 	{
+		AudioClip clip = Resources.Load<AudioClip>(SOUND_PATH + inMusicName);
+		if (_music.clip == clip && _music.isPlaying)
+			return;
+
+		_music.clip = clip;
+		_music.loop = inLoop;
+		_music.volume = _audioMusicVolume;
+		_music.Play();
 	}
 
 	public void pauseMusic(bool inPause)
 	{
+		if (inPause)
+			_music.Pause();
+		else
+			_music.UnPause();
 	}
 
 	public void stopMusic()
 	{
+		_music.Stop();
 	}
 
 	public void ChangeMusicVolume()
 	{
+		_music.volume = _audioMusicVolume;
 	}
 }
