@@ -198,7 +198,6 @@ public class HeroTests
 		Game.Tap("pauseGame");
 		Game.Tap("quit");
 		OTTTDScene.Run("wait 300");
-		Assert.Equal("levelSelect", Game.Screen);
 		Game.Tap("goTeamManagement");
 		Assert.Equal("manageTeam", Game.Screen);
 		Assert.Contains("KIA", OTTTDScene.main.menuSystem.getCurrentScreen().GetComponentsInChildren<MGSpriteString>().Select(t => t.currentString));

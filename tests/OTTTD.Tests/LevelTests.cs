@@ -95,7 +95,7 @@ public class LevelTests
 		Assert.True(crab == null || Vector3.Distance(crab.transform.position, hq.transform.position) < 400f);
 		RunUntil(() => hq.isDead);
 		RunUntil(() => Game.HasHandler("setCharactersGainXP"), 1500);
-		Assert.False(music.isPlaying);
+		Assert.False(music.isPlaying && music.clip.name == "music_horror"); // the level's music stopped (the aftermath may follow)
 		Assert.False(GE_Main.instance.missionRunning());
 		Assert.Equal(0, GE_GameData.getCampaignLevelRecord("level01"));
 		TapWhenSettled("setCharactersGainXP");
