@@ -237,7 +237,7 @@ public class TeamTests : IDisposable
 	}
 
 	// texts shown on the open screen
-	static string[] shown()
+	internal static string[] shown()
 	{
 		MGUIScreenBase screen = OTTTDScene.main.menuSystem.getCurrentScreen();
 		return screen.GetComponentsInChildren<MGSpriteString>().Where(t => t.gameObject.activeInHierarchy).Select(t => t.currentString).ToArray();
@@ -367,6 +367,7 @@ public class TeamTests : IDisposable
 		Assert.Contains("Undiscovered Tower", encyclopediaList());
 		Assert.Contains("Gatling Tower", encyclopediaList());
 		openEntry("gatling");
+		Assert.Equal(2, shown().Count(t => t == "GATLING TOWER")); // the list's item and the page's title
 		Assert.NotNull(find("UnitRotate"));
 		tap("NextTowerLevel", i => i.intVal == 2);
 		Assert.NotNull(find("NextTowerLevel", i => i.intVal == 1));

@@ -366,6 +366,7 @@ public class OTTTDAssets : MonoBehaviour
 				if (inLookup.StartsWith(type) && inLookup.Length == type.Length + 1 && "123".IndexOf(inLookup[type.Length]) >= 0)
 				{
 					_towers[inLookup] = makeWeapon(inLookup, _towerTable[i, 1]);
+					_towers[inLookup].GetComponent<GE_BaseWeapon>().weaponName = GE_GameData.getStringValForTower(type, "buildName");
 				}
 			}
 		}
