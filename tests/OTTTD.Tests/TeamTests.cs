@@ -356,6 +356,7 @@ public class TeamTests : IDisposable
 		Assert.DoesNotContain("Kraken Tentacle", steamcrust);
 		openEntry("crab");
 		Assert.Contains("CRABTAUR", shown());
+		Assert.Contains(shown(), t => t.StartsWith("A crab-centaur of steam and shell"));
 		Assert.Contains(OTTTDAssets.instance.enemyPrefabs["crab"].GetComponent<GE_BaseEnemy>().healthBase.ToString(), shown());
 		openEntry("helicrab");
 		Assert.Contains(shown(), t => t.StartsWith("This enemy has not yet been discovered"));

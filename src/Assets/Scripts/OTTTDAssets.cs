@@ -135,32 +135,32 @@ public class OTTTDAssets : MonoBehaviour
 
 	static readonly string[] _fonts = { "font_OTTTD_heading", "font_OTTTD_subHeading", "font_OTTTD_body" };
 
-	// lookup, class, display name, world, health, kill money, weapon damage, weapon range
+	// lookup, class, display name, world, health, kill money, weapon damage, weapon range, description
 	static readonly string[,] _enemyTable = {
-		{ "crab",                "GE_Crabtaur",          "Crabtaur",          "steamCrust", "120",  "12", "240",  "200" },
-		{ "kaiserCrab",          "GE_KaiserCrab",        "Kaiser Crab",       "steamCrust", "600",  "40", "600",  "200" },
-		{ "helicrab",            "GE_Helicrab",          "Helicrab",          "steamCrust", "150",  "15", "200",  "250" },
-		{ "gunClam",             "GE_EnemySC_GunClam",   "Gun Clam",          "steamCrust", "200",  "18", "320",  "300" },
-		{ "fishTank",            "GE_EnemySC_FishTank",  "Fish Tank",         "steamCrust", "450",  "30", "480",  "300" },
-		{ "puffalin",            "GE_EnemySC_Puffalin",  "Puffalin",          "steamCrust", "180",  "16", "240",  "200" },
-		{ "deathCod",            "GE_DeathCod",          "Death Cod",         "steamCrust", "100",  "10", "200",  "200" },
-		{ "deathCod_small",      "GE_DeathCod",          "Small Death Cod",   "steamCrust", "60",   "6", "120",  "200" },
-		{ "ultraCod",            "GE_DrCod",             "Ultra Cod",         "steamCrust", "300",  "25", "400",  "250" },
-		{ "wartoise",            "GE_Wartoise",          "Wartoise",          "steamCrust", "500",  "35", "600",  "300" },
-		{ "shanktopus",          "GE_Shanktopus",        "Shanktopus",        "steamCrust", "400",  "30", "480",  "200" },
-		{ "sharkBoss",           "GE_SharkBoss",         "Shark Boss",        "steamCrust", "5000", "500", "1600", "300" },
-		{ "krakenHead",          "GE_KrakenHead",        "Kraken Head",       "steamCrust", "8000", "800", "2000", "400" },
-		{ "krakenTentacleTesla", "GE_KrakenTentacle",    "Kraken Tentacle",   "steamCrust", "800",  "50", "600",  "300" },
-		{ "blob",                "GE_Blob",              "Blob",              "horror",     "100",  "10", "160",  "200" },
-		{ "cultist",             "GE_Cultist",           "Cultist",           "horror",     "120",  "12", "240",  "250" },
-		{ "thrower",             "GE_Thrower",           "Thrower",           "horror",     "150",  "14", "320",  "350" },
-		{ "exploder",            "GE_Exploder",          "Exploder",          "horror",     "90",   "10", "240",  "200" },
-		{ "sentientEntrails",    "GE_SentientEntrails",  "Sentient Entrails", "horror",     "70",   "8", "120",  "200" },
-		{ "flyingSkull",         "GE_FlyingSkull",       "Flying Skull",      "horror",     "80",   "10", "160",  "250" },
-		{ "horror",              "GE_GenericHorrorUnit", "Horror",            "horror",     "200",  "16", "320",  "200" },
-		{ "headTenant",          "GE_HeadTenant",        "Head Tenant",       "horror",     "450",  "30", "480",  "250" },
-		{ "ghostTrain",          "GE_GhostTrain",        "Ghost Train",       "horror",     "1500", "100", "1200", "300" },
-		{ "mobilityButcher",     "GE_MobilityButcher",   "Mobility Butcher",  "horror",     "350",  "25", "480",  "200" },
+		{ "crab",                "GE_Crabtaur",          "Crabtaur",          "steamCrust", "120",  "12", "240",  "200", "A crab-centaur of steam and shell that marches straight for the HQ." },
+		{ "kaiserCrab",          "GE_KaiserCrab",        "Kaiser Crab",       "steamCrust", "600",  "40", "600",  "200", "The crowned lord of the crabtaurs, armoured and slow to fall." },
+		{ "helicrab",            "GE_Helicrab",          "Helicrab",          "steamCrust", "150",  "15", "200",  "250", "A crab on rotor blades, quick to reach the front." },
+		{ "gunClam",             "GE_EnemySC_GunClam",   "Gun Clam",          "steamCrust", "200",  "18", "320",  "300", "A clam with a gun inside; it closes its shell to shrug off shots." },
+		{ "fishTank",            "GE_EnemySC_FishTank",  "Fish Tank",         "steamCrust", "450",  "30", "480",  "300", "A fish in a steam-driven tank, heavy and hard to stop." },
+		{ "puffalin",            "GE_EnemySC_Puffalin",  "Puffalin",          "steamCrust", "180",  "16", "240",  "200", "A puffer fish full of death cods that spill out when it bursts." },
+		{ "deathCod",            "GE_DeathCod",          "Death Cod",         "steamCrust", "100",  "10", "200",  "200", "A cod with a grudge and a weapon." },
+		{ "deathCod_small",      "GE_DeathCod",          "Small Death Cod",   "steamCrust", "60",   "6", "120",  "200", "The small fry of the death cods: weak, but many." },
+		{ "ultraCod",            "GE_DrCod",             "Ultra Cod",         "steamCrust", "300",  "25", "400",  "250", "The cods' doctor, stronger than any of his patients." },
+		{ "wartoise",            "GE_Wartoise",          "Wartoise",          "steamCrust", "500",  "35", "600",  "300", "A tortoise built for war, with a shell like a bunker." },
+		{ "shanktopus",          "GE_Shanktopus",        "Shanktopus",        "steamCrust", "400",  "30", "480",  "200", "An octopus with a knife in every arm." },
+		{ "sharkBoss",           "GE_SharkBoss",         "Shark Boss",        "steamCrust", "5000", "500", "1600", "300", "The shark that leads the steamcrust: huge, fast and hungry." },
+		{ "krakenHead",          "GE_KrakenHead",        "Kraken Head",       "steamCrust", "8000", "800", "2000", "400", "The head of the kraken itself, the steamcrust's last word." },
+		{ "krakenTentacleTesla", "GE_KrakenTentacle",    "Kraken Tentacle",   "steamCrust", "800",  "50", "600",  "300", "A kraken tentacle crackling with tesla coils." },
+		{ "blob",                "GE_Blob",              "Blob",              "horror",     "100",  "10", "160",  "200", "A shapeless lump of flesh that crawls towards the living." },
+		{ "cultist",             "GE_Cultist",           "Cultist",           "horror",     "120",  "12", "240",  "250", "A robed follower of the horrors who fights for his dark masters." },
+		{ "thrower",             "GE_Thrower",           "Thrower",           "horror",     "150",  "14", "320",  "350", "A horror that hurls things at heroes from afar." },
+		{ "exploder",            "GE_Exploder",          "Exploder",          "horror",     "90",   "10", "240",  "200", "A swollen horror that bursts into flames at the HQ." },
+		{ "sentientEntrails",    "GE_SentientEntrails",  "Sentient Entrails", "horror",     "70",   "8", "120",  "200", "Entrails that crawl on their own. Nobody wants to know whose." },
+		{ "flyingSkull",         "GE_FlyingSkull",       "Flying Skull",      "horror",     "80",   "10", "160",  "250", "A skull that flies, screams and bites." },
+		{ "horror",              "GE_GenericHorrorUnit", "Horror",            "horror",     "200",  "16", "320",  "200", "A plain horror from beyond, plenty bad enough." },
+		{ "headTenant",          "GE_HeadTenant",        "Head Tenant",       "horror",     "450",  "30", "480",  "250", "A horror that has moved into somebody else's head." },
+		{ "ghostTrain",          "GE_GhostTrain",        "Ghost Train",       "horror",     "1500", "100", "1200", "300", "A phantom train that runs down everything on its tracks." },
+		{ "mobilityButcher",     "GE_MobilityButcher",   "Mobility Butcher",  "horror",     "350",  "25", "480",  "200", "A butcher of the horrors with a cleaver for every hero." },
 	};
 
 	// tower type, turret class
@@ -782,6 +782,7 @@ public class OTTTDAssets : MonoBehaviour
 				enemy.UnitName = _enemyTable[i, 2];
 				enemy.healthBase = float.Parse(_enemyTable[i, 4]);
 				enemy.killMoney = int.Parse(_enemyTable[i, 5]);
+				enemy.unitInfo = _enemyTable[i, 8];
 			}
 			setPrefabField(t, "projectilePrefab", _grenade);
 			enemyPrefabs.Add(_enemyTable[i, 0], wire(t));
