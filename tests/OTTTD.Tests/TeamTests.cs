@@ -49,6 +49,12 @@ public class TeamTests : IDisposable
 		return item != null && item.armourData != null && item.armourData.prefabName == inPrefab;
 	}
 
+	// the hero view's DAMAGE value
+	static string damageShown()
+	{
+		return OTTTDScene.main.menuSystem.getCurrentScreen().GetComponentsInChildren<MGSpriteString>().Single(t => t.name == "dmgVal" && t.gameObject.activeInHierarchy).currentString;
+	}
+
 	static GE_HeroDataFile savedHero(int inSlot)
 	{
 		GE_HeroDataFile hero = new GE_HeroDataFile();
@@ -95,6 +101,7 @@ public class TeamTests : IDisposable
 		Assert.Contains("wpn_mgun_ak5000", MGLocalStorage.getString("wpnInventory"));
 		Assert.Equal("wpn_mgun_ak5000", GE_GameData.getHeroTeam()[0].getWeaponPrefabName());
 		Assert.Equal(GE_GameData.getHeroTeam()[0].equippedWpnID, savedHero(0).equippedWpnID);
+		string akDamage = damageShown();
 
 		// an owned weapon is equipped again for nothing
 		tap("openWeaponShop");
@@ -103,6 +110,7 @@ public class TeamTests : IDisposable
 		Assert.Equal("wpn_mgun_HCI_MG_MK1", GE_GameData.getHeroTeam()[0].getWeaponPrefabName());
 		Assert.Equal(GE_GameData.getHeroTeam()[0].equippedWpnID, savedHero(0).equippedWpnID);
 		Assert.Equal(10000 - cost, GE_GameData.getNumHeroCoins());
+		Assert.True(float.Parse(akDamage) > float.Parse(damageShown()), "AK5000 " + akDamage + ", MK1 " + damageShown());
 
 		// the next hero's better weapon costs more than is left: no purchase, the shop opens instead
 		tap("nextHero");

@@ -182,14 +182,21 @@ public class OTTTDAssets : MonoBehaviour
 	static readonly string[] _heroClasses = { "engineer", "assault", "recon", "rocketeer", "saboteur", "bombardier", "scientist" };
 	static readonly string[] _chatterEvents = { "greeting", "awaitingOrder", "affirmative", "taunt", "victory", "defeat", "afterKilling", "attackBoosted" };
 
-	// weapon name prefix, class, physical damage, range, rounds per second, magazine, reload time
+	// weapon name, class, physical damage, range, rounds per second, magazine, reload time
 	static readonly string[,] _heroWeaponTable = {
-		{ "wpn_mgun_",   "machineGun",     "6",  "350", "8", "120",  "2" },
-		{ "wpn_heavy_",  "heavy",          "10", "300", "5", "80",   "2" },
-		{ "wpn_sniper_", "sniper",         "40", "700", "1", "20",   "2" },
-		{ "wpn_tube_",   "rocketLauncher", "35", "550", "1", "12",   "2" },
-		{ "wpn_pistol_", "pistol",         "8",  "300", "3", "48",   "1" },
-		{ "wpn_mortar_", "mortar",         "30", "600", "1", "16",   "2" },
+		{ "wpn_mgun_HCI_MG_MK1",           "machineGun",     "6",  "350", "8", "120",  "2" },
+		{ "wpn_mgun_ak5000",               "machineGun",     "9",  "375", "9", "150",  "2" },
+		{ "wpn_heavy_HCI_zappa",           "heavy",          "10", "300", "5", "80",   "2" },
+		{ "wpn_heavy_tachyonHyperblaster", "heavy",          "15", "325", "6", "100",  "2" },
+		{ "wpn_sniper_HCIBoltActionMk1",   "sniper",         "40", "700", "1", "20",   "2" },
+		{ "wpn_sniper_rs44SemiAuto",       "sniper",         "60", "750", "1", "24",   "2" },
+		{ "wpn_tube_HCIRPGMK1",            "rocketLauncher", "35", "550", "1", "12",   "2" },
+		{ "wpn_tube_tankbuster",           "rocketLauncher", "55", "600", "1", "16",   "2" },
+		{ "wpn_pistol_HCIMagnum",          "pistol",         "8",  "300", "3", "48",   "1" },
+		{ "wpn_pistol_longJohn",           "pistol",         "12", "325", "3", "60",   "1" },
+		{ "wpn_pistol_st1phaser",          "pistol",         "16", "350", "4", "72",   "1" },
+		{ "wpn_mortar_HCI_mortar_Mk1",     "mortar",         "30", "600", "1", "16",   "2" },
+		{ "wpn_mortar_amplifirer",         "mortar",         "45", "650", "1", "20",   "2" },
 	};
 	const int ARMOUR_COIN_COST = 4000;
 	const int ARMOUR_GEM_COST = 3;
@@ -413,7 +420,7 @@ public class OTTTDAssets : MonoBehaviour
 			wpn.weaponName = inName;
 			for (int i = 0; i < _heroWeaponTable.GetLength(0); i++)
 			{
-				if (inName.StartsWith(_heroWeaponTable[i, 0]))
+				if (inName == _heroWeaponTable[i, 0])
 				{
 					wpn.weaponClass = (ENUM_weaponClass)Enum.Parse(typeof(ENUM_weaponClass), _heroWeaponTable[i, 1]);
 					wpn.physicalDamage = float.Parse(_heroWeaponTable[i, 2]);
