@@ -184,19 +184,19 @@ public class OTTTDAssets : MonoBehaviour
 
 	// weapon name, class, physical damage, range, rounds per second, magazine, reload time
 	static readonly string[,] _heroWeaponTable = {
-		{ "wpn_mgun_HCI_MG_MK1",           "machineGun",     "6",  "350", "8", "120",  "2" },
-		{ "wpn_mgun_ak5000",               "machineGun",     "9",  "375", "9", "150",  "2" },
-		{ "wpn_heavy_HCI_zappa",           "heavy",          "10", "300", "5", "80",   "2" },
-		{ "wpn_heavy_tachyonHyperblaster", "heavy",          "15", "325", "6", "100",  "2" },
-		{ "wpn_sniper_HCIBoltActionMk1",   "sniper",         "40", "700", "1", "20",   "2" },
-		{ "wpn_sniper_rs44SemiAuto",       "sniper",         "60", "750", "1", "24",   "2" },
-		{ "wpn_tube_HCIRPGMK1",            "rocketLauncher", "35", "550", "1", "12",   "2" },
-		{ "wpn_tube_tankbuster",           "rocketLauncher", "55", "600", "1", "16",   "2" },
-		{ "wpn_pistol_HCIMagnum",          "pistol",         "8",  "300", "3", "48",   "1" },
-		{ "wpn_pistol_longJohn",           "pistol",         "12", "325", "3", "60",   "1" },
-		{ "wpn_pistol_st1phaser",          "pistol",         "16", "350", "4", "72",   "1" },
-		{ "wpn_mortar_HCI_mortar_Mk1",     "mortar",         "30", "600", "1", "16",   "2" },
-		{ "wpn_mortar_amplifirer",         "mortar",         "45", "650", "1", "20",   "2" },
+		{ "wpn_mgun_HCI_MG_MK1",           "machineGun",     "6",  "350", "8", "30", "2" },
+		{ "wpn_mgun_ak5000",               "machineGun",     "9",  "375", "9", "36", "2" },
+		{ "wpn_heavy_HCI_zappa",           "heavy",          "10", "300", "5", "20", "2" },
+		{ "wpn_heavy_tachyonHyperblaster", "heavy",          "15", "325", "6", "25", "2" },
+		{ "wpn_sniper_HCIBoltActionMk1",   "sniper",         "40", "700", "1", "5",  "2" },
+		{ "wpn_sniper_rs44SemiAuto",       "sniper",         "60", "750", "1", "6",  "2" },
+		{ "wpn_tube_HCIRPGMK1",            "rocketLauncher", "35", "550", "1", "3",  "2" },
+		{ "wpn_tube_tankbuster",           "rocketLauncher", "55", "600", "1", "4",  "2" },
+		{ "wpn_pistol_HCIMagnum",          "pistol",         "8",  "300", "3", "12", "1" },
+		{ "wpn_pistol_longJohn",           "pistol",         "12", "325", "3", "15", "1" },
+		{ "wpn_pistol_st1phaser",          "pistol",         "16", "350", "4", "18", "1" },
+		{ "wpn_mortar_HCI_mortar_Mk1",     "mortar",         "30", "600", "1", "4",  "2" },
+		{ "wpn_mortar_amplifirer",         "mortar",         "45", "650", "1", "5",  "2" },
 	};
 	const int ARMOUR_COIN_COST = 4000;
 	const int ARMOUR_GEM_COST = 3;
