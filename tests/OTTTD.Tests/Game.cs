@@ -115,6 +115,19 @@ public static class Game
 		return screen._interactions.Values.FirstOrDefault(i => i.parentObj != null && i.callback != null && i.callback.Method.Name == handler && (where == null || where(i)));
 	}
 
+	// The same, among the objects that are active on the open screen.
+	public static MGUIInteraction FindActive(string handler, Func<MGUIInteraction, bool> where = null)
+	{
+		return Find(handler, i => i.parentObj.gameObject.activeInHierarchy && (where == null || where(i)));
+	}
+
+	// Texts shown on the open screen.
+	public static string[] Shown()
+	{
+		MGUIScreenBase screen = OTTTDScene.main.menuSystem.getCurrentScreen();
+		return screen.GetComponentsInChildren<MGSpriteString>().Where(t => t.gameObject.activeInHierarchy).Select(t => t.currentString).ToArray();
+	}
+
 	public static bool HasHandler(string handler)
 	{
 		return Find(handler) != null;
@@ -142,7 +155,7 @@ public static class Game
 	public static void TapSeen(string handler, Func<MGUIInteraction, bool> where = null)
 	{
 		OTTTDScene.Run("wait 60");
-		MGUIInteraction ui = Find(handler, i => i.parentObj.gameObject.activeInHierarchy && (where == null || where(i)));
+		MGUIInteraction ui = FindActive(handler, where);
 		Assert.True(ui != null, "nothing to tap for " + handler + " on " + Screen);
 		Vector3 p = OTTTDScene.main.menuSystem.uiCam.WorldToScreenPoint(ui.parentObj.transform.position);
 		Assert.True(p.x >= 0f && p.x <= UnityEngine.Screen.width && p.y >= 0f && p.y <= UnityEngine.Screen.height, handler + " is drawn off the screen at " + p);

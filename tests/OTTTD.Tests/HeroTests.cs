@@ -200,7 +200,7 @@ public class HeroTests
 		OTTTDScene.Run("wait 300");
 		Game.Tap("goTeamManagement");
 		Assert.Equal("manageTeam", Game.Screen);
-		Assert.Contains("KIA", OTTTDScene.main.menuSystem.getCurrentScreen().GetComponentsInChildren<MGSpriteString>().Select(t => t.currentString));
+		Assert.Contains("KIA", Game.Shown());
 		Game.Tap("reviveHero", engineer.datafile.heroName);
 		Assert.Equal(0, GE_GameData.getNumGems());
 		stored.deserializeData(MGLocalStorage.getString("heroTeam_slot" + team[0].teamIndex));

@@ -21,7 +21,7 @@ public class TeamTests : IDisposable
 
 	static MGUIInteraction find(string handler, Func<MGUIInteraction, bool> where = null)
 	{
-		return Game.Find(handler, i => i.parentObj.gameObject.activeInHierarchy && (where == null || where(i)));
+		return Game.FindActive(handler, where);
 	}
 
 	// Taps the active object on the open screen whose interaction calls the handler (and matches).
@@ -244,13 +244,6 @@ public class TeamTests : IDisposable
 		Assert.NotNull(find("openHeroView"));
 	}
 
-	// texts shown on the open screen
-	internal static string[] shown()
-	{
-		MGUIScreenBase screen = OTTTDScene.main.menuSystem.getCurrentScreen();
-		return screen.GetComponentsInChildren<MGSpriteString>().Where(t => t.gameObject.activeInHierarchy).Select(t => t.currentString).ToArray();
-	}
-
 	static string[] cellSkus()
 	{
 		MGUIScreenBase screen = OTTTDScene.main.menuSystem.getCurrentScreen();
@@ -269,7 +262,7 @@ public class TeamTests : IDisposable
 		tap("addMoney");
 		Assert.Equal("iAP", Game.Screen);
 		Assert.Equal(new[] { "iap_id_coins_0", "iap_id_coins_1", "iap_id_coins_2", "iap_id_coins_3", "iap_id_coins_4" }, cellSkus());
-		Assert.Contains(CALVAVEX_Iap.GetPriceString("iap_id_coins_0"), shown());
+		Assert.Contains(CALVAVEX_Iap.GetPriceString("iap_id_coins_0"), Game.Shown());
 
 		tap("SetIapType", i => i.intVal == 1);
 		Assert.Equal(new[] { "iap_id_gems_0", "iap_id_gems_1", "iap_id_gems_2" }, cellSkus());
@@ -311,9 +304,9 @@ public class TeamTests : IDisposable
 
 		tap("addMoney");
 		Assert.Equal("iAP", Game.Screen);
-		Assert.Contains("CONNECTING", shown());
+		Assert.Contains("CONNECTING", Game.Shown());
 		OTTTDScene.Run("wait 400");
-		Assert.Contains("STORE NOT AVAILABLE", shown());
+		Assert.Contains("STORE NOT AVAILABLE", Game.Shown());
 
 		tap("closeConfirmation", i => i.intVal == 0);
 		Assert.Equal("manageTeam", Game.Screen);
@@ -349,11 +342,11 @@ public class TeamTests : IDisposable
 		Assert.Equal("engineer", heroes[0]);
 		Assert.All(heroes.Skip(1), h => Assert.Equal("Unknown Hero", h));
 		openEntry("engineer");
-		Assert.Contains("ENGINEER", shown());
-		Assert.Contains(shown(), t => t.StartsWith(GE_GameData.getClassDescription(GE_HeroDataFile.ENUM_HeroClass.engineer)));
+		Assert.Contains("ENGINEER", Game.Shown());
+		Assert.Contains(Game.Shown(), t => t.StartsWith(GE_GameData.getClassDescription(GE_HeroDataFile.ENUM_HeroClass.engineer)));
 		Assert.NotNull(find("UnitRotate"));
 		openEntry("assault");
-		Assert.Contains(shown(), t => t.Contains("is yet to recruit this hero"));
+		Assert.Contains(Game.Shown(), t => t.Contains("is yet to recruit this hero"));
 
 		tap("ListGoBack");
 		Assert.Equal(new[] { "Heroes", "Towers", "Steamcrust", "Horror" }, encyclopediaList());
@@ -363,12 +356,12 @@ public class TeamTests : IDisposable
 		Assert.Contains("Undiscovered", steamcrust);
 		Assert.DoesNotContain("Kraken Tentacle", steamcrust);
 		openEntry("crab");
-		Assert.Contains("CRABTAUR", shown());
-		Assert.Contains(shown(), t => t.StartsWith("A crab-centaur of steam and shell"));
-		Assert.Contains(OTTTDAssets.instance.enemyPrefabs["crab"].GetComponent<GE_BaseEnemy>().healthBase.ToString(), shown());
+		Assert.Contains("CRABTAUR", Game.Shown());
+		Assert.Contains(Game.Shown(), t => t.StartsWith("A crab-centaur of steam and shell"));
+		Assert.Contains(OTTTDAssets.instance.enemyPrefabs["crab"].GetComponent<GE_BaseEnemy>().healthBase.ToString(), Game.Shown());
 		openEntry("helicrab");
-		Assert.Contains(shown(), t => t.StartsWith("This enemy has not yet been discovered"));
-		Assert.Contains("???", shown());
+		Assert.Contains(Game.Shown(), t => t.StartsWith("This enemy has not yet been discovered"));
+		Assert.Contains("???", Game.Shown());
 
 		tap("ListGoBack");
 		openEntry("Towers");
@@ -376,7 +369,7 @@ public class TeamTests : IDisposable
 		Assert.Contains("Undiscovered Tower", encyclopediaList());
 		Assert.Contains("Gatling Tower", encyclopediaList());
 		openEntry("gatling");
-		Assert.Equal(2, shown().Count(t => t == "GATLING TOWER")); // the list's item and the page's title
+		Assert.Equal(2, Game.Shown().Count(t => t == "GATLING TOWER")); // the list's item and the page's title
 		Assert.NotNull(find("UnitRotate"));
 		tap("NextTowerLevel", i => i.intVal == 2);
 		Assert.NotNull(find("NextTowerLevel", i => i.intVal == 1));

@@ -71,7 +71,7 @@ public class TowerTests
 		Assert.Equal(1, sites[0].getCurrentLevel());
 		Assert.IsType<GE_TurretGatling>(sites[0].getWPN());
 		Game.TapWorld(sites[0].transform.position);
-		Assert.Contains("GATLING TOWER", TeamTests.shown());
+		Assert.Contains("GATLING TOWER", Game.Shown());
 
 		// rocket needs tech level 3: its button is a lock that builds nothing
 		Game.TapWorld(sites[1].transform.position);

@@ -780,8 +780,9 @@ public class OTTTDAssets : MonoBehaviour
 		for (int i = 0; i < _enemyTable.GetLength(0); i++)
 		{
 			Transform wpn = makeWeapon("wpn_" + _enemyTable[i, 0], "GE_BaseWeapon");
-			wpn.GetComponent<GE_BaseWeapon>().physicalDamage = float.Parse(_enemyTable[i, 6]);
-			wpn.GetComponent<GE_BaseWeapon>().range = float.Parse(_enemyTable[i, 7]);
+			GE_BaseWeapon ew = wpn.GetComponent<GE_BaseWeapon>();
+			ew.physicalDamage = float.Parse(_enemyTable[i, 6]);
+			ew.range = float.Parse(_enemyTable[i, 7]);
 			Transform t = makeUnit(_enemyTable[i, 0], _enemyTable[i, 1], "enemySelection", wpn);
 			GE_BaseEnemy enemy = t.GetComponent<GE_BaseEnemy>();
 			if (enemy != null)
