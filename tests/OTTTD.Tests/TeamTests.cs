@@ -329,7 +329,7 @@ public class TeamTests : IDisposable
 		Game.StartInLevelSelect(() => {
 			Game.Hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket");
 			GE_GameData.setEnemyDiscovered(OTTTDAssets.instance.enemyPrefabs["crab"].GetComponent<GE_BaseEnemy>());
-			GE_GameData.setTechLevel(1);
+			GE_GameData.setTechLevel(2);
 		});
 
 		tap("openEncyclopedia");
@@ -370,10 +370,14 @@ public class TeamTests : IDisposable
 		Assert.Contains("Gatling Tower", encyclopediaList());
 		openEntry("gatling");
 		Assert.Equal(2, Game.Shown().Count(t => t == "GATLING TOWER")); // the list's item and the page's title
+		Assert.Contains("700", Game.Shown()); // its attack range
 		Assert.NotNull(find("UnitRotate"));
 		tap("NextTowerLevel", i => i.intVal == 2);
 		Assert.NotNull(find("NextTowerLevel", i => i.intVal == 1));
 		Assert.NotNull(find("NextTowerLevel", i => i.intVal == 3));
+		openEntry("pulseCannon");
+		Assert.Contains("800", Game.Shown());
+		Assert.DoesNotContain("700", Game.Shown());
 		tap("ListGoBack");
 		openEntry("Horror");
 		Assert.Contains("Undiscovered", encyclopediaList());

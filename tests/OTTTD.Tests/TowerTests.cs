@@ -82,13 +82,13 @@ public class TowerTests
 
 		Game.TapWorld(sites[1].transform.position);
 		Game.Tap("buildTower", "pulseCannon");
-		Assert.Equal(125, Money);
+		Assert.Equal(95, Money);
 
-		// 125 left, a gatling costs 150
+		// 95 left, a gatling costs 150
 		Game.TapWorld(sites[2].transform.position);
 		Game.Tap("buildTower", "gatling");
 		OTTTDScene.Run("wait 200");
-		Assert.Equal(125, Money);
+		Assert.Equal(95, Money);
 		Assert.False(sites[2].hasInstallation());
 		Assert.True(sites[2].pendingDeployment == null);
 		Assert.Equal("pulseCannon", sites[1].towerIDName);
@@ -152,11 +152,11 @@ public class TowerTests
 		Game.TapWorld(tower.transform.position);
 		Game.Tap("buildTower", "rocket");
 		OTTTDScene.Run("wait 200");
-		Assert.Equal(550, Money);
+		Assert.Equal(525, Money);
 
 		Game.TapWorld(tower.transform.position);
 		Game.Tap("upgradeTower");
-		Assert.Equal(350, Money);
+		Assert.Equal(300, Money);
 		OTTTDScene.Run("wait 200");
 		Assert.Equal("rocket", tower.towerIDName);
 		Assert.Equal(2, tower.getCurrentLevel());
@@ -171,16 +171,17 @@ public class TowerTests
 		Assert.IsType<GE_TurretAABAttery>(tower.getWPN());
 		Assert.False(tower.canHitGroundUnits);
 
-		// upgrading the battery costs 200: refused with 50
+		// upgrading the battery costs 200: refused with 50 (and what kills have brought since)
 		Game.TapWorld(tower.transform.position);
 		Game.Tap("upgradeTower");
 		OTTTDScene.Run("wait 200");
-		Assert.Equal(50, Money);
+		Assert.True(Money >= 50 && Money < 200);
 		Assert.Equal(1, tower.getCurrentLevel());
 
-		// enemies passing by damage it; a repair restores it for its cost
+		// enemies passing by damage it; once they have passed, a repair restores it for its cost
 		for (int i = 0; i < 6000 && tower.getHealthP() == 1f; i++) OTTTDScene.Run("wait 1");
 		Assert.True(tower.getHealthP() < 1f);
+		for (float hp = -1f; hp != tower.getHealthP(); OTTTDScene.Run("wait 120")) hp = tower.getHealthP();
 		Game.TapWorld(tower.transform.position);
 		int before = Money;
 		int cost = (int)tower.getRepairCost();
