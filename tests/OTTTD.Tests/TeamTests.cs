@@ -143,7 +143,12 @@ public class TeamTests : IDisposable
 		tap("listItemInteraction", i => isArmour(i, "engineerArmour_impact"));
 		GE_BaseArmour armour = listItem(find("purchaseArmour", i => isArmour(i, "engineerArmour_impact"))).armour;
 		Assert.True(armour.calculateCoinCost() > 0 && armour.calculateGemCost() > 0);
+		Assert.Contains("Health: +10%", Game.Shown());
+		Assert.Contains("Health: +25%", Game.Shown());
 		Game.TapSeen("purchaseArmour", i => isArmour(i, "engineerArmour_impact"));
+		// the hero view shows the suit's resistances and health bonus
+		Assert.Equal("30%", Game.Shown().SkipWhile(t => t != "RESIST IMPACT").ElementAt(1));
+		Assert.Contains(Mathf.Round(GE_GameData.getHeroTeam()[0].getHeroHealth() * 1.25f).ToString(), Game.Shown());
 
 		Assert.Equal(5000 - armour.calculateCoinCost(), MGLocalStorage.getInt("heroCoins"));
 		Assert.Equal(4 - armour.calculateGemCost(), MGLocalStorage.getInt("gems"));

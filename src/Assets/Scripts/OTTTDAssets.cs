@@ -198,6 +198,16 @@ public class OTTTDAssets : MonoBehaviour
 		{ "wpn_mortar_HCI_mortar_Mk1",     "mortar",         "30", "600", "1", "4",  "2" },
 		{ "wpn_mortar_amplifirer",         "mortar",         "45", "650", "1", "5",  "2" },
 	};
+	// armour name, physical, energy and fire damage multiplier, health bonus, description (the default suits keep GE_BaseArmour's values)
+	static readonly string[,] _armourTable = {
+		{ "assaultArmour_tactical",      "0.8",  "0.85", "0.9",  "0.2",  "Tactical plating for the front line." },
+		{ "bombardierArmour_energy",     "0.9",  "0.7",  "0.85", "0.2",  "Dampers that soak up blasts of energy." },
+		{ "engineerArmour_impact",       "0.7",  "0.9",  "0.9",  "0.25", "Impact plating that shrugs off bullets and shells." },
+		{ "rocketeerArmour_battlefront", "0.85", "0.85", "0.7",  "0.25", "Battlefront gear, lined against fire and shrapnel." },
+		{ "reconArmour_specOps",         "0.85", "0.8",  "0.85", "0.15", "A light spec ops suit for staying alive out of sight." },
+		{ "saboteurArmour_tactical",     "0.8",  "0.85", "0.9",  "0.2",  "Tactical plating, quiet enough for sabotage." },
+		{ "scientistArmour_specOps",     "0.9",  "0.75", "0.8",  "0.15", "A sealed spec ops suit, proof against energy and fire." },
+	};
 	const int ARMOUR_COIN_COST = 4000;
 	const int ARMOUR_GEM_COST = 3;
 	const float HQ_HEALTH = 4800f;
@@ -450,6 +460,17 @@ public class OTTTDAssets : MonoBehaviour
 			// shop prices an inspector would hold: the default suit is free, the better one costs coins and gems
 			armour.coinCostOverride = inName.EndsWith("_default") ? 0 : ARMOUR_COIN_COST;
 			armour.gemCostOverride = inName.EndsWith("_default") ? 0 : ARMOUR_GEM_COST;
+			for (int i = 0; i < _armourTable.GetLength(0); i++)
+			{
+				if (inName == _armourTable[i, 0])
+				{
+					armour.physicalMultiplier = float.Parse(_armourTable[i, 1]);
+					armour.energyMultiplier = float.Parse(_armourTable[i, 2]);
+					armour.fireMultiplier = float.Parse(_armourTable[i, 3]);
+					armour.healthBonus = float.Parse(_armourTable[i, 4]);
+					armour.armourDescription = _armourTable[i, 5];
+				}
+			}
 			wireInspectorFields(armour);
 			_heroArmour[inName] = t;
 		}

@@ -112,6 +112,10 @@ public class GE_BaseHero : GE_BaseUnit
 		if (_armour != null)
 		{
 			setUnitHealth((int)Mathf.Round(datafile.getHeroHealth() * (1.0f + _armour.healthBonus)));
+			// the suit's resistances are the hero's own; passive skills (initSkills) lower them further
+			phys_dmg_multiplyer = _armour.physicalMultiplier;
+			energy_dmg_multiplyer = _armour.energyMultiplier;
+			fire_dmg_multiplyer = _armour.fireMultiplier;
 		}
 	}
 
@@ -537,22 +541,6 @@ public class GE_BaseHero : GE_BaseUnit
 		if (_isDead)
 		{
 			return;
-		}
-
-		if (_armour != null)
-		{
-			switch (dType)
-			{
-				case GE_GameConst.dmgType.physical:
-					dmg *= _armour.physicalMultiplier;
-					break;
-				case GE_GameConst.dmgType.energy:
-					dmg *= _armour.energyMultiplier;
-					break;
-				case GE_GameConst.dmgType.fire:
-					dmg *= _armour.fireMultiplier;
-					break;
-			}
 		}
 
 		if (_defenderMine != null && inSourceUnit != null)
