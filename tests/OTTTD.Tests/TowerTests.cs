@@ -93,6 +93,15 @@ public class TowerTests
 		Assert.True(sites[2].pendingDeployment == null);
 		Assert.Equal("pulseCannon", sites[1].towerIDName);
 		Assert.IsType<GE_TurretPulseCannon>(sites[1].getWPN());
+
+		// each shot plays the pulse cannon's own sound, not looped
+		AudioSource shot = null;
+		for (int i = 0; i < 3000 && shot == null; i++)
+		{
+			OTTTDScene.Run("wait 1");
+			shot = MGSoundManager.instance.getSoundObjByName("shot_pulseCannon").source;
+		}
+		Assert.True(shot != null && shot.isPlaying && !shot.loop);
 	}
 
 	[Fact]
@@ -118,14 +127,22 @@ public class TowerTests
 		}
 		Assert.NotNull(crab);
 		float z = crab.transform.position.z;
+		bool looped = false;
 		for (int i = 0; i < 600 && !crab.isDead; i++)
 		{
 			z = crab.transform.position.z;
 			OTTTDScene.Run("wait 1");
+			AudioSource loop = MGSoundManager.instance.getSoundObjByName("shot_gatling").source;
+			looped |= loop != null && loop.isPlaying && loop.loop;
 		}
 		Assert.True(crab.isDead);
 		Assert.True(z > 0f);
 		Assert.True(Money >= money + 12);
+
+		// the gatling's loop plays while it fires and stops once it has nothing left to fire at
+		Assert.True(looped);
+		for (int i = 0; i < 3000 && MGSoundManager.instance.getSoundObjByName("shot_gatling").source.isPlaying; i++) OTTTDScene.Run("wait 1");
+		Assert.False(MGSoundManager.instance.getSoundObjByName("shot_gatling").source.isPlaying);
 
 		// last wave: a gun clam shut while walking takes a tenth of the 150 damage
 		GE_BaseEnemy clam = null;

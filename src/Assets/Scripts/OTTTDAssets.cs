@@ -163,26 +163,26 @@ public class OTTTDAssets : MonoBehaviour
 		{ "mobilityButcher",     "GE_MobilityButcher",   "Mobility Butcher",  "horror",     "350",  "25", "480",  "200", "A butcher of the horrors with a cleaver for every hero." },
 	};
 
-	// tower type, turret class
+	// tower type, turret class, discharge sound (shot_<tower type>) played as a loop while firing
 	static readonly string[,] _towerTable = {
-		{ "gatling",       "GE_TurretGatling" },
-		{ "blamwitzer",    "GE_TurretBlamwitzer" },
-		{ "velocadrone",   "GE_TurretVelocadrone" },
-		{ "pulseCannon",   "GE_TurretPulseCannon" },
-		{ "omnicannon",    "GE_TurretOmnicannon" },
-		{ "disruptorchet", "GE_TurretDisruptorchet" },
-		{ "rocket",        "GE_TurretRocket" },
-		{ "needler",       "GE_TurretNeedler" },
-		{ "AABattery",     "GE_TurretAABAttery" },
-		{ "shock",         "GE_TurretShock" },
-		{ "healthGun",     "GE_TurretHealthGun" },
-		{ "shieldEmitter", "GE_TurretShieldEmitter" },
+		{ "gatling",       "GE_TurretGatling",        "loop" },
+		{ "blamwitzer",    "GE_TurretBlamwitzer",     "" },
+		{ "velocadrone",   "GE_TurretVelocadrone",    "" },
+		{ "pulseCannon",   "GE_TurretPulseCannon",    "" },
+		{ "omnicannon",    "GE_TurretOmnicannon",     "" },
+		{ "disruptorchet", "GE_TurretDisruptorchet",  "" },
+		{ "rocket",        "GE_TurretRocket",         "" },
+		{ "needler",       "GE_TurretNeedler",        "" },
+		{ "AABattery",     "GE_TurretAABAttery",      "" },
+		{ "shock",         "GE_TurretShock",          "" },
+		{ "healthGun",     "GE_TurretHealthGun",      "" },
+		{ "shieldEmitter", "GE_TurretShieldEmitter",  "" },
 	};
 
 	static readonly string[] _heroClasses = { "engineer", "assault", "recon", "rocketeer", "saboteur", "bombardier", "scientist" };
 	static readonly string[] _chatterEvents = { "greeting", "awaitingOrder", "affirmative", "taunt", "victory", "defeat", "afterKilling", "attackBoosted" };
 
-	// weapon name, class, physical damage, range, rounds per second, magazine, reload time
+	// weapon name, class (its discharge sound is shot_<class>), physical damage, range, rounds per second, magazine, reload time
 	static readonly string[,] _heroWeaponTable = {
 		{ "wpn_mgun_HCI_MG_MK1",           "machineGun",     "6",  "350", "8", "30", "2" },
 		{ "wpn_mgun_ak5000",               "machineGun",     "9",  "375", "9", "36", "2" },
@@ -383,7 +383,10 @@ public class OTTTDAssets : MonoBehaviour
 				if (inLookup.StartsWith(type) && inLookup.Length == type.Length + 1 && "123".IndexOf(inLookup[type.Length]) >= 0)
 				{
 					_towers[inLookup] = makeWeapon(inLookup, _towerTable[i, 1]);
-					_towers[inLookup].GetComponent<GE_BaseWeapon>().weaponName = GE_GameData.getStringValForTower(type, "buildName");
+					GE_BaseWeapon wpn = _towers[inLookup].GetComponent<GE_BaseWeapon>();
+					wpn.weaponName = GE_GameData.getStringValForTower(type, "buildName");
+					wpn.dischargeSoundName = "shot_" + type;
+					wpn.soundIsLoop = _towerTable[i, 2] == "loop";
 				}
 			}
 		}
@@ -433,6 +436,7 @@ public class OTTTDAssets : MonoBehaviour
 				if (inName == _heroWeaponTable[i, 0])
 				{
 					wpn.weaponClass = (ENUM_weaponClass)Enum.Parse(typeof(ENUM_weaponClass), _heroWeaponTable[i, 1]);
+					wpn.dischargeSoundName = "shot_" + _heroWeaponTable[i, 1];
 					wpn.physicalDamage = float.Parse(_heroWeaponTable[i, 2]);
 					wpn.range = float.Parse(_heroWeaponTable[i, 3]);
 					wpn.roundsPerSec = float.Parse(_heroWeaponTable[i, 4]);

@@ -14,6 +14,7 @@ public class MGSoundManager : MonoBehaviour
 
 	private Dictionary<string, MGSoundObj> _soundObjs = new Dictionary<string, MGSoundObj>();
 	private AudioSource _music;
+	private List<MGSoundObj> _attachedLoops = new List<MGSoundObj>();
 
 	void Awake()
 	{
@@ -67,10 +68,31 @@ public class MGSoundManager : MonoBehaviour
 		return soundObj;
 	}
 
+	// the sound loops while any owner is attached to it; Update stops it once none is
 	public void startAttachedLoop(MonoBehaviour inOwner, MGSoundObj inSound, float inVolume)
 	{
-		if (inSound != null && !inSound.loopAttachments.Contains(inOwner))
+		if (inSound == null)
+			return;
+		if (!inSound.loopAttachments.Contains(inOwner))
 			inSound.loopAttachments.Add(inOwner);
+		if (!_attachedLoops.Contains(inSound))
+		{
+			_attachedLoops.Add(inSound);
+			playSoundObj(inSound, false, inVolume, true);
+		}
+	}
+
+	void Update()
+	{
+		for (int i = _attachedLoops.Count - 1; i >= 0; i--)
+		{
+			_attachedLoops[i].loopAttachments.RemoveAll(owner => owner == null);
+			if (_attachedLoops[i].loopAttachments.Count == 0)
+			{
+				stopSound(_attachedLoops[i]);
+				_attachedLoops.RemoveAt(i);
+			}
+		}
 	}
 
 	public void stopSound(MGSoundObj inSound)
