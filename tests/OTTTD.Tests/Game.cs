@@ -128,6 +128,13 @@ public static class Game
 		return screen.GetComponentsInChildren<MGSpriteString>().Where(t => t.gameObject.activeInHierarchy).Select(t => t.currentString).ToArray();
 	}
 
+	// The sprites that the open screen's empty hero cells draw as their portraits (null where a cell draws none).
+	public static string[] EmptyCellPortraits()
+	{
+		MGUIScreenBase screen = OTTTDScene.main.menuSystem.getCurrentScreen();
+		return screen.GetComponentsInChildren<UIO_HeroGridCell>().Where(c => c.heroData == null).Select(c => c._portrait.spriteData != null ? c._portrait.spriteData.spriteName : null).ToArray();
+	}
+
 	public static bool HasHandler(string handler)
 	{
 		return Find(handler) != null;

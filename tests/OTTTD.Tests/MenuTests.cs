@@ -275,6 +275,7 @@ public class MenuTests
 		Assert.Contains("TUTORIAL", texts("UI SCREEN missionView"));
 		Assert.Equal(new[] { 1 }, interactions("editHero").Select(i => i.intVal).ToArray());
 		Assert.Empty(interactions("openHeroSelector"));
+		Assert.Equal(new[] { "gHeroCellPortraitUnknown", "gHeroCellPortraitUnknown" }, Game.EmptyCellPortraits());
 
 		Game.Tap("editHero", i => i.intVal == 1);
 		Assert.Equal("manageTeam", Game.Screen);

@@ -71,6 +71,7 @@ public class TeamTests : IDisposable
 			hero.addSkillBySkillName("remoteRepair");
 		});
 		Assert.Equal("ultratower", savedHero(0).equippedAbilityID_A);
+		Assert.Equal(Enumerable.Repeat("gHeroCellPortraitUnknown", 8), Game.EmptyCellPortraits());
 
 		tap("openHeroView");
 		Assert.NotNull(find("openWeaponShop"));
@@ -357,6 +358,8 @@ public class TeamTests : IDisposable
 		Assert.DoesNotContain("Kraken Tentacle", steamcrust);
 		openEntry("crab");
 		Assert.Contains("CRABTAUR", Game.Shown());
+		// the STATS rows stand one under another
+		Assert.Equal(4, OTTTDScene.main.menuSystem.getCurrentScreen().GetComponentsInChildren<UIO_StretchedPanel>().Where(r => r.name == "Damage Label").Select(r => r.y).Distinct().Count());
 		Assert.Contains(Game.Shown(), t => t.StartsWith("A crab-centaur of steam and shell"));
 		Assert.Contains(OTTTDAssets.instance.enemyPrefabs["crab"].GetComponent<GE_BaseEnemy>().healthBase.ToString(), Game.Shown());
 		openEntry("helicrab");
