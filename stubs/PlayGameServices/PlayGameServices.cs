@@ -2,13 +2,16 @@
 
 public class PlayGameServices
 {
+	// Set only by tests: makes isSignedIn answer signed in. Nothing in the program sets it.
+	public static bool testSignedIn;
+
 	public static void authenticate()
 	{
 	}
 
 	public static bool isSignedIn()
 	{
-		return false;
+		return testSignedIn;
 	}
 
 	public static void setAchievementToastSettings(GPGToastPlacement placement, int offset)

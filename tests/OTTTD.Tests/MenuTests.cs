@@ -198,7 +198,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void TheCloudButtonIsHiddenAndDeadWhilePlayGamesIsSignedOut()
+	public void TheCloudButtonIsHiddenWhileSignedOutAndOnceSignedInOpensCloudDataBesideSlotCsTrashCan()
 	{
 		Game.Start();
 		Game.Tap("startGame");
@@ -207,6 +207,18 @@ public class MenuTests
 
 		Game.Tap("OnBtnCloudPress");
 		Assert.DoesNotContain(OTTTDScene.main.menuSystem.getCurrentScreen().GetComponentsInChildren<Transform>(true), t => t.name == "Cloud Save Popup");
+
+		// only a test's own call signs the Play Games stand-in in; slot C holds a game
+		PlayGameServices.testSignedIn = true;
+		MGLocalStorage.setSaveSlot(2);
+		MGLocalStorage.setInt("hasData", 1);
+		OTTTDScene.Run("key Escape");
+		Game.Tap("startGame");
+		Game.TapSeen("deleteSlotConfirm", i => i.intVal == 2);
+		Assert.Contains("CONFIRM DELETE", texts("confirmationBox"));
+		Game.Tap("closeConfirmation", i => i.intVal == 0);
+		Game.TapSeen("OnBtnCloudPress");
+		Assert.Contains("CLOUD DATA", texts("Cloud Save Popup"));
 	}
 
 	[Fact]
