@@ -141,8 +141,9 @@ public class TowerTests
 
 		// the gatling's loop plays while it fires and stops once it has nothing left to fire at
 		Assert.True(looped);
-		for (int i = 0; i < 3000 && MGSoundManager.instance.getSoundObjByName("shot_gatling").source.isPlaying; i++) OTTTDScene.Run("wait 1");
-		Assert.False(MGSoundManager.instance.getSoundObjByName("shot_gatling").source.isPlaying);
+		AudioSource gatlingLoop = MGSoundManager.instance.getSoundObjByName("shot_gatling").source;
+		for (int i = 0; i < 3000 && gatlingLoop.isPlaying; i++) OTTTDScene.Run("wait 1");
+		Assert.False(gatlingLoop.isPlaying);
 
 		// last wave: a gun clam shut while walking takes a tenth of the 150 damage
 		GE_BaseEnemy clam = null;
