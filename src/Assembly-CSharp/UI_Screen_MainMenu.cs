@@ -95,7 +95,7 @@ public class UI_Screen_MainMenu : UI_Screen_BaseOTTTDMenuScreen
 		if (!tracking_tracked_startTime)
 		{
 			tracking_tracked_startTime = true;
-			CALVAVEX_Tracking.Timing("Game_Timing", "Loaded", Mathf.RoundToInt(Time.realtimeSinceStartup / 1000f));
+			CALVAVEX_Tracking.Timing("Game_Timing", "Loaded", Mathf.RoundToInt(Time.realtimeSinceStartup * 1000f));
 		}
 		if (MGLocalStorage.getGlobalFloat("gameStartedFirstTime", 0f) == 0f)
 		{
