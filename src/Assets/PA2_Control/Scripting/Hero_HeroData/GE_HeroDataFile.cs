@@ -368,7 +368,7 @@ public class GE_HeroDataFile
 		return 1;
 	}
 
-	public Dictionary<string, GE_HeroSkill> skillRanks;
+	public Dictionary<string, GE_HeroSkill> skillRanks = new Dictionary<string, GE_HeroSkill>();
 	//equip-------------------------------------------------------------+++
 	public int equippedWpnID = -1;
 	public int equippedArmourID = -1;
