@@ -620,7 +620,11 @@ public class GE_BaseWeapon : MGBaseObject {
     }
 
     public void recoil() {
-        recoilObj.transform.position -= recoilObj.transform.right * recoilAmount;
+        GameObject rO = recoilObj;
+        if (rO == null) {
+            return;
+        }
+        rO.transform.position -= rO.transform.right * recoilAmount;
         _recoilP = 1.0f;
     }
 
