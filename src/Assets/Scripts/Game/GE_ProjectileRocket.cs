@@ -62,7 +62,7 @@ public class GE_ProjectileRocket : GE_BaseProjectile {
 		}
 
 		GE_SubSys_UnitManager.instance.dealEnemySplashDamageAtLocation(this.transform.position,dmgPhysical,dmgEnergy,dmgFire,AOERadius, 
-			projectileOwner,!_targetUnit.airBourne,_targetUnit.airBourne == avoidFireDamage
+			projectileOwner,_targetUnit == null || !_targetUnit.airBourne,(_targetUnit != null && _targetUnit.airBourne) == avoidFireDamage
 			);
 		
 		GE_SubSys_FXManager.instance.createExplosionAtLocation(this.transform.position, this.AOERadius / 50, customExplosionMaterial, customParticleExplosionPrefab);
