@@ -220,15 +220,17 @@ public class MGSpriteString : MGBaseObject
 
         for(int i = 0; i < inString.Length; i++)
         {
-            string s = inString[i].ToString();
+            string s = System.Char.IsSurrogatePair(inString, i) ? inString.Substring(i, 2) : inString[i].ToString();
             int keyCode = System.Char.ConvertToUtf32(s,0);
+            if(s.Length == 2)
+                i++;
 
             if(s == "\n")
             {
                 if(i != 0)
                 {
                     _xStack = 0;
-                    _yStack -= stringHeight + 1;
+                    _yStack -= _stringHeight + 1;
                     lineStart = -1;
                     AddLine();
                 }
