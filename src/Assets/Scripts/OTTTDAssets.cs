@@ -468,10 +468,10 @@ public class OTTTDAssets : MonoBehaviour
 			{
 				if (inName == _armourTable[i, 0])
 				{
-					armour.physicalMultiplier = float.Parse(_armourTable[i, 1]);
-					armour.energyMultiplier = float.Parse(_armourTable[i, 2]);
-					armour.fireMultiplier = float.Parse(_armourTable[i, 3]);
-					armour.healthBonus = float.Parse(_armourTable[i, 4]);
+					armour.physicalMultiplier = float.Parse(_armourTable[i, 1], System.Globalization.CultureInfo.InvariantCulture);
+					armour.energyMultiplier = float.Parse(_armourTable[i, 2], System.Globalization.CultureInfo.InvariantCulture);
+					armour.fireMultiplier = float.Parse(_armourTable[i, 3], System.Globalization.CultureInfo.InvariantCulture);
+					armour.healthBonus = float.Parse(_armourTable[i, 4], System.Globalization.CultureInfo.InvariantCulture);
 					armour.armourDescription = _armourTable[i, 5];
 				}
 			}
