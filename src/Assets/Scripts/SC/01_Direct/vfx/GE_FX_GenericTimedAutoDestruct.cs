@@ -79,7 +79,7 @@ public class GE_FX_GenericTimedAutoDestruct : MGBaseObject
 
         if (fadeColorInMeshColors)
         {
-            if (lifespan < fadeAlphaInMeshColorsStartingAtSecRemaining)
+            if (lifespan < fadeColorInMeshColorsStartingAtSecRemaining)
             {
                 if (mf != null)
                 {
@@ -89,7 +89,7 @@ public class GE_FX_GenericTimedAutoDestruct : MGBaseObject
                     {
                         if (lifespan > 0f)
                         {
-                            colors[i] = Color.Lerp(Color.clear, originalColors[i], lifespan / fadeAlphaInMeshColorsStartingAtSecRemaining);
+                            colors[i] = Color.Lerp(Color.clear, originalColors[i], lifespan / fadeColorInMeshColorsStartingAtSecRemaining);
                         }
                         else
                         {
