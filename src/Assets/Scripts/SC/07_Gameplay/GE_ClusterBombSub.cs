@@ -70,7 +70,7 @@ public class GE_ClusterBombSub : GE_BaseProjectile
 		impVec.x = impVec.x * 2.0f;
 		impVec.z = impVec.z * 2.0f;
 
-		_targetDist = (inTarget.transform.position - inInitialPosition).sqrMagnitude;
+		_targetDist = (inTarget.transform.position - inInitialPosition).magnitude;
 
 		rb.AddForce(impVec * rb.mass * 1000f);
 
@@ -107,9 +107,9 @@ public class GE_ClusterBombSub : GE_BaseProjectile
 	{
 		base.Update();
 
-		_xzDistanceTravelled += (new Vector3(transform.position.x, 0, transform.position.z) - _lastPosition).sqrMagnitude;
+		_xzDistanceTravelled += (new Vector3(transform.position.x, 0, transform.position.z) - _lastPosition).magnitude;
 
-		_lastPosition = new Vector3(transform.position.x, 0, transform.position.x);
+		_lastPosition = new Vector3(transform.position.x, 0, transform.position.z);
 
 		if(_xzDistanceTravelled > _targetDist)
 		{
