@@ -75,6 +75,11 @@ public class TeamTests : IDisposable
 
 		tap("openHeroView");
 		Assert.NotNull(find("openWeaponShop"));
+		// a list closed again gives the loadout panel back
+		tap("openWeaponShop");
+		Assert.DoesNotContain("CURRENT LOADOUT", Game.Shown());
+		tap("closeListview");
+		Assert.Contains("CURRENT LOADOUT", Game.Shown());
 		tap("swapAbilityA");
 		Assert.Null(find("selectSkill", i => i.stringVal == "shieldWave"));
 		tap("selectSkill", i => i.stringVal == "remoteRepair");

@@ -1759,7 +1759,6 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen {
 		float baseZStack = _zStack;
 		
 		if (_loadoutFrame != null) {
-			Destroy(_loadoutFrame.gameObject);
 			_loadoutFrame.gameObject.SetActive(false);
 			
 			_btnClose = createSpriteNamed("gBtnListClose");
