@@ -244,12 +244,13 @@ public class MGAtlasLoader
 			if (ch == inBaseExclude) continue;
 			
 			string spriteName = ch.spriteName;
-			string[] subsList = spriteName.Split('_');
+			int splitID = spriteName.LastIndexOf("_f");
 			
-			if (subsList.Length > 1)
+			if (splitID > 0)
 			{ 
-				string namePrefix = subsList[0];
-				if (namePrefix.Length == inStringMatch.Length && namePrefix.IndexOf (inStringMatch) >= 0)
+				string namePrefix = spriteName.Substring(0, splitID);
+				int frameNo;
+				if (namePrefix == inStringMatch && int.TryParse(spriteName.Substring(splitID + 2), out frameNo))
 				{
 					spritesWithNameArray.Add(ch);
 				}
