@@ -741,6 +741,11 @@ public class GE_SubSys_UnitManager : MGSubSystem
             if (t_hero == inIgnoreHero)
                 continue;
 
+            Vector3 t_offset = t_hero.transform.position - inPosition;
+            t_offset.y = 0.0f;
+            if (t_offset.sqrMagnitude > (inRange * inRange))
+                continue;
+
             t_hero.heal(inAmountP);
         }
     }
