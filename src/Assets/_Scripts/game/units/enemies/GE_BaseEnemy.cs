@@ -334,6 +334,8 @@ public class GE_BaseEnemy:GE_BaseUnit{
 		}
 		
 		
+		if (!_isDying){
+		
 		if (numLineEntrails > 0){
 			
 			GE_SubSys_FXManager.instance.createShrapExplosionAt(hitLoc.transform.position,
@@ -423,6 +425,8 @@ public class GE_BaseEnemy:GE_BaseUnit{
 		}
 		
 		GE_SubSys_FXManager.instance.createSplatterAtLocation(hitLoc.transform.position, splatterScale);
+		
+		}
 		
 
 		if (_playDyingEffect && !_isDying && _sliceAmount < 1.0f)
