@@ -112,7 +112,7 @@ public class GE_DynamicForce_SatCannon : MGBaseObject {
                 _striking = false;
             }
         } else {
-            _lineFade *= 0.9f*MGTime.deltaP;
+            _lineFade *= Mathf.Pow(0.9f, MGTime.deltaP);
         }
         
         lifeSpan -= MGTime.deltaTime;
