@@ -28,7 +28,7 @@ public class GE_FX_EnergyDischargeLine : MGBaseObject {
             fxLineFade -= fxLineDeFadeAccel*MGTime.deltaP;
             
             fxLineDeFadeAccel += 0.005f*MGTime.deltaP;
-            fxLineDeFadeAccel *= 1.05f*MGTime.deltaP;            
+            fxLineDeFadeAccel *= Mathf.Pow(1.05f, MGTime.deltaP);
         } else {
             destruct();
         }
