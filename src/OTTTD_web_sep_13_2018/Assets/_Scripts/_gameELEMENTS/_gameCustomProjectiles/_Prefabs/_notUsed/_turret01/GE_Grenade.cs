@@ -182,6 +182,7 @@ public class GE_Grenade : GE_BaseProjectile {
             if( (target_pos - my_pos).sqrMagnitude < 5625 ) {
                 impact();
                 destruct();
+                break;
             }
         }
     }
