@@ -83,6 +83,7 @@ public class MGLocalStorage
 		Debug.Log("\n\n\n\n---------------PROCESS SAVE ------------\nIterator Version: "+ CALVAVEX_Cloud.Get("cloudIterator", 0));
 		
 		int iterator = CALVAVEX_Cloud.Get("cloudIterator", 0);
+		int loadSlot = getCurrentSaveSlot();
 		
 		Hashtable allKeys 			= new Hashtable();
 		Debug.Log("~~~ B cloudSaveId: "+cloudSaveId);
@@ -132,6 +133,7 @@ public class MGLocalStorage
 			} // END i
 		}
 		
+		setSaveSlot(loadSlot);
 		Debug.Log("\n\n----- storeSet : "+allKeys.Count+"x into cloud------");
 		
 		// Handcoded keys for enemies
@@ -192,6 +194,14 @@ public class MGLocalStorage
 	static public void LoadFromCloud(System.Action OnLoadFromCloudDoneCall)
 	{
 		Debug.Log("\n\n\n\n---------------PROCESS LOADED ------------\nIterator Version: "+ CALVAVEX_Cloud.Get("cloudIterator", 0));
+		
+		string cloudKeysCheck  = CALVAVEX_Cloud.Get("cloudKeys", string.Empty);
+		string cloudTypesCheck = CALVAVEX_Cloud.Get("cloudTypes", string.Empty);
+		if(cloudKeysCheck == string.Empty || cloudTypesCheck == string.Empty
+			|| cloudKeysCheck.Split(',').Length != cloudTypesCheck.Split(',').Length) {
+			if(OnLoadFromCloudDoneCall != null) { OnLoadFromCloudDoneCall(); }
+			return;
+		}
 		
 		// Reset local data
 		for(int i=0; i<3; i++)
