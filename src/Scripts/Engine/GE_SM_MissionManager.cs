@@ -144,11 +144,11 @@ public class GE_SubSys_MissionManager : MGSubSystem
     }
     public void clearEarlierMessageEvents()
     {
-        if (_missionWaves.Count > _currentWave &&
+        if (_missionWaves.Count > 0 &&
             _currentWave != -1 &&
-            _missionWaves[_currentWave] != null)
+            _missionWaves[0] != null)
         {
-            _missionWaves[_currentWave].clearEarlierMessageEvents();
+            _missionWaves[0].clearEarlierMessageEvents();
         }
     }
     private void updateWaveNumDisplay(int inCurrentWave, int inTotalWaves)
@@ -331,6 +331,8 @@ public class GE_SubSys_MissionManager : MGSubSystem
         bool runningWave = false;
         updateWaveNumDisplay(_currentWave + 1, _totalWaves);
 
+        bool waveTimedOut = _endlessWaveTimer > maxEndlessWaveDuration + (_currentWave * maxEndlessWaveDurationInc);
+
         for (int iPath = 0; iPath < _endlessPaths.Count; iPath++)
         {
             GE_EndlessPath path = _endlessPaths[iPath];
@@ -347,11 +349,14 @@ public class GE_SubSys_MissionManager : MGSubSystem
             {
                 runningWave = true;
             }
-            if (_endlessWaveTimer > maxEndlessWaveDuration + (_currentWave * maxEndlessWaveDurationInc))
+            if (waveTimedOut)
             {
-                _endlessWaveTimer = 0;
                 path.currentWaveBudget = 0;
             }
+        }
+        if (waveTimedOut)
+        {
+            _endlessWaveTimer = 0;
         }
 
         if (!runningWave)
