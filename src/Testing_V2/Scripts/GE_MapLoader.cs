@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 using System.Collections.Generic;
 
 public class GE_MapLoader
@@ -32,15 +33,15 @@ public class GE_MapLoader
 
             newItem.objName = node.Attributes.GetNamedItem("type").Value;
             newItem.groupName = node.Attributes.GetNamedItem("group").Value;
-            newItem.x = float.Parse(node.Attributes.GetNamedItem("x").Value);
-            newItem.y = float.Parse(node.Attributes.GetNamedItem("y").Value);
-            newItem.r = float.Parse(node.Attributes.GetNamedItem("r").Value);
+            newItem.x = float.Parse(node.Attributes.GetNamedItem("x").Value, CultureInfo.InvariantCulture);
+            newItem.y = float.Parse(node.Attributes.GetNamedItem("y").Value, CultureInfo.InvariantCulture);
+            newItem.r = float.Parse(node.Attributes.GetNamedItem("r").Value, CultureInfo.InvariantCulture);
             if (node.Attributes.GetNamedItem("s") != null) {
-                newItem.s = float.Parse(node.Attributes.GetNamedItem("s").Value);
+                newItem.s = float.Parse(node.Attributes.GetNamedItem("s").Value, CultureInfo.InvariantCulture);
             }
 
             foreach (XmlNode childNode in node.ChildNodes) {
-                if (childNode.Attributes.GetNamedItem("name") != null) {
+                if (childNode.Attributes != null && childNode.Attributes.GetNamedItem("name") != null) {
                     newItem.properties.Add(childNode.Attributes.GetNamedItem("name").Value, childNode.Attributes.GetNamedItem("val").Value);
                 }
             }
