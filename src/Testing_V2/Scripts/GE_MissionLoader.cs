@@ -183,6 +183,7 @@ public class GE_MissionLoader {
 
             // go through each unit within path
             foreach (XmlNode unitNode in node.ChildNodes) {
+                if (unitNode.Attributes == null) continue;
                 GE_EndlessUnit ue = new GE_EndlessUnit();
                 ue.unitName = getStringAttribute(unitNode, "type");
                 ue.cost = getIntAttribute(unitNode, "cost");
@@ -206,7 +207,7 @@ public class GE_MissionLoader {
 
     private float getFloatAttribute(XmlNode node, string attributeName) {
         if (node.Attributes.GetNamedItem(attributeName) != null) {
-            return float.Parse(node.Attributes.GetNamedItem(attributeName).Value);
+            return float.Parse(node.Attributes.GetNamedItem(attributeName).Value, System.Globalization.CultureInfo.InvariantCulture);
         }
         Debug.LogError("getFloatAttribute > could not find attribute: " + attributeName + " on " + node.Name);
         return 0f;
@@ -226,6 +227,7 @@ public class GE_MissionLoader {
         }
         if (node.Attributes == null) {
             Debug.Log("node.Attributes null while getting string attribute: " + attributeName);
+            return string.Empty;
         }
         if (node.Attributes.GetNamedItem(attributeName) != null) {
             return node.Attributes.GetNamedItem(attributeName).Value;
