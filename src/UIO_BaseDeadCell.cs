@@ -113,19 +113,23 @@ public class UIO_BaseDeadCell : MGBaseObject
 			_midSectionTitle.y = _dividerTop.borderTop + _midSectionTitle.h2;
 		}
 		
+		float overHeroBottom = _midSectionTitle != null ? _midSectionTitle.borderTop : _dividerTop.borderTop;
 		MGBaseObject overHero = _uiScreen.createSpriteNamed("gWhiteSquare");
 		overHero.transform.parent = _frame.transform;
 		overHero.transform.localScale = new Vector3(_frame.w / overHero.w, 
-			(_midSectionTitle.borderTop + _frame.borderTop - _frame.titleBarHeight - _midSectionTitle.borderTop) / overHero.h, 1f);
+			(overHeroBottom + _frame.borderTop - _frame.titleBarHeight - overHeroBottom) / overHero.h, 1f);
 		overHero.LPZ();
-		overHero.ly = _midSectionTitle.borderTop + (_frame.borderTop - _frame.titleBarHeight - _midSectionTitle.borderTop) * 0.5f;
+		overHero.ly = overHeroBottom + (_frame.borderTop - _frame.titleBarHeight - overHeroBottom) * 0.5f;
 		overHero.lz = -25f;
 		_uiScreen.setObjectInteraction(overHero, MGUIInteraction.interactionPhase.all, heroDrag, null, 1f, string.Empty, -1);
 		overHero.GetComponent<MeshRenderer>().enabled = false;
 		
 		UI_Transition_Item.TemplateButton(_btnYes.gameObject, true, 0.3f);
 		
-		UI_Transition_Item.TemplateTextSlide(_midSectionTitle.objTitle.transform);
+		if ( _midSectionTitle != null )
+		{
+			UI_Transition_Item.TemplateTextSlide(_midSectionTitle.objTitle.transform);
+		}
 	}
 	
 	// PRE: Update
