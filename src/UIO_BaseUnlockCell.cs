@@ -177,7 +177,8 @@ public class UIO_BaseUnlockCell : MGBaseObject
 		
 		if (_frame.objTitle != null)
 		{ UI_Transition_Item.TemplateTextSlide(_frame.objTitle.transform); }
-		UI_Transition_Item.TemplateTextSlide(_midSectionTitle.objTitle.transform);
+		if (midTitle != string.Empty)
+		{ UI_Transition_Item.TemplateTextSlide(_midSectionTitle.objTitle.transform); }
 	}
 	
 	// PRE: Update
