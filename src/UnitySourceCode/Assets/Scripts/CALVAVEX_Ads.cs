@@ -62,6 +62,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 		if (CALVAVEX_Ads.IsTimeElapsed(secondsBetween)) {
 			lastShowInterstitialLocation = location;
 			if (isInitialisedPlayhaven && isInitialisedChartboost) {
+				playhaven_manager.OnErrorCancelRequest -= OnShowInterstitialPlayhavenFailed;
 				playhaven_manager.OnErrorCancelRequest += OnShowInterstitialPlayhavenFailed;
 				playhaven_manager.ContentRequest(location);
 			} else if (isInitialisedChartboost) {
