@@ -65,12 +65,12 @@ public class CALVAVEX_LocalNotifications : MonoBehaviour {
 		if (UID == null || UID.Count==0) {working = false; yield break;}
 		
 		
-			if (lastUid == string.Empty && UID[0].InnerText != lastUid)
+			if (lastUid == string.Empty || UID[0].InnerText != lastUid)
 			{
 				lastUid = UID[0].InnerText;
 				lastCount = 0;
 			}
-			else
+			else if (lastCount < int.MaxValue)
 			{
 				lastCount++;
 			}
