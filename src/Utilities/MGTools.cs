@@ -73,13 +73,16 @@ public class MGTools
 
         foreach(char c in inString)
         {
-            if(!System.Char.IsWhiteSpace(c))
-                isNewSentence = false;
-
             if(isNewSentence && System.Char.IsLetter(c))
+            {
                 s += c.ToString().ToUpper();
+                isNewSentence = false;
+            }
             else            
             {
+                if(!System.Char.IsWhiteSpace(c))
+                    isNewSentence = false;
+
                 if(c == '.')
                     isNewSentence = true;
 
@@ -127,7 +130,7 @@ public class MGTools
         
         if(scaleIfSmaller || (expandedBounds.size.x > inWidth || expandedBounds.size.y > inHeight))
         {
-            inModel.localScale = Vector3.one * inWidth / expandedBounds.size.z;
+            inModel.localScale = Vector3.one * inWidth / expandedBounds.size.x;
             expandedBounds = new Bounds();
             MeshRenderer[] mrenderers = inModel.GetComponentsInChildren<MeshRenderer>(false);
             foreach(MeshRenderer r in mrenderers)
