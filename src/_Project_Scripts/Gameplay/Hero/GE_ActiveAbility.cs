@@ -224,7 +224,7 @@ public class GE_ActiveAbility_ShockWave : GE_BaseActiveAbility
         base.executeActiveEffect(inLocation, screenPosition);
         
         GE_DynamicForce_BlastWave blastWave = GE_GameMap.instance.spawnBlastWave(heroUnit.transform.position, GE_DynamicForce_BlastWave.ENUM_WaveType.shock);
-        blastWave.blastRadiusMax = GE_GameConst.getSkillVal_shockWaveRadius() * 2 * heroUnit.skillRadiusModifier;
+        blastWave.blastRadiusMax = GE_GameConst.getSkillVal_shockWaveRadius() * 2;
         blastWave.effectDuration = (GE_GameConst.getSkillVal_shockWaveSlowDuration() + GE_GameConst.getSkillVal_shockWaveSlowDurationInc() * skillRank) * heroUnit.skillDurationModifier;
         blastWave.slowAmount = 0.01f;
         blastWave.energyDMG = GE_GameConst.getSkillVal_shockWaveDMG() + GE_GameConst.getSkillVal_shockWaveDMGInc() * skillRank;
@@ -762,7 +762,7 @@ public class GE_ActiveAbility_Ultratower : GE_BaseActiveAbility
         bool success = false;
         GE_BaseUnit chosenTower = (GE_BaseUnit)GE_SubSys_UnitManager.instance.getClosestTowerToLocationWithMaxRadius(inLocation, 0.31f * 1000);
         if(chosenTower == null)
-            GE_SubSys_UnitManager.instance.findUnitAtScreenPosition(screenPosition);
+            chosenTower = (GE_BaseUnit)GE_SubSys_UnitManager.instance.findUnitAtScreenPosition(screenPosition);
         if(chosenTower != null)
         {
             GE_BaseTower chosenBaseTower = (chosenTower as GE_BaseTower);
