@@ -108,6 +108,13 @@ public class LevelTests
 		Assert.Equal(1f, GE_SubSys_UnitManager.instance.getHQ().getHealthP());
 		Assert.Empty(GE_SubSys_UnitManager.instance.getEnemies());
 		Assert.Equal(425, GE_GameMap.instance.buildMoney);
+
+		// lost again before the first wave: the coins of the loss before are not paid again
+		int coins = GE_GameData.getNumHeroCoins();
+		Assert.True(coins > 0);
+		GE_SubSys_UnitManager.instance.getHQ().dealDamage(100000f, GE_GameConst.dmgType.physical, null);
+		RunUntil(() => Game.HasHandler("setCharactersGainXP"), 1500);
+		Assert.Equal(coins, GE_GameData.getNumHeroCoins());
 	}
 
 	[Fact]

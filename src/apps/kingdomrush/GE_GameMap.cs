@@ -2177,6 +2177,10 @@ public class GE_GameMap : MGCoreSystem
             {
                 CoinsToGive = (int)(coinsBase * ((float)_missionManager.currentWave / (float)(_missionManager.totalWaves + 1)));
             }
+            else
+            {
+                CoinsToGive = 0;
+            }
 
             if (ratingDifference > 0)
             {
