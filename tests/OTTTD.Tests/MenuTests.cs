@@ -393,6 +393,22 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void AnAffordableWeaponIsAnnouncedBeforeUnspentSkillPointsAndTheirPopupFollowsOnceItCloses()
+	{
+		Game.StartInLevelSelect(() => {
+			Game.Hire(GE_HeroDataFile.ENUM_HeroClass.engineer, "Bob Sprocket").giveXP(GE_GameData.xpLookupTable[2]);
+			GE_GameData.setHeroCoins(100000);
+		});
+		Assert.NotEmpty(interactions("CloseWeaponUnlockPopup"));
+		Assert.Empty(interactions("CloseSkillUnlockPopup"));
+
+		Game.Tap("CloseWeaponUnlockPopup");
+		OTTTDScene.Run("wait 5");
+		Assert.Empty(interactions("CloseWeaponUnlockPopup"));
+		Assert.NotEmpty(interactions("CloseSkillUnlockPopup"));
+	}
+
+	[Fact]
 	public void ThePausePanelOpensTheOptionsAndClosingThemReturnsToIt()
 	{
 		TutorialTests.StartTutorial();

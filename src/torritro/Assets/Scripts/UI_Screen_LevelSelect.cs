@@ -551,7 +551,7 @@ public class UI_Screen_LevelSelect : UI_Screen_BaseOTTTDMenuScreen
 		                                                                                        1.0f );
 			button.transform.parent = newObj.transform;
 			button.x = newObj.borderRight - button.w2 - 10.0f;
-			button.y = g_worldAvatar.y;
+			button.y = (g_worldAvatar != null) ? g_worldAvatar.y : newObj.y;
 			button.lz = -1.0f;
 			button.levelInfo = levelInfo;
 			button.levelInfo.levelNum = _itemList.Count;
@@ -1037,7 +1037,7 @@ public class UI_Screen_LevelSelect : UI_Screen_BaseOTTTDMenuScreen
             }
         }
 
-        if (_skillUnlockRegister != null && _skillUnlockRegister.Count > 0)
+        if (_unlockpopup == null && _skillUnlockRegister != null && _skillUnlockRegister.Count > 0)
         {
             CreateSkillUnlockPopup(_skillUnlockRegister[0]);
             _skillUnlockRegister.RemoveAt(0);
