@@ -620,11 +620,10 @@ public class GE_BaseWeapon : MGBaseObject {
     }
 
     public void recoil() {
-        GameObject rO = recoilObj;
-        if (rO == null) {
+        if (recoilObj == null) {
             return;
         }
-        rO.transform.position -= rO.transform.right * recoilAmount;
+        recoilObj.transform.position -= recoilObj.transform.right * recoilAmount;
         _recoilP = 1.0f;
     }
 
