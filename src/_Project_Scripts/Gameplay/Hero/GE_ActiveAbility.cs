@@ -760,9 +760,9 @@ public class GE_ActiveAbility_Ultratower : GE_BaseActiveAbility
     public override void executeActiveEffect(Vector3 inLocation, Vector3 screenPosition)
     {
         bool success = false;
-        GE_BaseUnit chosenTower = (GE_BaseUnit)GE_SubSys_UnitManager.instance.getClosestTowerToLocationWithMaxRadius(inLocation, 0.31f * 1000);
+        GE_BaseUnit chosenTower = GE_SubSys_UnitManager.instance.getClosestTowerToLocationWithMaxRadius(inLocation, 0.31f * 1000);
         if(chosenTower == null)
-            chosenTower = (GE_BaseUnit)GE_SubSys_UnitManager.instance.findUnitAtScreenPosition(screenPosition);
+            chosenTower = GE_SubSys_UnitManager.instance.findUnitAtScreenPosition(screenPosition);
         if(chosenTower != null)
         {
             GE_BaseTower chosenBaseTower = (chosenTower as GE_BaseTower);
