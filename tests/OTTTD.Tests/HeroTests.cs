@@ -124,6 +124,15 @@ public class HeroTests
 		}
 		Assert.True(killedUpField > 0, "no enemy killed; spawned " + spawned);
 		Assert.True(assault.getWPN().range >= (assault.groundPosition - new Vector3(0f, 0f, 500f)).magnitude);
+
+		// of two enemies in its range, the one it picks next is the nearer
+		for (int i = 0; i < 90 && enemies.Count(e => !e.isDead) < 2; i++) OTTTDScene.Run("wait 10");
+		GE_BaseUnit[] pair = enemies.Where(e => !e.isDead).Take(2).ToArray();
+		pair[0].transform.position = assault.groundPosition + new Vector3(100f, 0f, 0f);
+		pair[1].transform.position = assault.groundPosition + new Vector3(200f, 0f, 0f);
+		assault.setAggressionTargetNull();
+		OTTTDScene.Run("wait 70");
+		Assert.Same(pair[0], assault.getAggressionTarget());
 	}
 
 	[Fact]

@@ -885,12 +885,12 @@ public class GE_BaseUnit : MGBaseObject { // base class for enemies, sentries, b
             sortNearbyTargetsList();
         }
 
+        float compD = float.MaxValue; // comparison distance
         for (i = 0; i < _nearbyTargetUnitsArray.Count; i++) {
             if (_nearbyTargetUnitsArray[i] == null) {
                 continue;
             }
 
-            float compD = float.MaxValue; // comparison distance
             float distanceFromTarget = (_nearbyTargetUnitsArray[i].groundPosition - groundPosition).sqrMagnitude;
             float extendModifier = _nearbyTargetUnitsArray[i].targettableSqrRangeExtendModifier;
             if (extendModifier < 0 && _nearbyTargetUnitsArray[i].isTargeting(this)) {
